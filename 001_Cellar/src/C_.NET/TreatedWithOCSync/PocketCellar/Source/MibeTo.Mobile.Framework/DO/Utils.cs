@@ -1,0 +1,33 @@
+using System;
+
+namespace MibeTo.Mobile.Framework
+{
+	internal class Utils
+	{
+
+		public static string EnsureString(string s, int length)
+		{
+			if(s == null)
+				return String.Empty;
+			else if(s.Length > length)
+				return s.Substring(0,length);
+			else
+				return s;
+		}
+
+		public static string NewGuid()
+		{
+			string name = string.Empty;
+
+			Random render = new Random();
+
+			for(int j=1;j < 17;j++)
+			{
+				name += (char)render.Next(65,90);
+				if(j<16 && j % 4 == 0)
+					name += "-";
+			}
+			return name;
+		}
+	}
+}

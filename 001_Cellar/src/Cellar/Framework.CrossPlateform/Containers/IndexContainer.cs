@@ -1,0 +1,7 @@
+namespace MibeTo.Mobile.Framework
+{
+    public interface IIndexContainer
+    {
+        string ForeignKey { get; }
+    }
+}

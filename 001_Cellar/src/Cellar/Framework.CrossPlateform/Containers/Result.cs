@@ -1,0 +1,8 @@
+namespace MibeTo.Mobile.Framework
+{
+    public interface IResult
+    {
+        Wine Wine { get; }
+        int Percent { get; }
+    }
+}

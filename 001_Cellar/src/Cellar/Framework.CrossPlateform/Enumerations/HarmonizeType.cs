@@ -1,0 +1,22 @@
+namespace MibeTo.Mobile.Framework
+{
+    public enum HarmonizeType : byte
+    {
+        None,
+
+        /// ‘Pas du tout"
+        Unbalanced,
+
+        /// "Pas beaucoup"
+        LittleBbalanced,
+
+        /// "Plutôt bien"
+        RatherBalancedWell,
+
+        /// "Très bien"
+        Balanced,
+
+        /// "Parfaitement"
+        Harmonious
+    }
+}

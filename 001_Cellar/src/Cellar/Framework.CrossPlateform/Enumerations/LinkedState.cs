@@ -1,0 +1,8 @@
+namespace MibeTo.Mobile.Framework
+{
+    public enum LinkedState : byte
+    {
+        None,
+        Change
+    }
+}

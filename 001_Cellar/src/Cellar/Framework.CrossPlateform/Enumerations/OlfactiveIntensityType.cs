@@ -1,0 +1,15 @@
+namespace MibeTo.Mobile.Framework
+{
+    public enum OlfactiveIntensityType : byte
+    {   
+        None,
+        Weak,
+        Discrete,
+        Moderate,
+        Aromatic,
+        Expressive,
+        Bouquete,
+        Developed,
+        Intense
+    }
+}

@@ -1,0 +1,14 @@
+namespace MibeTo.Mobile.Framework
+{
+    public enum VisualIntensityType : byte
+    {   
+        None,
+        Weak,
+        Light,
+        Clear,
+        Supported,
+        Sunk,
+        Deep,
+        Intense
+    }
+}

@@ -1,0 +1,13 @@
+namespace MibeTo.Mobile.Framework
+{
+    public enum WorkqueueItemType : byte
+    {
+        None,
+
+        /// Add
+        Add,
+
+        /// Remove
+        Remove
+    }
+}

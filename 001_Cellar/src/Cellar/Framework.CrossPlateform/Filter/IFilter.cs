@@ -1,0 +1,7 @@
+namespace MibeTo.Mobile.Framework
+{
+    public interface IFilter
+    {
+        bool Match(Wine w);
+    }
+}

@@ -1,0 +1,4 @@
+namespace MibeTo.Mobile.Framework
+{
+    public delegate void MisMatchVersionEventHandler(object sender, MisMatchVersionEventArgs e);
+}

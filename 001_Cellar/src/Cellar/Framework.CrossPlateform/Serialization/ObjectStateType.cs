@@ -1,0 +1,10 @@
+namespace MibeTo.Mobile.Framework
+{
+    public enum ObjectState : byte
+    {
+        None,
+        New,
+        Update,
+        Delete
+    }
+}

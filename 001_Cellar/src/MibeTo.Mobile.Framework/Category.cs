@@ -1,0 +1,24 @@
+namespace MibeTo.Mobile.Framework
+{
+	/// <summary>
+	/// Category type object. Use to determine wine category
+	/// </summary>
+	public class Category:BaseItem
+	{
+		internal Category(){}
+		public override ObjectType ObjectType
+		{
+			get {return ObjectType.Category;}
+		}
+		private static Category m_empty=new Category();
+		static internal Category Empty
+		{
+			get
+			{
+				m_empty.SetSystemUID("0000");
+				m_empty.Name=" ";
+				return m_empty;
+			}
+		}
+	}
+}

@@ -1,0 +1,21 @@
+namespace MibeTo.Mobile.Framework
+{
+	public class BottleType : BaseItem
+	{
+		internal BottleType(){}
+		public override ObjectType ObjectType
+		{
+			get {return ObjectType.BottleType;}
+		}
+		private static BottleType m_empty=new BottleType();
+		static internal BottleType Empty
+		{
+			get 
+			{
+				m_empty.SetSystemUID("0000");
+				m_empty.Name=" ";
+				return m_empty;
+			}
+		}
+	}
+}

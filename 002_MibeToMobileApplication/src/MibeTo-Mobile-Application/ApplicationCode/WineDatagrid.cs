@@ -1,0 +1,67 @@
+namespace MibeTo.Mobile.Application
+{
+	public class WineDatagrid : System.Windows.Forms.DataGrid
+	{
+        private const string END_LINE = "\n";
+        private const string WORDS_ = "\"";
+        private const string SEPARATOR = ";";
+        private const int WM_KEYDOWN = 0x100;
+
+        public event BaseObjectEventHandler BaseObjectSelect;
+
+        public bool m_isRowFullSelect = false;
+
+		internal WineDatagrid()
+		{
+		}
+
+        protected virtual void OnBaseObjectSelect(BaseObjectEventArgs e)
+        {
+            if (BaseObjectSelect != null)
+            {
+                this.BaseObjectSelect(this, e);
+            }
+        }
+
+		public void UserInit()
+		{
+			this.LoadGridStyle();
+		}
+
+		private void LoadGridStyle()
+		{
+        }
+
+        protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+
+            System.Windows.Forms.DataGrid.HitTestInfo h = this.HitTest(e.X, e.Y);
+            if (h.Type == System.Windows.Forms.DataGrid.HitTestType.RowHeader)
+            {
+                this.OnBaseObjectSelect(new BaseObjectEventArgs(null));
+            }
+            else if (h.Type == System.Windows.Forms.DataGrid.HitTestType.ColumnHeader)
+            {
+                System.Data.DataTable table = (System.Data.DataTable)this.DataSource;
+                System.Data.DataView viewer = table.DefaultView;
+
+                string columnName = this.GetColumnName(h.Column);
+                if (viewer.Sort == columnName)
+                {
+                    viewer.Sort = columnName + " DESC";
+                }
+                else
+                {
+                    viewer.Sort = columnName;
+                }
+            }
+        }
+
+        private string GetColumnName(int index)
+        {
+            return TableStyles[0].GridColumnStyles[index].MappingName;
+
+        }
+	}
+}

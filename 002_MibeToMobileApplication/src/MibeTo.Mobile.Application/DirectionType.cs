@@ -1,0 +1,8 @@
+namespace MibeTo.Mobile.Application
+{
+    public enum DirectionType
+    {
+        Default = 0,
+        Opposite = 1,
+    }
+}

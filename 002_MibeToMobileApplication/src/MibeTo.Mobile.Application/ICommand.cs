@@ -1,0 +1,7 @@
+namespace MibeTo.Mobile.Application
+{
+    public interface ICommand
+    {
+        void Execute();
+    }
+}

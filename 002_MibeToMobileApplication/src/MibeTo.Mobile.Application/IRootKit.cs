@@ -1,0 +1,8 @@
+namespace MibeTo.Mobile.Application
+{
+    internal interface IRootKit
+    {
+        void OnInitialize(IApplication application);
+        void OnUnInitialize();
+    }
+}

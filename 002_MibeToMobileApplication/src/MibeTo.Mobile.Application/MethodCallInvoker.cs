@@ -1,0 +1,4 @@
+namespace MibeTo.Mobile.Application
+{
+    public delegate void MethodCallInvoker(object[] o);
+}

@@ -1,0 +1,15 @@
+namespace MibeTo.Mobile.Application
+{
+    public enum RendererMode
+    {
+        /// <summary>
+        /// Render for window display
+        /// </summary>
+        Window,
+
+        /// <summary>
+        /// Render for wine select dialog
+        /// </summary>
+        Select,
+    }
+}

@@ -1,0 +1,4 @@
+namespace MibeTo.Mobile.Application
+{
+    public delegate void WindowEventHandler(object sender, WindowEventArgs e);
+}

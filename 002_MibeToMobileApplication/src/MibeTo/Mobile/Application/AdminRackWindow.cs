@@ -1,0 +1,96 @@
+using System.Windows.Forms;
+
+namespace MibeTo.Mobile.Application
+{
+	public class AdminRackWindow:IAdminRackWindow
+	{
+		public WindowType Type
+		{
+			get	{return WindowType.AdminRack;}
+		}
+
+		private IApplication m_application = null;
+
+		private Framework.Rack m_workingRack = null;
+
+		internal AdminRackWindow(IApplication application)
+		{
+			m_application = application;
+		}
+
+		public string Caption
+		{
+			get	{return "__";}
+		}
+
+		public void SetWorkingRack(Framework.Rack rack)
+		{
+			m_workingRack = rack;
+		}
+
+		public event System.EventHandler CommandChange;
+		internal virtual void Fire_CommandChange()
+		{
+			if(CommandChange != null)
+				CommandChange(this,System.EventArgs.Empty);
+		}
+
+		public WindowCommand[] GetCommands()
+		{
+			return null;
+		}
+
+		public DialogResult ShowDialog()
+		{
+			MibeTo.Mobile.Application.Layer.AdminRackPage dlg = new Layer.AdminRackPage(m_application);
+			DialogResult result = dlg.ShowDialog();
+			dlg.Dispose();
+			dlg = null;
+			return result;	
+		}
+
+		public event System.EventHandler _Close;
+		internal virtual void Fire_Close()
+		{
+			if(_Close != null)
+				_Close(this,System.EventArgs.Empty);
+		}
+
+		public event System.EventHandler Activate;
+		internal virtual void FireActivate()
+		{
+			if(Activate != null)
+				Activate(this,System.EventArgs.Empty);
+		}
+
+		public event System.EventHandler Load;
+		internal virtual void FireLoad()
+		{
+			if(Load != null)
+				Load(this,System.EventArgs.Empty);
+		}
+
+		public IApplication Application
+		{get{return m_application;}}
+
+		#region Non necessary IWindow
+
+		public void Show()
+		{
+			throw new System.NotSupportedException();
+		}
+
+		public void Close()
+		{
+			throw new System.NotSupportedException();
+		}
+
+		public void OnCommand(byte command)
+		{
+			throw new System.NotSupportedException();
+		}
+		#endregion
+
+
+	} // class AdminRackWindow
+}
