@@ -8,6 +8,9 @@ namespace MibeTo.Mobile.Framework {
 		private byte[] m_bytes;
 		private int m_position;
 
+		// Page de code mono-octet de l'appareil : un caractère = un octet
+		internal static readonly System.Text.Encoding Encoding = System.Text.Encoding.GetEncoding(1252);
+
 		#endregion
 
 		#region Constructors
@@ -44,7 +47,7 @@ namespace MibeTo.Mobile.Framework {
 		}
 
 		public void Write(string value) {
-			Write(System.Text.Encoding.Default.GetBytes(value));
+			Write(Encoding.GetBytes(value));
 		}
 
 		public void Write(bool value) {
@@ -83,7 +86,7 @@ namespace MibeTo.Mobile.Framework {
 		#region Internal Readers
 
 		public string GetString(int chars) {
-			string result = System.Text.Encoding.Default.GetString(m_bytes, m_position, chars);
+			string result = Encoding.GetString(m_bytes, m_position, chars);
 			m_position += chars;
 			return result.Trim();
 		}

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using MibeTo.Mobile.Framework;
-using MibeTo.Mobile.Framework.Platform;
 using System.Drawing;
 
 namespace MibeTo.Mobile.Application

@@ -7,7 +7,8 @@ namespace MibeTo.Mobile.Framework
 	{
 		Add = 0,
 		Remove = 1,
-		Update = 2
+		Update = 2,
+		Insert = Add
 	}
 
 	

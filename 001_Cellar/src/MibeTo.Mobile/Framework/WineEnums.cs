@@ -9,7 +9,9 @@ namespace MibeTo.Mobile.Framework
 		Weak = 2,
 		Average = 3,
 		Strong = 4,
-		VeryStrong = 5
+		VeryStrong = 5,
+
+		none = None, veryLow = VeryWeak, low = Weak, average = Average, strong = Strong, veryStrong = VeryStrong
 	}
 
 	public enum CarafageType : byte
@@ -22,7 +24,9 @@ namespace MibeTo.Mobile.Framework
 		Four = 6,
 		Six = 7,
 		Twelve = 8,
-		TwentyFour = 9
+		TwentyFour = 9,
+
+		none = Zero, half = Half, one = One, two = Two, three = Three, four = Four, six = Six, twelve = Twelve, twentFour = TwentyFour
 	}
 
 	public enum ColorType : byte
@@ -36,7 +40,10 @@ namespace MibeTo.Mobile.Framework
 		ReserveForFutureUse2 = 7,
 		ReserveForFutureUse3 = 8,
 		ReserveForFutureUse4 = 9,
-		ReserveForFutureUse5 = 10
+		ReserveForFutureUse5 = 10,
+		Unknown = 4,
+
+		Rosé = Rosy, Rose = Rosy, Champagne = Yellow, Liqueur = LiqueurLike, Liquoreux = LiqueurLike, Others = Misc, None = Unknown
 	}
 
 	public enum ComplexityType : byte
@@ -48,7 +55,9 @@ namespace MibeTo.Mobile.Framework
 		Subtle = 4,
 		Elegant = 5,
 		Raced = 6,
-		Refined = 7
+		Refined = 7,
+
+		none = None, ordinary = Ordinary, simple = Simple, fine = Fin, subtle = Subtle, elegant = Elegant, race = Raced, refined = Refined
 	}
 
 	public enum DominantType : byte
@@ -58,7 +67,9 @@ namespace MibeTo.Mobile.Framework
 		VeryAcid = 2,
 		Acid = 3,
 		Marrowy = 4,
-		VeryMarrowy = 5
+		VeryMarrowy = 5,
+
+		none = None, balanced = Balanced, verySour = VeryAcid, sour = Acid, soft = Marrowy, verySoft = VeryMarrowy
 	}
 
 	[Flags]

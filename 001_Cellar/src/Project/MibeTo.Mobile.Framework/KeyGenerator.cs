@@ -36,10 +36,10 @@ namespace MibeTo.Mobile.Framework
 		/// <returns>Integer</returns>
 		internal static int Current(string key)
 		{
-			int nPos=1;
+			int nPos=0;
 			for(int i=0; i<key.Length; i++)
 			{
-				nPos = nPos * ( ((byte)key[i]) - FIRST_CHAR + 1 );
+				nPos = nPos * (LAST_CHAR - FIRST_CHAR + 1) + ( ((byte)key[i]) - FIRST_CHAR );
 			}
 
 			return nPos;

@@ -8,7 +8,7 @@ namespace MibeTo.Mobile.Framework
 	/// </summary>
 	public class Note : BaseObject, IIndexContainer
 	{
-		private string m_wineUid = string.Empty;
+		private string m_wineUid = "0000";
 		private DateTime m_creationTime = DateTime.Now;
 		private DateTime m_updatedTime = DateTime.Now;
 		private string m_name = string.Empty;
@@ -324,7 +324,7 @@ namespace MibeTo.Mobile.Framework
 				{
 					return null;
 				}
-				Wine item = (Wine)Cellar.Get(ObjectType.Wine, m_wineUid);
+				Wine item = (Wine)Cellar.Get((ushort)ObjectType.Wine, m_wineUid);
 				return item;
 			}
 			set

@@ -1,4 +1,3 @@
-using MibeTo.Mobile.Presenters;
 using System.Windows.Forms;
 
 namespace MibeTo.Mobile.Application

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Image = System.Drawing.Image;
 using System.Windows.Forms;
 using System.Collections;
 using MibeTo.Mobile.Framework;

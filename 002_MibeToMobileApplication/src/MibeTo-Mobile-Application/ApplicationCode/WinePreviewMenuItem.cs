@@ -2,9 +2,9 @@ namespace MibeTo.Mobile.Application
 {
 	public class WinePreviewMenuItem : System.Windows.Forms.MenuItem
 	{
-		private MibeTo.Mobile.Application.Component.IWinePreview m_preview = null;
+		private MibeTo.Mobile.Application.IWinePreview m_preview = null;
 
-		internal WinePreviewMenuItem(MibeTo.Mobile.Application.Component.IWinePreview preview)
+		internal WinePreviewMenuItem(MibeTo.Mobile.Application.IWinePreview preview)
 		{
 			m_preview = preview;
 
@@ -12,7 +12,7 @@ namespace MibeTo.Mobile.Application
 			this.Checked = true;
 		}
 
-		public MibeTo.Mobile.Application.Component.IWinePreview WinePreview
+		public MibeTo.Mobile.Application.IWinePreview WinePreview
 		{
 			get
 			{

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Image = System.Drawing.Image;
 using System.Collections;
 using System.Windows.Forms;
 

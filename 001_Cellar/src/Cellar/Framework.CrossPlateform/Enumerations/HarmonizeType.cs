@@ -17,6 +17,10 @@ namespace MibeTo.Mobile.Framework
         Balanced,
 
         /// "Parfaitement"
-        Harmonious
+        Harmonious,
+
+        // Noms utilisés par le code
+        none = None, unbalanced = Unbalanced, poorlyBalanced = LittleBbalanced, balanced = RatherBalancedWell,
+        veryBalanced = Balanced, harmonius = Harmonious
     }
 }

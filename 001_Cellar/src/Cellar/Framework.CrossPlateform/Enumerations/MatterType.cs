@@ -8,6 +8,8 @@ namespace MibeTo.Mobile.Framework
         Average,
         Beautiful,
         Strong,
-        TooStrong
+        TooStrong,
+
+        none = None, missing = Miss, low = Weak, average = Average, nice = Beautiful, strong = Strong, veryStrong = TooStrong
     }
 }

@@ -71,7 +71,18 @@ namespace MibeTo.Mobile.Framework
         InternalCuvee = 1071,
 
         /// External assembly
-        Assembly
+        Assembly,
+
+        // Noms utilisés par le code
+        NONE = Unknow, Row = Unknow, Storage = Unknow,
+        WineProviders = PurchaseSales, Purchase = PurchaseSales,
+        WineCuvee = Assembly,
+        Appellation = Name, AppellationOrigine = Name,
+        Cepage = TypeOfWine, GrapeVariety = TypeOfWine,
+        Bottle = BottleType,
+        Classement = Classification, Ranking = Classification,
+        Region = Area,
+        Supplier = Provider
     }
 
 }

@@ -35,6 +35,10 @@ namespace MibeTo.Mobile.Framework
         Honey,
 
         /// Animal
-        Animal
+        Animal,
+
+        // Noms utilisés par le code
+        none = None, plant = Vegetable, floral = Floral, fruity = Fruity, spicy = Spiced, wooden = Timbered,
+        empyreumatic = Empyreumatic, mineral = Mineral, barmy = Fermentaire, chemical = Chemical, honey = Honey, animal = Animal
     }
 }

@@ -10,6 +10,9 @@ namespace MibeTo.Mobile.Framework
         Expressive,
         Bouquete,
         Developed,
-        Intense
+        Intense,
+
+        none = None, weak = Weak, discreet = Discrete, moderate = Moderate, aromatic = Aromatic,
+        expressive = Expressive, perfumed = Bouquete, developed = Developed, intense = Intense
     }
 }

@@ -32,7 +32,11 @@ namespace MibeTo.Mobile.Framework
         Framed = 9,
 
         /// Très corsé et tannique
-        Enormous = 10
+        Enormous = 10,
+
+        // Noms utilisés par le code
+        none = None, veryThin = Fluet, thin = Thin, narrow = Narrow, slim = Slender, light = Light,
+        full = Packed, obese = Corpulent, vigorous = Robust, framed = Framed, huge = Enormous
 
     }
 }

@@ -59,7 +59,13 @@ namespace MibeTo.Mobile.Framework
         MahoganyTree,
 
         /// Brun
-        Brown
+        Brown,
+
+        // Noms utilisés par le code
+        none = None, Habitual = YellowGreen, Paille = YellowStraw, Dore = HoweverBlade, OrJaune = YellowGold,
+        Mordore = OldGold, Ambre = Amber, Fonce = DarkAmber, Brunatre = RussetRed, BrouNoix = BrouOfNut,
+        Violace = Purple, Pourpre = Crimson, Grenat = Garnet, Rubis = Ruby, Vermillon = Vermilion,
+        Brique = Brick, Acajou = MahoganyTree, Brune = Brown
     }
 
 }

@@ -9,6 +9,8 @@ namespace MibeTo.Mobile.Framework
         Supported,
         Sunk,
         Deep,
-        Intense
+        Intense,
+
+        none = None, weak = Weak, delicate = Light, clear = Clear, supported = Supported, dark = Sunk, deep = Deep, intense = Intense
     }
 }

@@ -8,6 +8,10 @@ namespace MibeTo.Mobile.Framework
         Add,
 
         /// Remove
-        Remove
+        Remove,
+
+        // Noms utilisés par le code
+        Added = Add, ADDED = Add, Append = Add, DigitalCreate = Add, Etch = Add, Update = Add,
+        Deleted = Remove, REMOVED = Remove, Delete = Remove, DigitalDelete = Remove, Restock = Remove
     }
 }

@@ -6,7 +6,12 @@ namespace MibeTo.Mobile.Framework
         BothLetter = 2,
         BothNumeric = 4,
         LetterOnXNumericOnY = 8,
-        NumericOnXLetterOnY = 16
+        NumericOnXLetterOnY = 16,
+
+        Aa = BothLetter, LetterXandLetterY = BothLetter, LeftToRight = BothLetter,
+        II = BothNumeric, NumericXandNumericY = BothNumeric, BottomToTop = BothNumeric,
+        AI = NumericOnXLetterOnY, LetterYandNumericX = NumericOnXLetterOnY, RightToLeft = NumericOnXLetterOnY,
+        I = LetterOnXNumericOnY, NumericXandLetterY = LetterOnXNumericOnY, TopToBottom = LetterOnXNumericOnY
     }
 
 }

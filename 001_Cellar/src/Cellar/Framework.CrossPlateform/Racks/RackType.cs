@@ -6,7 +6,13 @@ namespace MibeTo.Mobile.Framework
         HorizontalShiftOnFirstLine = 2,
         HorizontalShiftOnSecondLine = 4,
         VerticalShiftOnFirstLine = 8,
-        VerticalShiftOnSecondLine = 16
+        VerticalShiftOnSecondLine = 16,
+
+        ClassicII = Default,
+        Horizontal = HorizontalShiftOnFirstLine, Superimposed2 = HorizontalShiftOnFirstLine, SerpentineFromLeft = HorizontalShiftOnFirstLine,
+        Horizontal2 = HorizontalShiftOnSecondLine, Superimposed2I = HorizontalShiftOnSecondLine, SerpentineFromRight = HorizontalShiftOnSecondLine,
+        Vertical = VerticalShiftOnFirstLine, Superimposed4 = VerticalShiftOnFirstLine, SerpentineFromTop = VerticalShiftOnFirstLine,
+        Vertical2 = VerticalShiftOnSecondLine, Superimposed4I = VerticalShiftOnSecondLine, SerpentineFromBottom = VerticalShiftOnSecondLine
     }
 
 }

@@ -5,6 +5,11 @@ namespace MibeTo.Mobile.Framework
         None,
         New,
         Update,
-        Delete
+        Delete,
+
+        Editing = Update,
+        Mark = 4,
+        Borrowed = 5,
+        Empty = 6
     }
 }

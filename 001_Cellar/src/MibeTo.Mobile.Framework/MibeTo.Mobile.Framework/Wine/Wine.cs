@@ -1030,11 +1030,12 @@ namespace MibeTo.Mobile.Framework
 
 		public override void Save()
 		{
+			bool deleted = (this.State == ObjectState.Delete);
 			base.Save();
 			InternalCuvee.SetParent(this);
-			if ((this.State == ObjectState.Delete) && (this.InternalCuvee.State == ObjectState.New))
+			if (deleted && (this.InternalCuvee.State == ObjectState.New))
 				return;
-			if ((this.State == ObjectState.Delete) && (this.InternalCuvee.State != ObjectState.New))
+			if (deleted && (this.InternalCuvee.State != ObjectState.New))
 			{
 				InternalCuvee.SetState(ObjectState.Delete);
 				InternalCuvee.Save();

@@ -13,7 +13,7 @@ namespace MibeTo.Mobile.Framework
 
 		internal ImageSync(SyncClient client) : base(client)
 		{
-			path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\";
+			path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\";
 		}
 
 		public override Message SendMessage()

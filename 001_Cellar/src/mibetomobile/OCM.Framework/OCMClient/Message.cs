@@ -79,7 +79,7 @@ namespace MibeTo.Mobile.Framework
 			if (value == null)
 				throw new ArgumentNullException("value");
 			
-			Append(System.Text.Encoding.Default.GetBytes(value));
+			Append(BytesManager.Encoding.GetBytes(value));
 		}
 
 		public void AppendFloat(ushort value)
@@ -150,7 +150,7 @@ namespace MibeTo.Mobile.Framework
 
 		public string GetString(int chars, bool moveOffset)
 		{
-			string ret = System.Text.Encoding.Default.GetString(m_data, m_offset, chars);
+			string ret = BytesManager.Encoding.GetString(m_data, m_offset, chars);
 			if (moveOffset)
 				m_offset += chars;
 			return ret.Trim();

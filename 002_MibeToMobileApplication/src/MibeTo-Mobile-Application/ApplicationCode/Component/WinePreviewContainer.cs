@@ -2,7 +2,7 @@ namespace MibeTo.Mobile.Application.Component
 {
 	public class WinePreviewContainer : System.Windows.Forms.Control
     {
-		private MibeTo.Mobile.Application.Component.IWinePreview m_preview = null;
+		private MibeTo.Mobile.Application.IWinePreview m_preview = null;
 		private MibeTo.Mobile.Framework.RackItem m_item = null;
 
 		internal WinePreviewContainer()
@@ -10,7 +10,7 @@ namespace MibeTo.Mobile.Application.Component
 			
 		}
 
-		public MibeTo.Mobile.Application.Component.IWinePreview WinePreview
+		public MibeTo.Mobile.Application.IWinePreview WinePreview
 		{
 			get
 			{

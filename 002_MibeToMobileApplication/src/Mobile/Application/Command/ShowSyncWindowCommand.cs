@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using MibeTo.Mobile.Framework;
-using MibeTo.Mobile.Application.Window;
 using MibeTo.Mobile.Application.Component;
 
 namespace MibeTo.Mobile.Application

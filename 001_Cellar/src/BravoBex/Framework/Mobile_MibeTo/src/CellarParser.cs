@@ -102,6 +102,18 @@ namespace MibeTo.Mobile.Framework
 				return false;
 			}
 
+			// Link Wine/note - table index
+			else if (recordHeader.Code == (ushort)ObjectType.Note)
+			{
+				Index note = new Index();
+				note.PrimaryKey = m_dr.ReadKey(offset);
+				note.ForeignKey = m_dr.ReadKey(offset + 9);
+				note.Offset = offset;
+
+				Cellar.AddToTableIndex(recordHeader.Code, note);
+				return false;
+			}
+
 			// Image direct load
 			else if (recordHeader.Code == (ushort)ObjectType.ImageHeader)
 			{

@@ -101,6 +101,18 @@ namespace MibeTo.Mobile.Application
 			base.Dispose(true);
 		}
 	
+		public override void Reset()
+		{
+			this.m_color.Dispose();
+			this.m_color = new CHOOSECOLOR();
+		}
+
+		protected override bool RunDialog(IntPtr hwndOwner)
+		{
+			this.m_color.hwndOwner = hwndOwner;
+			return ChooseColor(this.m_color);
+		}
+
 		public DialogResult ShowDialog()
 		{
 			if(ChooseColor(this.m_color))

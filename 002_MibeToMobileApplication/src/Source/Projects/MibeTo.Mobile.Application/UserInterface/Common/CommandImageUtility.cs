@@ -1,6 +1,7 @@
 using MibeTo.Mobile.Framework;
 using System;
 using System.Drawing;
+using Image = System.Drawing.Image;
 using System.Collections;
 using System.Windows.Forms;
 using Microsoft.WindowsCE.Forms;

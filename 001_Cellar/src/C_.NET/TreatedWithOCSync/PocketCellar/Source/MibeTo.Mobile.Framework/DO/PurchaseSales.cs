@@ -94,7 +94,7 @@ namespace MibeTo.Mobile.Framework
 				}
 				else
 				{
-					Wine w = (Wine)this.Cellar.Get(ObjectType.Wine, m_wineUid);
+					Wine w = (Wine)this.Cellar.Get((ushort)ObjectType.Wine, m_wineUid);
 					if(w == null)
 						m_wineUid = "0000";
 
@@ -189,7 +189,7 @@ namespace MibeTo.Mobile.Framework
 				}
 				else
 				{
-					Provider pr = (Provider)this.Cellar.Get(ObjectType.Provider, m_providerUid);
+					Provider pr = (Provider)this.Cellar.Get((ushort)ObjectType.Provider, m_providerUid);
 					if(pr == null)
 					{
 						pr = Provider.Empty;

@@ -101,7 +101,7 @@ namespace MibeTo.Mobile.Framework
 				else
 				{
 					if(m_wine == null)
-						m_wine = (Wine)this.Cellar.Get(ObjectType.Wine, m_wineUid);
+						m_wine = (Wine)this.Cellar.Get((ushort)ObjectType.Wine, m_wineUid);
 
 					return m_wine;
 				}

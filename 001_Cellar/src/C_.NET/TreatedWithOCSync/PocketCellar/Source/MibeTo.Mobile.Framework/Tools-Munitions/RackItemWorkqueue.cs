@@ -178,7 +178,7 @@ namespace MibeTo.Mobile.Framework
 		/// </summary>
 		public ObjectCollection GetRacks()
 		{
-			ObjectCollection oc = new ObjectCollection(ObjectType.Rack);
+			ObjectCollection oc = new ObjectCollection((ushort)ObjectType.Rack);
 			
 			for(int i = 0;i<m_list.Count;i++)
 			{
@@ -198,7 +198,7 @@ namespace MibeTo.Mobile.Framework
 		/// <param name="rack">Rangement contenant les emplacements</param>
 		public ObjectCollection GetAt(Rack rack)
 		{
-			ObjectCollection oc = new ObjectCollection(ObjectType.RackItem);
+			ObjectCollection oc = new ObjectCollection((ushort)ObjectType.RackItem);
 			for(int i = 0;i<m_list.Count;i++)
 			{
 				RackItemWorkqueueItem rwi = (RackItemWorkqueueItem)m_list[i];

@@ -1,0 +1,6 @@
+namespace MibeTo.Mobile.Application
+{
+    public interface IAdminLegendWindow : IDialogWindow
+    {
+    }
+}

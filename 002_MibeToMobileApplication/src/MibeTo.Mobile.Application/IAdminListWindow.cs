@@ -1,0 +1,6 @@
+namespace MibeTo.Mobile.Application
+{
+    public interface IAdminListWindow : IDialogWindow
+    {
+    }
+}
