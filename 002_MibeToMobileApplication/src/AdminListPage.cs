@@ -45,7 +45,7 @@ namespace MibeTo.Mobile.Application.Layer
 			otCombo = new Component.ObjectTypeComboBox();
 			otCombo.Location = new Point(90, 10);
 			otCombo.Width = this.Width - 110;
-			otCombo.Font = MibeTo.Mobile.Application.Layer.Utility.GetThemeFontRegular();
+			otCombo.Font = Utility.GetThemeFontRegular();
 			otCombo.SelectedIndexChanged += new EventHandler(otCombo_SelectedIndexChanged);
 
 			container = new Panel();
@@ -109,7 +109,7 @@ namespace MibeTo.Mobile.Application.Layer
 
 		private void SetActiveControl()
 		{
-			if (otCombo.Selected == ObjectTypeCode.Grape || otCombo.Selected == ObjectTypeCode.House) 
+			if (otCombo.Selected == Framework.ObjectType.Provider || otCombo.Selected == Framework.ObjectType.Owner) 
 			{
 				m_contactEditor.Type = otCombo.Selected;
 				m_baseEditor.Visible = false;
@@ -135,7 +135,7 @@ namespace MibeTo.Mobile.Application.Layer
 			m_baseEditor.Size = container.Size;
 			m_contactEditor.Size = container.Size;
 			otCombo.Width = this.Width - 110;
-			if (otCombo.Selected == ObjectTypeCode.Grape || otCombo.Selected == ObjectTypeCode.House) 
+			if (otCombo.Selected == Framework.ObjectType.Provider || otCombo.Selected == Framework.ObjectType.Owner) 
 			{
 				if (inputPanel1.Enabled) 
 				{

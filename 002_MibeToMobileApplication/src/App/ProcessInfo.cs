@@ -3,6 +3,7 @@ using System;
 namespace MibeTo.Mobile.Application
 {
 
+	[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
 	public class ProcessInfo
 	{
 		public System.IntPtr hProcess ;

@@ -13,6 +13,13 @@ namespace MibeTo.Mobile.Application
 
         protected Font Font;
 
+        protected DefaultWinePreview(string name, int width, int height)
+        {
+            m_name = name;
+            m_size = new Size(width, height);
+            Font = new Font("Tahoma", 8.25f, FontStyle.Regular);
+        }
+
         #region IWinePreview Membres
 
         public Size GetSize()

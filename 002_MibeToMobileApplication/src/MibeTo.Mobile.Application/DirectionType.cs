@@ -4,5 +4,6 @@ namespace MibeTo.Mobile.Application
     {
         Default = 0,
         Opposite = 1,
+        Equal = Default,
     }
 }

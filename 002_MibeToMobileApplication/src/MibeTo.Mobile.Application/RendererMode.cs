@@ -11,5 +11,7 @@ namespace MibeTo.Mobile.Application
         /// Render for wine select dialog
         /// </summary>
         Select,
+
+        Display = Window,
     }
 }

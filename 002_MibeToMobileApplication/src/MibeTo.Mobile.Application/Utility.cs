@@ -79,6 +79,21 @@ namespace MibeTo.Mobile.Application
         private static extern void SipShowIM(uint dwFlag);
 
         /// <summary>
+        /// Scales a pixel offset to the screen density (96 dpi = unchanged)
+        /// </summary>
+        internal static int ScaleX(int x)
+        {
+            using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+                return (int)(x * g.DpiX / 96f);
+        }
+
+        internal static int ScaleY(int y)
+        {
+            using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
+                return (int)(y * g.DpiY / 96f);
+        }
+
+        /// <summary>
         /// Shows a warning message
         /// </summary>
         /// <param name="message">Message to display</param>

@@ -48,5 +48,7 @@ namespace MibeTo.Mobile.Application
         Sync,
 
         AdminLegends,
+
+        WineEditor = Wine,
     }
 }

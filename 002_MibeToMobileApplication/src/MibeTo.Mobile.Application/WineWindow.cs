@@ -23,6 +23,8 @@ namespace MibeTo.Mobile.Application
         private bool isDeleting = false;
         private ContextMenu m_menu = null;
 
+        private enum CommandList : byte { Save = 16, Delete, Tab }
+
         #region General Stuff
 
         internal WineWindow(IApplication application, Wine wine)

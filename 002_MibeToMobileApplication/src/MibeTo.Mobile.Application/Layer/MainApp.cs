@@ -144,6 +144,7 @@ namespace MibeTo.Mobile.Application.Layer
 		{
 			panelContainer.Size = new Size(Width, GetContainerHeight());
 			tabHostControl.Size = panelContainer.Size;
+			Utility.AvailableSize = tabHostControl.DisplayRectangle.Size;
 			int width = Width;
 			
 			cmdClose.Location = new Point(width - 20, 8);
@@ -246,6 +247,7 @@ namespace MibeTo.Mobile.Application.Layer
 		public MainApp(IApplication application)
 		{				
 			InitializeComponent();
+			Utility.LineColor = lblTitle.ForeColor;
 
 			Resize += new EventHandler(MainApp_Resize);
 

@@ -197,7 +197,7 @@ namespace MibeTo.Mobile.Application.Layer
 
 					m_application.Open(filePath);
 
-					m_client = m_application.ActiveCellar.GetSyncEngine(this.txtServer.Text, PORT, SynchronisationType.SendAndReceive);
+					m_client = m_application.ActiveCellar.GetSyncEngine(this.txtServer.Text, PORT, SynchronisationType.Complete);
 
 					// close the opened dialog.
 					while (m_application.Windows.Count > 1) 
@@ -208,15 +208,15 @@ namespace MibeTo.Mobile.Application.Layer
 			} 
 			else if (this.comboBox1.SelectedIndex == 1)
 			{
-				m_client = m_application.ActiveCellar.GetSyncEngine(this.txtServer.Text, PORT, SynchronisationType.SendOnly);
+				m_client = m_application.ActiveCellar.GetSyncEngine(this.txtServer.Text, PORT, SynchronisationType.PartialUpdate);
 			} 
 			else if (this.comboBox1.SelectedIndex == 2)
 			{
-				m_client = m_application.ActiveCellar.GetSyncEngine(this.txtServer.Text, PORT, SynchronisationType.SendAndReceive);
+				m_client = m_application.ActiveCellar.GetSyncEngine(this.txtServer.Text, PORT, SynchronisationType.CompleteUpdate);
 			} 
 			else if (this.comboBox1.SelectedIndex == 3)
 			{
-				m_client = m_application.ActiveCellar.GetSyncEngine(this.txtServer.Text, PORT, SynchronisationType.All);
+				m_client = m_application.ActiveCellar.GetSyncEngine(this.txtServer.Text, PORT, SynchronisationType.Image);
 			}
 
 			// in case the CLOSE message box cancel.

@@ -69,6 +69,7 @@ namespace MibeTo.Mobile.Application
 			m_list.Add(new NewPreview2());
 
 			m_list.Add(new WPNew1());
+			m_list.Add(new WPGeographicalText());
 			m_list.Add(new WPNone());
 
 		}

@@ -35,6 +35,7 @@ namespace MibeTo.Mobile.Application
 					m.Click += new EventHandler(menu_Click);
 				}
 				Restore();
+				CheckMenuItems();
 			}
 			else
 			{
@@ -117,6 +118,13 @@ namespace MibeTo.Mobile.Application
 
 		private void CheckMenuItems()
 		{
+			MenuItem menu = ((OCApplication)this.Application).MenuManager.Renderers;
+			ICellarRenderer current = ((OCApplication)this.Application).CellarRendererManager.Selected;
+			for (int i=0; i < menu.MenuItems.Count; i++)
+			{
+				MibeTo.Mobile.Application.Component.CellarRendererMenuItem item = (MibeTo.Mobile.Application.Component.CellarRendererMenuItem)menu.MenuItems[i];
+				item.Checked = (item.Renderer == current);
+			}
 		}
 
 		private void CellarRendererManager_Change(object sender, EventArgs e)

@@ -172,14 +172,14 @@ namespace MibeTo.Mobile.Application
 								// Valid Uid
 								Framework.BaseObject objectToReplace=null;
 								if(reader.GetAttribute("T") == "W")
-									objectToReplace = this.Application.ActiveCellar.Get(Framework.OCItem.WINE,reader.GetAttribute("Uid"));
+									objectToReplace = this.Application.ActiveCellar.Get((ushort)Framework.ObjectType.Wine,reader.GetAttribute("Uid"));
 								else if(reader.GetAttribute("T") == "R")
-									objectToReplace = this.Application.ActiveCellar.Get(Framework.OCItem.RACK,reader.GetAttribute("Uid"));
+									objectToReplace = this.Application.ActiveCellar.Get((ushort)Framework.ObjectType.Rack,reader.GetAttribute("Uid"));
 								if(objectToReplace != null)
 								{
 									// Get window
 									IWindow window = null;
-									if(objectToReplace.ObjectType == Framework.OCItem.RACK)
+									if(objectToReplace.ObjectType == Framework.ObjectType.Rack)
 									{
 										window = this.Application.GetWindow(WindowType.Rack);
 										((IRackWindow)window).Rack = (Framework.Rack)objectToReplace;

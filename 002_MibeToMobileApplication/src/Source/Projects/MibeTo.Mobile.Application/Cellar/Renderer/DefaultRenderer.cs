@@ -405,6 +405,49 @@ namespace MibeTo.Mobile.Application
 		}
 
 		/// <summary>
+		/// Dessine un item en perspective : la face avant suit les règles de l'item carré,
+		/// le dessus et le côté donnent la profondeur.
+		/// </summary>
+		/// <param name="g">Zone de dessin</param>
+		/// <param name="r">Position de l'item</param>
+		/// <param name="row">rangee de l'item</param>
+		/// <param name="column">colonne de l'item</param>
+		protected void DrawPerspectiveItem( Graphics g, Rectangle r, byte row, byte column )
+		{
+			DrawSquareItem( g, DrawPerspectiveDepth( g, r, row, column ), row, column );
+		}
+
+		/// <summary>
+		/// Illustration du rendu item en perspective pour la selection du vin
+		/// </summary>
+		protected void DrawPerspectiveSelectionItem( Graphics g, Rectangle r, byte row, byte column )
+		{
+			DrawSquareSelectionItem( g, DrawPerspectiveDepth( g, r, row, column ), row, column );
+		}
+
+		/// <summary>
+		/// Dessine le dessus et le côté de l'item et retourne sa face avant
+		/// </summary>
+		private Rectangle DrawPerspectiveDepth( Graphics g, Rectangle r, byte row, byte column )
+		{
+			int depth = r.Width / FACTOR;
+			Rectangle front = new Rectangle( r.X, r.Y + depth, r.Width - depth, r.Height - depth );
+
+			if ( m_rack.Get(column, row) != null )
+			{
+				Point[] top = { new Point(front.X, front.Y), new Point(front.X + depth, r.Y), new Point(r.Right, r.Y), new Point(front.Right, front.Y) };
+				Point[] side = { new Point(front.Right, front.Y), new Point(r.Right, r.Y), new Point(r.Right, front.Bottom - depth), new Point(front.Right, front.Bottom) };
+				Pen p = m_cache.GetPen( Color.Gray, 1 );
+
+				g.FillPolygon( m_cache.GetBrush( Color.Gainsboro ), top );
+				g.FillPolygon( m_cache.GetBrush( Color.Silver ), side );
+				g.DrawPolygon( p, top );
+				g.DrawPolygon( p, side );
+			}
+			return front;
+		}
+
+		/// <summary>
 		/// Dessiner toutes les bouteilles d'un item, pour un ITEM de style CARRE
 		/// </summary>
 		/// <param name="g">Canvas</param>

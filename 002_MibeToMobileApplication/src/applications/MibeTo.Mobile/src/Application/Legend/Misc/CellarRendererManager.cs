@@ -105,6 +105,7 @@ namespace MibeTo.Mobile.Application
 			m_list.Add(new SquareRenderer());
 			m_list.Add(new ClimadiffV1Renderer());
 			m_list.Add(new ClimadiffV2Renderer());
+			m_list.Add(new PerspectiveRenderer());
 		}
 
 		/// <summary>
