@@ -50,7 +50,7 @@ namespace MibeTo.Mobile.Application
 
 		public DialogResult ShowDialog()
 		{
-			Layer.SyncPage page = new Layer.SyncPage(m_application);
+			Layer.SyncPage2 page = new Layer.SyncPage2(m_application);
 			DialogResult result = page.ShowDialog();
 			page.Dispose();
 			page = null;

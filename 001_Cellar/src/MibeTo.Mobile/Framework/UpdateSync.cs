@@ -641,6 +641,7 @@ namespace MibeTo.Mobile.Framework
 			if(obj is PurchaseSales)
 			{
 				PurchaseSales p = (PurchaseSales)obj;
+				if(p.Wine == null) return;	// déjà supprimé avec son vin
 				p.Wine.PurchaseWorkqueue.Set(WorkqueueItemType.Remove, p);
 				p.Wine.PurchaseWorkqueue.Apply(false);
 			}
@@ -648,6 +649,7 @@ namespace MibeTo.Mobile.Framework
 			if(obj is Note)
 			{
 				Note n = (Note)obj;
+				if(n.Wine == null) return;	// déjà supprimée avec son vin
 				n.Wine.NoteWorkqueue.Set(WorkqueueItemType.Remove, n);
 				n.Wine.NoteWorkqueue.Apply(false);
 			}

@@ -249,7 +249,8 @@ namespace MibeTo.Mobile.Application.Layer
 				e.Cancel		= (MessageBox.Show("Fermer la fenêtre alors qu'une connexion réseau est active peut engendrer l'instabilité du système.\nSouhaitez-vous continuer ?", "MibeTo", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1) == DialogResult.No);
 			}
 
-			((OCApplication)m_application).Settings.Server = this.txtServer.Text;
+			if (!chkCraddle.Checked)
+				((OCApplication)m_application).Settings.Server = this.txtServer.Text;
 			base.OnClosing (e);
 		}
 

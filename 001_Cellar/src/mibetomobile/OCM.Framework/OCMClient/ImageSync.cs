@@ -13,7 +13,7 @@ namespace MibeTo.Mobile.Framework
 
 		internal ImageSync(SyncClient client) : base(client)
 		{
-			path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + @"\";
+			path = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + Path.DirectorySeparatorChar;
 		}
 
 		public override Message SendMessage()
