@@ -749,7 +749,10 @@ namespace MibeTo.Mobile.Application
                 }
             }
             if (addNullItem)
+            {
                 cb.Items.Insert(0, NullItem.Empty);
+                SelectBaseObject(cb, selected);
+            }
             if (cb.SelectedIndex == -1)
             {
                 if (addNullItem)

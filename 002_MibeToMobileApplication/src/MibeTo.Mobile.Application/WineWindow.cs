@@ -190,7 +190,7 @@ namespace MibeTo.Mobile.Application
         {
             get
             {
-                if (m_wine.State == ObjectState.None)
+                if (m_wine.State == ObjectState.New)
                     return "Nouveau vin";
 
                 if (m_wine.Name.Trim() == string.Empty)
@@ -257,7 +257,7 @@ namespace MibeTo.Mobile.Application
             }
             else if (command == (int)CommandList.Delete)
             {
-                if (m_wine.State == ObjectState.None)
+                if (m_wine.State == ObjectState.New)
                 {
                     Application.ShowMessage("Le vin n'est pas enregistré.",
                     MessageBoxIcon.Information, MessageBoxButtons.OK);
@@ -331,7 +331,7 @@ namespace MibeTo.Mobile.Application
                 if (m_wImage != null && m_wImage.HasChange)
                     return true;
 
-                return m_wGeneral.Changed || m_wine.State == ObjectState.None || 
+                return m_wGeneral.Changed || m_wine.State == ObjectState.New || 
                     m_wine.RackItemWorkqueue.Count > 0 || 
                     m_wine.NoteWorkqueue.Count > 0 || 
                     m_wine.PurchaseWorkqueue.Count > 0 ||

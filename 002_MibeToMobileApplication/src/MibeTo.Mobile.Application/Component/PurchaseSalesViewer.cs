@@ -201,6 +201,12 @@ namespace MibeTo.Mobile.Application.Component {
 			brush2.Dispose();
 		}
 
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			m_lastClick=new Point(e.X, e.Y);
+			base.OnMouseDown (e);
+		}
+
 		protected override void OnClick(EventArgs e)
 		{
 			Point pt=m_lastClick;

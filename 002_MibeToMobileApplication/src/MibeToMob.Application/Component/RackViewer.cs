@@ -211,6 +211,15 @@ namespace MibeTo.Mobile.Application.Component
 
 
 		/// <summary>
+		/// Mémorise la position du clic
+		/// </summary>
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			m_lastClick = new Point(e.X, e.Y);
+			base.OnMouseDown(e);
+		}
+
+		/// <summary>
 		/// Surcharge de OnClick
 		/// </summary>
 		/// <param name="e">EventArgs.</param>

@@ -244,8 +244,8 @@ namespace MibeTo.Mobile.Application.Component
 		{
 			if(m_viewer != null)
 			{
-				m_vScroll.Maximum = m_viewer.Height - Height + 20;
-				m_hScroll.Maximum = m_viewer.Width - Width + 20;
+				m_vScroll.Maximum = Math.Max(0, m_viewer.Height - Height + 20);
+				m_hScroll.Maximum = Math.Max(0, m_viewer.Width - Width + 20);
 				m_vScroll.Value = 0;
 				m_hScroll.Value = 0;
 				m_viewer.Location = new Point(0, 0);

@@ -240,7 +240,8 @@ namespace MibeTo.Mobile.Application.Layer
 
 		private void btnSave_Click(object sender, System.EventArgs e)
 		{
-			DialogResult				= DialogResult.OK;
+			if (EnsureValideQueue())
+				DialogResult				= DialogResult.OK;
 		}
 
 		private void addButton_Click(object sender, System.EventArgs e)

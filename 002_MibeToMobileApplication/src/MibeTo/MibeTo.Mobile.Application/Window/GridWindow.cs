@@ -391,8 +391,11 @@ namespace MibeTo.Mobile.Application
 				
 				m_grid.BaseObjectSelect				-= new BaseObjectEventHandler(m_grid_BaseObjectSelect);
 
-				m_table.BeginInit();
-				m_table.Rows.Clear();
+				if (m_table != null)
+				{
+					m_table.BeginInit();
+					m_table.Rows.Clear();
+				}
 				
 				m_window.Dispose();
 				m_window							= null;
@@ -462,7 +465,8 @@ namespace MibeTo.Mobile.Application
 		/// </summary>
 		public override void Close()
 		{
-			this.m_gridHelper.Save(this.Application.Path + "WineGrid.xml");
+			if (this.m_gridHelper != null)
+				this.m_gridHelper.Save(this.Application.Path + "WineGrid.xml");
 			this.UnRegisterEvents();
 			base.Close();
 		}
