@@ -1,7 +1,11 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using MibeTo.Mobile.Application;
+using MibeTo.Mobile.Application.Component;
 using MibeTo.Mobile.Framework;
 using Xunit;
+using Forms = System.Windows.Forms;
 
 namespace MibeTo.Tests
 {
@@ -9,15 +13,202 @@ namespace MibeTo.Tests
 	public class ProgramStartTests
 	{
 		private readonly RunningProgram p;
-		public ProgramStartTests(RunningProgram program) { p = program; }
+
+		public ProgramStartTests(RunningProgram program)
+		{
+			p = program;
+			p.Run(delegate { p.App.Close(); });
+		}
+
+		private Forms.MenuItem Menu(params string[] path)
+		{
+			return Menu(p, path);
+		}
+
+		/// <summary>The main menu's item at the given path of labels (Fichier, Nouveau, ...).</summary>
+		internal static Forms.MenuItem Menu(RunningProgram q, params string[] path)
+		{
+			Forms.Menu menu = q.App.Main.Menu;
+			foreach (string text in path)
+				menu = menu.MenuItems.Cast<Forms.MenuItem>().First(m => m.Text == text);
+			return (Forms.MenuItem)menu;
+		}
+
+		/// <summary>A tap on one of the program's link labels.</summary>
+		internal static void Tap(Forms.Control link)
+		{
+			link.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(link, new object[] { System.EventArgs.Empty });
+		}
+
+		internal static IEnumerable<T> Find<T>(Forms.Control root) where T : Forms.Control
+		{
+			foreach (Forms.Control c in root.Controls)
+			{
+				if (c is T)
+					yield return (T)c;
+				foreach (T t in Find<T>(c))
+					yield return t;
+			}
+		}
+
+		private static Forms.Control Named(Forms.Control root, string text)
+		{
+			return Find<Forms.Control>(root).First(c => c.Text == text);
+		}
+
+		private static System.Action<Forms.Form> Says(string caption, string text)
+		{
+			return delegate(Forms.Form box)
+			{
+				Assert.Equal(caption, box.Text);
+				Assert.Equal(text, RunningProgram.MessageOf(box));
+				box.DialogResult = Forms.DialogResult.OK;
+			};
+		}
 
 		[Fact]
-		public void Opening_a_cellar_shows_the_visual_cellar_and_home()
+		public void Start_shows_home_with_its_links_and_commands()
 		{
-			p.OpenNewCellar("start");
-			Assert.Equal(2, p.Run(() => p.App.Windows.Count));
-			Assert.Equal(WindowType.Rack, p.Run(() => p.App.ActiveWindow.Type));
-			Assert.True(File.Exists(p.Folder + "helpmobile.htm"));
+			IWindow home = p.Run(() => p.App.ActiveWindow);
+			Assert.Equal(WindowType.Home, home.Type);
+			Assert.Equal(new byte[] { 16, 19, 20 }, p.Run(() => home.GetCommands().Select(c => c.Uid).ToArray()));
+			List<OCLabel> links = p.Run(() => Find<OCLabel>(p.App.Main).Where(l => l.Visible).ToList());
+			Assert.Contains("> Assistant nouvelle cave", links.Select(l => l.Text));
+			Assert.Contains("> Centre d'aide et de support", links.Select(l => l.Text));
+			Assert.All(links, l => Assert.True(l.Width > 200, l.Text + " is " + l.Width + " px wide"));
+			Assert.Equal(System.Drawing.Color.DarkBlue, Utility.LineColor);
 		}
+
+		[Theory]
+		[InlineData(false, true, "Ma cave")]
+		[InlineData(false, false, "1.0")]
+		[InlineData(true, false, "1.0")]
+		public void The_new_cellar_assistant_creates_and_opens_the_cellar(bool linked, bool template, string name)
+		{
+			string path = p.Folder + "assistant.ocm";
+			p.Run(() => Menu("Fichier", "Nouveau", "Nouvelle cave...").PerformClick(), delegate(Forms.Form f)
+			{
+				((MibeTo.Mobile.Application.Layer.NewCellar)f).FileName = path;
+				((Forms.RadioButton)Named(f, linked ? "Mode lié" : "Mode autonome")).Checked = true;
+				((Forms.CheckBox)Named(f, "Créer à partir du modèle")).Checked = template;
+				((Forms.Button)Named(f, "Créer")).PerformClick();
+			});
+
+			Assert.Equal(path, p.Run(() => p.App.ActiveCellar.FilePath));
+			Assert.Equal(name, p.Run(() => p.App.ActiveCellar.Name));
+			Assert.Equal(linked, p.Run(() => p.App.ActiveCellar.Linked));
+			Assert.Equal(linked, p.Run(() => Menu("Outils", "Synchronisation").Enabled));
+			Assert.Equal(WindowType.Rack, p.Run(() => p.App.ActiveWindow.Type));
+		}
+
+		[Fact]
+		public void Ouvrir_opens_the_file_chosen_in_the_dialog()
+		{
+			string path = p.OpenNewCellar("ouverte");
+			p.Run(() => p.App.Close());
+			p.Run(() => Menu("Fichier", "Ouvrir...").PerformClick(), delegate(Forms.Form f)
+			{
+				Find<Forms.ComboBox>(f).First(c => c.Visible && c.DropDownStyle == Forms.ComboBoxStyle.DropDown).Text = path;
+				((Forms.Button)f.AcceptButton).PerformClick();
+			});
+			Assert.Equal(path, p.Run(() => p.App.ActiveCellar.FilePath));
+		}
+
+		[Fact]
+		public void Fermer_and_Supprimer_la_cave()
+		{
+			string path = p.OpenNewCellar("supprimee");
+			p.Run(() => Menu("Fichier", "Fermer").PerformClick());
+			Assert.Null(p.Run(() => p.App.ActiveCellar));
+			Assert.True(File.Exists(path));
+
+			p.Run(() => p.App.Open(path));
+			p.Run(() => Menu("Fichier", "Supprimer la cave").PerformClick(), RunningProgram.Press(Forms.DialogResult.Yes));
+			Assert.Null(p.Run(() => p.App.ActiveCellar));
+			Assert.False(File.Exists(path));
+		}
+
+		[Fact]
+		public void About_and_the_cellar_path_show_their_message()
+		{
+			string path = p.OpenNewCellar("chemin");
+			p.Run(() => Menu("?", "A propos de...").PerformClick(), Says("A propos de...", "MibeTo Mobile\nVersion 1.0 (b)\n© Julien Moreau"));
+			p.Run(() => Menu("?", "Chemin physique de la cave").PerformClick(), Says("MibeTo", path));
+		}
+
+		[Fact]
+		public void The_help_centre_starts_the_browser_on_the_installed_help_page()
+		{
+			OCLabel help = p.Run(() => Find<OCLabel>(p.App.Main).First(l => l.Text == "> Centre d'aide et de support"));
+			p.Run(() => Tap(help));
+			Assert.Contains("<html", File.ReadAllText(p.Folder + "helpmobile.htm").ToLower());
+		}
+
+		[Fact]
+		public void Zoom_redraws_the_rack_at_the_chosen_size()
+		{
+			p.OpenNewCellar("zoom");
+			p.Run(delegate
+			{
+				RackBuilder b = new RackBuilder(p.App.ActiveCellar);
+				b.SetRowsSize(3);
+				b.SetColumnsSize(3);
+				b.Save();
+				b.CreateRackItem(0, 0).Save();
+				b.Close();
+				p.App.Open(p.App.ActiveCellar.FilePath);
+			});
+			System.Func<System.Drawing.Size> viewer = () => p.Run(() => Find<RackViewer>(p.App.Main).First().Size);
+			p.Run(() => Menu("Outils", "Zoom", "Petit").PerformClick());
+			System.Drawing.Size small = viewer();
+			p.Run(() => Menu("Outils", "Zoom", "Large").PerformClick());
+			Assert.True(viewer().Width > small.Width);
+			Assert.Equal(RackSizeMode.Large, p.Run(() => p.App.Settings.SizeMode));
+			p.Run(() => Menu("Outils", "Zoom", "Normal").PerformClick());
+		}
+
+		[Fact]
+		public void The_chosen_renderer_and_preview_are_checked_and_kept()
+		{
+			p.Run(() => Menu("Outils", "Prévisualisations", "Géographique sans image").PerformClick());
+			p.Run(() => Menu("Outils", "Moteur graphique", "Mode perspective").PerformClick());
+			Assert.True(p.Run(() => Menu("Outils", "Prévisualisations", "Géographique sans image").Checked));
+			Assert.Equal(1, p.Run(() => Menu("Outils", "Prévisualisations").MenuItems.Cast<Forms.MenuItem>().Count(m => m.Checked)));
+			Assert.True(p.Run(() => Menu("Outils", "Moteur graphique", "Mode perspective").Checked));
+			Assert.Equal(1, p.Run(() => Menu("Outils", "Moteur graphique").MenuItems.Cast<Forms.MenuItem>().Count(m => m.Checked)));
+			Assert.IsType<PerspectiveRenderer>(p.Run(() => p.App.CreateCellarRenderer()));
+			Assert.Equal("MibeTo.Mobile.Application.PerspectiveRenderer", p.Run(() => p.App.AppSettings["Renderer"]["Active"]));
+			p.Run(() => Menu("Outils", "Moteur graphique", "Mode arrondi").PerformClick());
+		}
+	}
+
+	/// <summary>Quitter ends every message loop (Application.Exit): it runs outside the shared program's collection.</summary>
+	public class ProgramRestartTests
+	{
+		[Fact]
+		public void Quitter_keeps_the_settings_and_the_next_start_reopens_the_last_cellar()
+		{
+			string folder = System.IO.Path.GetTempPath() + "mibeto-relance-" + System.Guid.NewGuid().ToString("N") + Path.DirectorySeparatorChar;
+			Directory.CreateDirectory(folder);
+			string path;
+			using (RunningProgram first = new RunningProgram(folder))
+			{
+				path = first.OpenNewCellar("derniere");
+				first.Run(() => ProgramStartTests.Menu(first, "Outils", "Moteur graphique", "Mode carré").PerformClick(), RunningProgram.Press(Forms.DialogResult.OK));
+				first.Run(() => ProgramStartTests.Menu(first, "Fichier", "Quitter").PerformClick());
+			}
+			Assert.Contains("derniere.ocm", File.ReadAllText(folder + "Settings.xml"));
+
+			using (RunningProgram next = new RunningProgram(folder))
+			{
+				Assert.Equal(path, next.Run(() => next.App.ActiveCellar.FilePath));
+				Assert.True(next.Run(() => ProgramStartTests.Menu(next, "Outils", "Moteur graphique", "Mode carré").Checked));
+				next.Run(() => next.App.Close());
+				OCLabel recent = next.Run(() => ProgramStartTests.Find<OCLabel>(next.App.Main).First(l => l.Text == "> Ouvrir \"derniere\""));
+				next.Run(() => ProgramStartTests.Tap(recent));
+				Assert.Equal(path, next.Run(() => next.App.ActiveCellar.FilePath));
+			}
+		}
+
 	}
 }

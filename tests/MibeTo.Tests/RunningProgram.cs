@@ -14,19 +14,33 @@ namespace MibeTo.Tests
 	/// </summary>
 	public sealed class RunningProgram : IDisposable
 	{
-		public readonly string Folder = Path.Combine(Path.GetTempPath(), "mibeto-app-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+		public readonly string Folder;
 		public OCApplication App;
 		private readonly Thread m_thread;
+		private readonly bool m_ownsFolder;
 
-		public RunningProgram()
+		public RunningProgram() : this(null)
 		{
+		}
+
+		/// <summary>Starts the program in the given program folder (a new temporary one when null).</summary>
+		internal RunningProgram(string folder)
+		{
+			m_ownsFolder = folder == null;
+			Folder = folder ?? Path.Combine(Path.GetTempPath(), "mibeto-app-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
 			Directory.CreateDirectory(Folder);
 			ManualResetEvent ready = new ManualResetEvent(false);
 			m_thread = new Thread(delegate()
 			{
 				App = new OCApplication();
 				EventHandler idle = null;
-				idle = delegate { Forms.Application.Idle -= idle; ready.Set(); };
+				idle = delegate
+				{
+					if (Thread.CurrentThread != m_thread)
+						return;	// Idle is raised by every UI thread
+					Forms.Application.Idle -= idle;
+					ready.Set();
+				};
 				Forms.Application.Idle += idle;
 				App.Start(Folder);
 			});
@@ -48,14 +62,20 @@ namespace MibeTo.Tests
 			App.Main.Invoke((Forms.MethodInvoker)delegate
 			{
 				Forms.Timer timer = new Forms.Timer();
-				Forms.Form current = null;
+				System.Collections.Generic.List<Forms.Form> seen = new System.Collections.Generic.List<Forms.Form>();	// a dialog is top again when its nested message box closes
 				timer.Interval = 50;
 				timer.Tick += delegate
 				{
 					Forms.Form top = Forms.Application.OpenForms[Forms.Application.OpenForms.Count - 1];
-					if (top.Modal && top != current && top.Visible && answered < answers.Length)
+					if (top.Modal && !seen.Contains(top) && top.Visible)
 					{
-						current = top;
+						seen.Add(top);
+						if (answered == answers.Length)
+						{
+							error = error ?? new Exception("Unexpected dialog " + top.GetType().Name + " « " + top.Text + " »");
+							top.DialogResult = Forms.DialogResult.Cancel;
+							return;
+						}
 						try { answers[answered++](top); }
 						catch (Exception e) { error = e; top.DialogResult = Forms.DialogResult.Abort; }
 					}
@@ -66,8 +86,14 @@ namespace MibeTo.Tests
 				timer.Dispose();
 			});
 			if (error != null)
-				throw new Exception("UI step failed", error);
+				throw new Exception("UI step failed: " + error, error);
 			Assert.Equal(answers.Length, answered);
+		}
+
+		/// <summary>The text of a message box (Mono's MessageBoxForm keeps it in msgbox_text).</summary>
+		public static string MessageOf(Forms.Form box)
+		{
+			return (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
 		}
 
 		/// <summary>An answer that presses the given button of a message box or dialog.</summary>
@@ -95,11 +121,22 @@ namespace MibeTo.Tests
 			return path;
 		}
 
+		/// <summary>Fichier > Quitter, then waits for the program to end.</summary>
+		public void Quit()
+		{
+			Run(delegate { App.Quit(); });
+			m_thread.Join(10000);
+		}
+
 		public void Dispose()
 		{
-			Run(delegate { App.Close(); App.Quit(); });
-			m_thread.Join(10000);
-			try { Directory.Delete(Folder, true); } catch (IOException) { }
+			if (!m_thread.Join(1000))	// still running (Fichier > Quitter ends it)
+			{
+				Run(delegate { App.Close(); });
+				Quit();
+			}
+			if (m_ownsFolder)
+				try { Directory.Delete(Folder, true); } catch (IOException) { }
 		}
 	}
 
