@@ -101,31 +101,31 @@ namespace MibeTo.Mobile.Application.Layer
 		
 		private int GetHeight() 
 		{
-			return this.Height - 70;
+			return this.ClientSize.Height - 70;
 		}
 
 		private void EnsureControlLocation()
 		{
-			title.Width = this.Width;
-			this.vScrollBar1.Location = new Point(this.Width - this.vScrollBar1.Width, this.vScrollBar1.Top);
-			this.panel1.Width = this.Width - this.vScrollBar1.Width;
+			title.Width = this.ClientSize.Width;
+			this.vScrollBar1.Location = new Point(this.ClientSize.Width - this.vScrollBar1.Width, this.vScrollBar1.Top);
+			this.panel1.Width = this.ClientSize.Width - this.vScrollBar1.Width;
 			this.panLegend.Width = this.panel1.Width;
 
 			if (sipDummy.Enabled) 
 			{
 				this.panel1.Height = this.GetHeight() - 80;
 				this.vScrollBar1.Height = this.GetHeight() - 80;
-				this.btnDelete.Location = new Point(this.Width - 82, Height - 110);
-				this.btnSave.Location = new Point(this.Width - 164, Height - 110);
-				l2.Location = new Point(0, this.Height - 115);
+				this.btnDelete.Location = new Point(this.ClientSize.Width - 82, this.ClientSize.Height - 110);
+				this.btnSave.Location = new Point(this.ClientSize.Width - 164, this.ClientSize.Height - 110);
+				l2.Location = new Point(0, this.ClientSize.Height - 115);
 			}
 			else 
 			{
 				this.panel1.Height = this.GetHeight();
 				this.vScrollBar1.Height = this.GetHeight();
-				this.btnSave.Location = new Point(this.Width - 164, Height - 30);
-				this.btnDelete.Location = new Point(this.Width - 82, Height - 30);
-				l2.Location = new Point(0, this.Height - 35);
+				this.btnSave.Location = new Point(this.ClientSize.Width - 164, this.ClientSize.Height - 30);
+				this.btnDelete.Location = new Point(this.ClientSize.Width - 82, this.ClientSize.Height - 30);
+				l2.Location = new Point(0, this.ClientSize.Height - 35);
 			}
 			
 			int width = panLegend.Width - PADDING_X;
@@ -634,6 +634,12 @@ namespace MibeTo.Mobile.Application.Layer
 
 		private void OnScreenSizeChanged(object sender, EventArgs e) 
 		{
+			EnsureControlLocation();
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
 			EnsureControlLocation();
 		}
 	}

@@ -42,7 +42,8 @@ namespace MibeTo.Mobile.Application
     private void m_rackSpy_Change(object sender, EventArgs e)
     {
       // Chemin le plus rapide lors de l'ajout d'un emplacement.
-      if (m_rackSpy.Action == ActionType.Insert)
+      // et lors d'un renommage : la liste affiche le nouveau nom.
+      if (m_rackSpy.Action == ActionType.Insert || m_rackSpy.Action == ActionType.Update)
       {
         LoadRacks(true);
         if (cmbRackList.SelectedIndex < 0 && cmbRackList.Items.Count > 0)

@@ -13,6 +13,8 @@ namespace MibeTo.Mobile.Application
 
 		internal WineDatagrid()
 		{
+			// Le tri est fait par OnMouseDown, comme sur le terminal
+			this.AllowSorting = false;
 		}
 
         protected virtual void OnBaseObjectSelect(BaseObjectEventArgs e)

@@ -237,5 +237,14 @@ namespace MibeTo.Mobile.Application.Component
 
 			base.OnClick(e);
 		}
+
+		/// <summary>
+		/// Le second tap d'un double tap arrive ici : le traiter comme un clic
+		/// </summary>
+		protected override void OnDoubleClick(EventArgs e)
+		{
+			OnClick(e);
+			base.OnDoubleClick(e);
+		}
 	}
 }

@@ -43,7 +43,7 @@ namespace MibeTo.Mobile.Application
 
 			// Delete file
 			string uid = this.Application.ActiveCellar.UniqueIdentifier;
-			string fileName = this.Application.Path + "Options\\" + uid + ".windows";
+			string fileName = this.Application.Path + "Options" + Path.DirectorySeparatorChar + uid + ".windows";
 			if(System.IO.File.Exists(fileName))
 				System.IO.File.Delete(fileName);
 
@@ -141,7 +141,7 @@ namespace MibeTo.Mobile.Application
 			this.Application.SetCursor(true);
 
 			string uid = this.Application.ActiveCellar.UniqueIdentifier;
-			string fileName = this.Application.Path + "Options\\" + uid + ".windows";
+			string fileName = this.Application.Path + "Options" + Path.DirectorySeparatorChar + uid + ".windows";
 			
 			// restore windows
 			if(System.IO.File.Exists(fileName))

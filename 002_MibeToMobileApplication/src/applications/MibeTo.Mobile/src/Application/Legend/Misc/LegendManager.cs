@@ -118,7 +118,7 @@ namespace MibeTo.Mobile.Application
 		internal void PerformSave()
 		{	
 			string id = m_application.ActiveCellar.UniqueIdentifier;
-			string fileName = m_application.Path + "Options\\" + id + ".legends";
+			string fileName = m_application.Path + "Options" + System.IO.Path.DirectorySeparatorChar + id + ".legends";
 
 			LegendWriter writer = new LegendWriter(fileName);
 			writer.Write( m_legends );
@@ -133,7 +133,7 @@ namespace MibeTo.Mobile.Application
 		private void m_application_MibeTo(object sender, EventArgs e)
 		{
 			string id = m_application.ActiveCellar.UniqueIdentifier;
-			string fileName = m_application.Path + "Options\\" + id + ".legends";
+			string fileName = m_application.Path + "Options" + System.IO.Path.DirectorySeparatorChar + id + ".legends";
 
 			LegendReader reader = new LegendReader(fileName);
 			reader.Read( this.m_legends );
