@@ -25,6 +25,7 @@ namespace MibeTo.Mobile.Application.Layer
 			m_application.DeviceManager.ScreenSizeChanged += new EventHandler(OnScreenSizeChanged);
 			CreateControls();
 			EnsureControlLocation();
+			this.Resize += new EventHandler(OnScreenSizeChanged);
 		}
 
 		protected override void OnClosing(CancelEventArgs e)
@@ -131,10 +132,10 @@ namespace MibeTo.Mobile.Application.Layer
 
 		private void EnsureControlLocation()
 		{
-			container.Size = new Size(this.Width, this.Height - 35);
+			container.Size = new Size(this.ClientSize.Width, this.ClientSize.Height - 35);
 			m_baseEditor.Size = container.Size;
 			m_contactEditor.Size = container.Size;
-			otCombo.Width = this.Width - 110;
+			otCombo.Width = this.ClientSize.Width - 110;
 			if (otCombo.Selected == Framework.ObjectType.Provider || otCombo.Selected == Framework.ObjectType.Owner) 
 			{
 				if (inputPanel1.Enabled) 

@@ -62,13 +62,17 @@ namespace MibeTo.Tests
 			App.Main.Invoke((Forms.MethodInvoker)delegate
 			{
 				Forms.Timer timer = new Forms.Timer();
-				System.Collections.Generic.List<Forms.Form> seen = new System.Collections.Generic.List<Forms.Form>();	// a dialog is top again when its nested message box closes
+				Forms.Form current = null;
+				System.Collections.Generic.List<Forms.Form> seen = new System.Collections.Generic.List<Forms.Form>();
 				timer.Interval = 50;
 				timer.Tick += delegate
 				{
 					Forms.Form top = Forms.Application.OpenForms[Forms.Application.OpenForms.Count - 1];
-					if (top.Modal && !seen.Contains(top) && top.Visible)
+					if (top.Modal && top != current && top.Visible)
 					{
+						current = top;
+						if (seen.Contains(top) && error == null)
+							return;	// top again when its nested message box closed: already answered
 						seen.Add(top);
 						if (answered == answers.Length)
 						{

@@ -45,6 +45,7 @@ namespace MibeTo.Mobile.Application.Component
 			m_items.Location = new Point(5,0);
 			m_items.Size = new Size(50, 20);
 			m_items.Font = Utility.GetThemeFontRegular();
+			m_items.DropDownStyle = ComboBoxStyle.DropDownList;
 			m_items.SelectedIndexChanged += new EventHandler(m_items_SelectedIndexChanged);
 
 			m_text = new TextBox();
