@@ -428,6 +428,7 @@ namespace MibeTo.Mobile.Application.Layer
 			// MainApp
 			// 
 			this.ControlBox = false;
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
 			this.Controls.Add(this.cmdClose);
 			this.Controls.Add(this.panelContainer);
 			this.Controls.Add(this.lblTitle);
