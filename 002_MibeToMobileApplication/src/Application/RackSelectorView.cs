@@ -72,8 +72,8 @@ namespace MibeTo.Mobile.Application.Component
 		{
 			if (m_viewer != null)
 			{
-				m_vScroll.Maximum = m_viewer.Height - this.Height + 20;
-				m_hScroll.Maximum = m_viewer.Width - this.Width + 20;
+				m_vScroll.Maximum = Math.Max(0, m_viewer.Height - this.Height + 20);
+				m_hScroll.Maximum = Math.Max(0, m_viewer.Width - this.Width + 20);
 			}
 		}
 		

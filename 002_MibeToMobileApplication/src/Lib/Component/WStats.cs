@@ -260,7 +260,7 @@ namespace MibeTo.Mobile.Application.Component
 
 		internal void EnsureScrollBar()
 		{
-			m_scroll.Maximum = m_container.Height + 20 - Height;
+			m_scroll.Maximum = Math.Max(0, m_container.Height + 20 - Height);
 		}
 
 		protected override void OnResize(EventArgs e)

@@ -74,7 +74,7 @@ namespace MibeTo.Mobile.Application.Component
 
 		internal void EnsureScrollBar()
 		{
-			m_scroll.Maximum = this.m_textRack.Height - Height + 20;
+			m_scroll.Maximum = Math.Max(0, this.m_textRack.Height - Height + 20);
 		}
 
 		protected override void OnResize(EventArgs e)

@@ -203,7 +203,8 @@ namespace MibeTo.Mobile.Application.Component {
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
-			m_lastClick=new Point(e.X, e.Y);
+			// Clic droit : menu contextuel seulement, aucune fiche ouverte
+			m_lastClick=( e.Button==MouseButtons.Left )? new Point(e.X, e.Y) : new Point(-1, -1);
 			base.OnMouseDown (e);
 		}
 

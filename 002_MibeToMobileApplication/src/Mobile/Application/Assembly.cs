@@ -59,6 +59,7 @@ namespace MibeTo.Mobile.Application.Layer
 			Utility.PushBaseItems(m_application.ActiveCellar, typeOfWineList, ObjectType.TypeOfWine, null, false);
 
 			EnsureControlLocation();
+			Resize += new EventHandler(OnScreenSizeChanged);
 		}
 
 		#endregion
@@ -69,7 +70,7 @@ namespace MibeTo.Mobile.Application.Layer
 			Utility.SetControlWidth(bottomLine, this.Width);
 			Utility.SetControlWidth(title, this.Width);
 
-			containerPanel.Size		= new Size(this.Width, this.Height - (containerPanel.Top + 42));
+			containerPanel.Size		= new Size(this.Width, this.ClientSize.Height - (containerPanel.Top + 42));
 			btnApply.Location		= new Point(this.Width - (btnApply.Width + 10), containerPanel.Bottom + 8);
 
 			bottomLine.Location		= new Point(0, containerPanel.Bottom + 1);

@@ -90,8 +90,8 @@ namespace MibeTo.Mobile.Application.Component
 
 		internal void EnsureScrollBar()
 		{
-			m_vScroll.Maximum = m_picture.Height - m_container.Height + 20;
-            m_hScroll.Maximum = m_picture.Width - m_container.Width + 20;
+			m_vScroll.Maximum = System.Math.Max(0, m_picture.Height - m_container.Height + 20);
+            m_hScroll.Maximum = System.Math.Max(0, m_picture.Width - m_container.Width + 20);
 		}
 
 		protected override void OnResize(System.EventArgs e)

@@ -191,7 +191,7 @@ namespace MibeTo.Mobile.Application.Component
 
 		internal void EnsureScrollBar()
 		{
-			m_scroll.Maximum = m_textPurchase.Height - m_container.Height + 20;
+			m_scroll.Maximum = System.Math.Max(0, m_textPurchase.Height - m_container.Height + 20);
 		}
 
 		protected override void OnResize(System.EventArgs e)

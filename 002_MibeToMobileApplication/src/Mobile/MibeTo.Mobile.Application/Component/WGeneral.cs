@@ -662,7 +662,7 @@ namespace MibeTo.Mobile.Application.Component
                 }
 
                 this.EnsureScrollBar();
-                this.m_scroll.Value = this.m_classPanel.Top - 30;
+                this.m_scroll.Value = Math.Min(this.m_scroll.Maximum, this.m_classPanel.Top - 30);
                 this.SetCursor(false);
             }
         }
@@ -905,7 +905,7 @@ namespace MibeTo.Mobile.Application.Component
                 this.m_consPanel.Height = ((Int32) y);
                 this.m_container.Height += ((Int32) y);
                 this.EnsureScrollBar();
-                this.m_scroll.Value = this.m_consPanel.Bottom;
+                this.m_scroll.Value = Math.Min(this.m_scroll.Maximum, this.m_consPanel.Bottom);
                 this.SetCursor(false);
             }
         }

@@ -179,6 +179,7 @@ namespace MibeTo.Mobile.Application.Layer
             this.BindDataToUI();
 
             this.EnsureControlLocation();
+            this.Resize += new EventHandler(OnScreenSizeChanged);
         }
 
         #endregion
