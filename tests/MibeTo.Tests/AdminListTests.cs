@@ -9,6 +9,7 @@ using MibeTo.Mobile.Application.Component;
 using MibeTo.Mobile.Framework;
 using Microsoft.WindowsCE.Forms;
 using Xunit;
+using static MibeTo.Tests.RunningProgram;
 
 namespace MibeTo.Tests
 {
@@ -24,17 +25,6 @@ namespace MibeTo.Tests
 		{
 			p = program;
 			p.Run(delegate { Keyboard(false); });
-		}
-
-		private static IEnumerable<T> Find<T>(Control root) where T : Control
-		{
-			foreach (Control c in root.Controls)
-			{
-				if (c is T)
-					yield return (T)c;
-				foreach (T t in Find<T>(c))
-					yield return t;
-			}
 		}
 
 		/// <summary>Affiche ou masque le clavier logiciel (un seul pour tout le programme) ; rend la hauteur qu'il couvre.</summary>

@@ -5,6 +5,7 @@ using MibeTo.Mobile.Application;
 using MibeTo.Mobile.Application.Component;
 using MibeTo.Mobile.Framework;
 using Xunit;
+using static MibeTo.Tests.RunningProgram;
 using Forms = System.Windows.Forms;
 
 namespace MibeTo.Tests
@@ -20,35 +21,10 @@ namespace MibeTo.Tests
 			p.Run(delegate { p.App.Close(); });
 		}
 
-		private Forms.MenuItem Menu(params string[] path)
-		{
-			return Menu(p, path);
-		}
-
-		/// <summary>The main menu's item at the given path of labels (Fichier, Nouveau, ...).</summary>
-		internal static Forms.MenuItem Menu(RunningProgram q, params string[] path)
-		{
-			Forms.Menu menu = q.App.Main.Menu;
-			foreach (string text in path)
-				menu = menu.MenuItems.Cast<Forms.MenuItem>().First(m => m.Text == text);
-			return (Forms.MenuItem)menu;
-		}
-
 		/// <summary>A tap on one of the program's link labels.</summary>
 		internal static void Tap(Forms.Control link)
 		{
 			link.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(link, new object[] { System.EventArgs.Empty });
-		}
-
-		internal static IEnumerable<T> Find<T>(Forms.Control root) where T : Forms.Control
-		{
-			foreach (Forms.Control c in root.Controls)
-			{
-				if (c is T)
-					yield return (T)c;
-				foreach (T t in Find<T>(c))
-					yield return t;
-			}
 		}
 
 		private static Forms.Control Named(Forms.Control root, string text)
@@ -86,7 +62,7 @@ namespace MibeTo.Tests
 		public void The_new_cellar_assistant_creates_and_opens_the_cellar(bool linked, bool template, string name)
 		{
 			string path = p.Folder + "assistant.ocm";
-			p.Run(() => Menu("Fichier", "Nouveau", "Nouvelle cave...").PerformClick(), delegate(Forms.Form f)
+			p.Run(() => p.Menu("Fichier", "Nouveau", "Nouvelle cave...").PerformClick(), delegate(Forms.Form f)
 			{
 				((MibeTo.Mobile.Application.Layer.NewCellar)f).FileName = path;
 				((Forms.RadioButton)Named(f, linked ? "Mode lié" : "Mode autonome")).Checked = true;
@@ -97,7 +73,7 @@ namespace MibeTo.Tests
 			Assert.Equal(path, p.Run(() => p.App.ActiveCellar.FilePath));
 			Assert.Equal(name, p.Run(() => p.App.ActiveCellar.Name));
 			Assert.Equal(linked, p.Run(() => p.App.ActiveCellar.Linked));
-			Assert.Equal(linked, p.Run(() => Menu("Outils", "Synchronisation").Enabled));
+			Assert.Equal(linked, p.Run(() => p.Menu("Outils", "Synchronisation").Enabled));
 			Assert.Equal(WindowType.Rack, p.Run(() => p.App.ActiveWindow.Type));
 		}
 
@@ -106,7 +82,7 @@ namespace MibeTo.Tests
 		{
 			string path = p.OpenNewCellar("ouverte");
 			p.Run(() => p.App.Close());
-			p.Run(() => Menu("Fichier", "Ouvrir...").PerformClick(), delegate(Forms.Form f)
+			p.Run(() => p.Menu("Fichier", "Ouvrir...").PerformClick(), delegate(Forms.Form f)
 			{
 				Find<Forms.ComboBox>(f).First(c => c.Visible && c.DropDownStyle == Forms.ComboBoxStyle.DropDown).Text = path;
 				((Forms.Button)f.AcceptButton).PerformClick();
@@ -118,12 +94,12 @@ namespace MibeTo.Tests
 		public void Fermer_and_Supprimer_la_cave()
 		{
 			string path = p.OpenNewCellar("supprimee");
-			p.Run(() => Menu("Fichier", "Fermer").PerformClick());
+			p.Run(() => p.Menu("Fichier", "Fermer").PerformClick());
 			Assert.Null(p.Run(() => p.App.ActiveCellar));
 			Assert.True(File.Exists(path));
 
 			p.Run(() => p.App.Open(path));
-			p.Run(() => Menu("Fichier", "Supprimer la cave").PerformClick(), RunningProgram.Press(Forms.DialogResult.Yes));
+			p.Run(() => p.Menu("Fichier", "Supprimer la cave").PerformClick(), RunningProgram.Press(Forms.DialogResult.Yes));
 			Assert.Null(p.Run(() => p.App.ActiveCellar));
 			Assert.False(File.Exists(path));
 		}
@@ -132,8 +108,8 @@ namespace MibeTo.Tests
 		public void About_and_the_cellar_path_show_their_message()
 		{
 			string path = p.OpenNewCellar("chemin");
-			p.Run(() => Menu("?", "A propos de...").PerformClick(), Says("A propos de...", "MibeTo Mobile\nVersion 1.0 (b)\n© Julien Moreau"));
-			p.Run(() => Menu("?", "Chemin physique de la cave").PerformClick(), Says("MibeTo", path));
+			p.Run(() => p.Menu("?", "A propos de...").PerformClick(), Says("A propos de...", "MibeTo Mobile\nVersion 1.0 (b)\n© Julien Moreau"));
+			p.Run(() => p.Menu("?", "Chemin physique de la cave").PerformClick(), Says("MibeTo", path));
 		}
 
 		[Fact]
@@ -148,37 +124,28 @@ namespace MibeTo.Tests
 		public void Zoom_redraws_the_rack_at_the_chosen_size()
 		{
 			p.OpenNewCellar("zoom");
-			p.Run(delegate
-			{
-				RackBuilder b = new RackBuilder(p.App.ActiveCellar);
-				b.SetRowsSize(3);
-				b.SetColumnsSize(3);
-				b.Save();
-				b.CreateRackItem(0, 0).Save();
-				b.Close();
-				p.App.Open(p.App.ActiveCellar.FilePath);
-			});
+			p.NewRack("Cave", 3, 3);
 			System.Func<System.Drawing.Size> viewer = () => p.Run(() => Find<RackViewer>(p.App.Main).First().Size);
-			p.Run(() => Menu("Outils", "Zoom", "Petit").PerformClick());
+			p.Run(() => p.Menu("Outils", "Zoom", "Petit").PerformClick());
 			System.Drawing.Size small = viewer();
-			p.Run(() => Menu("Outils", "Zoom", "Large").PerformClick());
+			p.Run(() => p.Menu("Outils", "Zoom", "Large").PerformClick());
 			Assert.True(viewer().Width > small.Width);
 			Assert.Equal(RackSizeMode.Large, p.Run(() => p.App.Settings.SizeMode));
-			p.Run(() => Menu("Outils", "Zoom", "Normal").PerformClick());
+			p.Run(() => p.Menu("Outils", "Zoom", "Normal").PerformClick());
 		}
 
 		[Fact]
 		public void The_chosen_renderer_and_preview_are_checked_and_kept()
 		{
-			p.Run(() => Menu("Outils", "Prévisualisations", "Géographique sans image").PerformClick());
-			p.Run(() => Menu("Outils", "Moteur graphique", "Mode perspective").PerformClick());
-			Assert.True(p.Run(() => Menu("Outils", "Prévisualisations", "Géographique sans image").Checked));
-			Assert.Equal(1, p.Run(() => Menu("Outils", "Prévisualisations").MenuItems.Cast<Forms.MenuItem>().Count(m => m.Checked)));
-			Assert.True(p.Run(() => Menu("Outils", "Moteur graphique", "Mode perspective").Checked));
-			Assert.Equal(1, p.Run(() => Menu("Outils", "Moteur graphique").MenuItems.Cast<Forms.MenuItem>().Count(m => m.Checked)));
+			p.Run(() => p.Menu("Outils", "Prévisualisations", "Géographique sans image").PerformClick());
+			p.Run(() => p.Menu("Outils", "Moteur graphique", "Mode perspective").PerformClick());
+			Assert.True(p.Run(() => p.Menu("Outils", "Prévisualisations", "Géographique sans image").Checked));
+			Assert.Equal(1, p.Run(() => p.Menu("Outils", "Prévisualisations").MenuItems.Cast<Forms.MenuItem>().Count(m => m.Checked)));
+			Assert.True(p.Run(() => p.Menu("Outils", "Moteur graphique", "Mode perspective").Checked));
+			Assert.Equal(1, p.Run(() => p.Menu("Outils", "Moteur graphique").MenuItems.Cast<Forms.MenuItem>().Count(m => m.Checked)));
 			Assert.IsType<PerspectiveRenderer>(p.Run(() => p.App.CreateCellarRenderer()));
 			Assert.Equal("MibeTo.Mobile.Application.PerspectiveRenderer", p.Run(() => p.App.AppSettings["Renderer"]["Active"]));
-			p.Run(() => Menu("Outils", "Moteur graphique", "Mode arrondi").PerformClick());
+			p.Run(() => p.Menu("Outils", "Moteur graphique", "Mode arrondi").PerformClick());
 		}
 	}
 
@@ -194,17 +161,17 @@ namespace MibeTo.Tests
 			using (RunningProgram first = new RunningProgram(folder))
 			{
 				path = first.OpenNewCellar("derniere");
-				first.Run(() => ProgramStartTests.Menu(first, "Outils", "Moteur graphique", "Mode carré").PerformClick(), RunningProgram.Press(Forms.DialogResult.OK));
-				first.Run(() => ProgramStartTests.Menu(first, "Fichier", "Quitter").PerformClick());
+				first.Run(() => first.Menu("Outils", "Moteur graphique", "Mode carré").PerformClick(), RunningProgram.Press(Forms.DialogResult.OK));
+				first.Run(() => first.Menu("Fichier", "Quitter").PerformClick());
 			}
 			Assert.Contains("derniere.ocm", File.ReadAllText(folder + "Settings.xml"));
 
 			using (RunningProgram next = new RunningProgram(folder))
 			{
 				Assert.Equal(path, next.Run(() => next.App.ActiveCellar.FilePath));
-				Assert.True(next.Run(() => ProgramStartTests.Menu(next, "Outils", "Moteur graphique", "Mode carré").Checked));
+				Assert.True(next.Run(() => next.Menu("Outils", "Moteur graphique", "Mode carré").Checked));
 				next.Run(() => next.App.Close());
-				OCLabel recent = next.Run(() => ProgramStartTests.Find<OCLabel>(next.App.Main).First(l => l.Text == "> Ouvrir \"derniere\""));
+				OCLabel recent = next.Run(() => Find<OCLabel>(next.App.Main).First(l => l.Text == "> Ouvrir \"derniere\""));
 				next.Run(() => ProgramStartTests.Tap(recent));
 				Assert.Equal(path, next.Run(() => next.App.ActiveCellar.FilePath));
 			}

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using MibeTo.Mobile.Application;
 using Xunit;
@@ -130,6 +132,33 @@ namespace MibeTo.Tests
 		{
 			Run(delegate { App.Quit(); });
 			m_thread.Join(10000);
+		}
+
+		/// <summary>The main menu's item at the given path of labels (Fichier, Nouveau, ...).</summary>
+		public Forms.MenuItem Menu(params string[] path)
+		{
+			Forms.Menu menu = App.Main.Menu;
+			foreach (string text in path)
+				menu = menu.MenuItems.Cast<Forms.MenuItem>().First(m => m.Text == text);
+			return (Forms.MenuItem)menu;
+		}
+
+		/// <summary>Every control of type T below root.</summary>
+		public static IEnumerable<T> Find<T>(Forms.Control root) where T : Forms.Control
+		{
+			foreach (Forms.Control c in root.Controls)
+			{
+				if (c is T)
+					yield return (T)c;
+				foreach (T t in Find<T>(c))
+					yield return t;
+			}
+		}
+
+		/// <summary>A rack with all its slots in the open cellar, saved as the rack editor does.</summary>
+		public MibeTo.Mobile.Framework.Rack NewRack(string name, byte columns, byte rows)
+		{
+			return Run(() => TempCellar.BuildRack(App.ActiveCellar, name, columns, rows));
 		}
 
 		public void Dispose()

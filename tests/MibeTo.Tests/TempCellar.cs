@@ -55,7 +55,13 @@ namespace MibeTo.Tests
 
 		public Rack NewRack(string name, byte columns, byte rows)
 		{
-			RackBuilder b = new RackBuilder(Cellar);
+			return BuildRack(Cellar, name, columns, rows);
+		}
+
+		/// <summary>A rack and all its slots saved as the rack editor does (RackBuilder, then each new slot).</summary>
+		internal static Rack BuildRack(Cellar cellar, string name, byte columns, byte rows)
+		{
+			RackBuilder b = new RackBuilder(cellar);
 			b.SetRackName(name);
 			b.SetColumnsSize(columns);
 			b.SetRowsSize(rows);
@@ -63,6 +69,7 @@ namespace MibeTo.Tests
 			for (byte r = 0; r < rows; r++)
 				for (byte c = 0; c < columns; c++)
 					b.CreateRackItem(r, c).Save();
+			b.NotifyChange();
 			b.Close();
 			return b.Rack;
 		}

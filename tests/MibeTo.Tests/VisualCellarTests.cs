@@ -43,38 +43,11 @@ namespace MibeTo.Tests
 			o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 		}
 
-		private Forms.MenuItem Menu(params string[] path)
-		{
-			Forms.Menu menu = p.App.Main.Menu;
-			foreach (string text in path)
-				menu = menu.MenuItems.Cast<Forms.MenuItem>().First(m => m.Text == text);
-			return (Forms.MenuItem)menu;
-		}
-
 		/// <summary>Outils > Moteur graphique : la cave est refermée puis rouverte.</summary>
 		private void Engine(string name)
 		{
-			if (!p.Run(() => Menu("Outils", "Moteur graphique", name).Checked))
-				p.Run(() => Menu("Outils", "Moteur graphique", name).PerformClick(), RunningProgram.Press(Forms.DialogResult.OK));
-		}
-
-		/// <summary>Un emplacement enregistré comme le fait la gestion des emplacements.</summary>
-		private Rack NewRack(string name, byte columns, byte rows)
-		{
-			return p.Run(delegate
-			{
-				RackBuilder b = new RackBuilder(p.App.ActiveCellar);
-				b.SetRackName(name);
-				b.SetColumnsSize(columns);
-				b.SetRowsSize(rows);
-				b.Save();
-				for (byte r = 0; r < rows; r++)
-					for (byte c = 0; c < columns; c++)
-						b.CreateRackItem(r, c).Save();
-				b.NotifyChange();
-				b.Close();
-				return b.Rack;
-			});
+			if (!p.Run(() => p.Menu("Outils", "Moteur graphique", name).Checked))
+				p.Run(() => p.Menu("Outils", "Moteur graphique", name).PerformClick(), RunningProgram.Press(Forms.DialogResult.OK));
 		}
 
 		/// <summary>Un vin enregistré et placé comme le fait la fiche du vin.</summary>
@@ -220,8 +193,8 @@ namespace MibeTo.Tests
 		public void Each_graphic_engine_draws_the_bottles_of_the_rack_chosen_in_the_list()
 		{
 			p.OpenNewCellar("moteurs");
-			Rack cellier = NewRack("Cellier", 4, 3);
-			Rack armoire = NewRack("Armoire Climadiff", 4, 3);
+			Rack cellier = p.NewRack("Cellier", 4, 3);
+			Rack armoire = p.NewRack("Armoire Climadiff", 4, 3);
 			NewWine("Morgon", null, cellier.Get(1, 1), armoire.Get(1, 1));
 
 			foreach (string engine in new[] { "Mode arrondi", "Mode carré", "Rendu Climadiff V1", "Rendu Climadiff V2", "Mode perspective" })
@@ -243,7 +216,7 @@ namespace MibeTo.Tests
 		public void A_rack_renamed_in_Gestion_des_emplacements_shows_its_new_name_in_the_list()
 		{
 			p.OpenNewCellar("renommage");
-			NewRack("Armoire Climadiff", 4, 3);
+			p.NewRack("Armoire Climadiff", 4, 3);
 			Engine("Rendu Climadiff V1");
 			IRackWindow w = RackWindow("Armoire Climadiff");
 			Bitmap climadiff = Shot(Viewer(w));
@@ -263,9 +236,9 @@ namespace MibeTo.Tests
 		public void A_tap_shows_the_chosen_preview_and_a_double_tap_opens_or_creates_the_wine()
 		{
 			p.OpenNewCellar("taps");
-			Rack rack = NewRack("Cave", 3, 2);
+			Rack rack = p.NewRack("Cave", 3, 2);
 			Wine chinon = NewWine("Chinon", null, rack.Get(0, 0));
-			p.Run(() => Menu("Outils", "Prévisualisations", "Géographique sans image").PerformClick());
+			p.Run(() => p.Menu("Outils", "Prévisualisations", "Géographique sans image").PerformClick());
 			IRackWindow w = RackWindow("Cave");
 			RackViewer v = Viewer(w);
 			Shot(v);
@@ -285,14 +258,14 @@ namespace MibeTo.Tests
 			Assert.Equal("Nouveau vin", created.Caption);
 			p.Run(() => created.Save());
 			Assert.Same(created.Wine, p.Run(() => rack.Get(2, 1).Wine));
-			p.Run(() => Menu("Outils", "Prévisualisations", "Nouveauté 1.0 (240 * 240)").PerformClick());
+			p.Run(() => p.Menu("Outils", "Prévisualisations", "Nouveauté 1.0 (240 * 240)").PerformClick());
 		}
 
 		[Fact]
 		public void The_slot_menu_opens_highlights_consumes_and_zooms_the_slot_under_the_pointer()
 		{
 			p.OpenNewCellar("menu");
-			Rack rack = NewRack("Cave", 3, 2);
+			Rack rack = p.NewRack("Cave", 3, 2);
 			Wine chinon = NewWine("Chinon", null, rack.Get(0, 0), rack.Get(2, 1));
 			Wine morgon = NewWine("Morgon", null, rack.Get(1, 0));
 			IRackWindow w = RackWindow("Cave");
@@ -334,8 +307,8 @@ namespace MibeTo.Tests
 		public void The_delete_command_deletes_an_emptied_rack_after_confirmation()
 		{
 			p.OpenNewCellar("suppression");
-			Rack cave = NewRack("Cave", 2, 1);
-			NewRack("Cellier", 2, 1);
+			Rack cave = p.NewRack("Cave", 2, 1);
+			p.NewRack("Cellier", 2, 1);
 			NewWine("Chinon", null, cave.Get(1, 0));
 			IRackWindow w = RackWindow("Cave");
 			RackViewer v = Viewer(w);
@@ -356,8 +329,8 @@ namespace MibeTo.Tests
 		public void The_wine_rack_and_list_windows_open_at_close_come_back_at_the_next_open()
 		{
 			string path = p.OpenNewCellar("fenetres");
-			NewRack("Cave", 2, 1);
-			Rack cellier = NewRack("Cellier", 2, 1);
+			p.NewRack("Cave", 2, 1);
+			Rack cellier = p.NewRack("Cellier", 2, 1);
 			Wine chinon = NewWine("Chinon", null, cellier.Get(0, 0));
 			RackWindow("Cellier");
 			p.Run(delegate
@@ -403,7 +376,7 @@ namespace MibeTo.Tests
 		public void The_wine_list_shows_sorts_searches_and_opens_the_wines()
 		{
 			p.OpenNewCellar("liste");
-			Rack rack = NewRack("Cave", 3, 1);
+			Rack rack = p.NewRack("Cave", 3, 1);
 			NewWine("Meursault", w => { w.Year = 2010; w.WineColor = ColorType.White; w.ConsumeMin = 2011; w.ConsumeMax = 2015; }, rack.Get(0, 0));
 			Wine pauillac = NewWine("Pauillac", w => { w.Year = 2005; w.Reference = "Grand vin"; }, rack.Get(1, 0), rack.Get(2, 0));
 			NewWine("Sancerre", w => { w.Year = 2005; w.WineColor = ColorType.White; });
@@ -503,7 +476,7 @@ namespace MibeTo.Tests
 		{
 			string path = p.OpenNewCellar("legendes");
 			Engine("Mode carré");
-			Rack rack = NewRack("Cave", 4, 3);
+			Rack rack = p.NewRack("Cave", 4, 3);
 			string[] kinds = { "Année", "Apogée", "A boire", "Pays", "Région", "Cépage", "Appellation", "Catégorie", "Classement", "Bouteille", "Note", "Couleur" };
 			string[] values = { "1998", "2030", "2040", "Italie", "Bourgogne", "Syrah", "Chablis", "Grand vin", "Grand cru", "Magnum", "18", "rosé" };
 			Action<Wine>[] fills =
@@ -526,7 +499,7 @@ namespace MibeTo.Tests
 				NewWine(kinds[i], fills[i], slots[i]);
 			Color[] colors = Enumerable.Range(0, 14).Select(i => Color.FromArgb(255, 18 * i, 250 - 18 * i, 90)).ToArray();
 
-			p.Run(() => Menu("Outils", "Administration", "Gestion des légendes").PerformClick(), delegate(Forms.Form f)
+			p.Run(() => p.Menu("Outils", "Administration", "Gestion des légendes").PerformClick(), delegate(Forms.Form f)
 			{
 				Assert.True(f.ClientRectangle.Contains(Field<Forms.Button>(f, "btnDelete").Bounds) && f.ClientRectangle.Contains(Field<Forms.VScrollBar>(f, "vScrollBar1").Bounds));
 				for (int i = 0; i < 12; i++)
@@ -556,7 +529,7 @@ namespace MibeTo.Tests
 			Assert.Equal(14, p.Run(() => p.App.Legends.Count));
 			check();
 
-			p.Run(() => Menu("Outils", "Administration", "Gestion des légendes").PerformClick(), delegate(Forms.Form f)
+			p.Run(() => p.Menu("Outils", "Administration", "Gestion des légendes").PerformClick(), delegate(Forms.Form f)
 			{
 				Forms.ComboBox list = Field<Forms.ComboBox>(f, "cmbLstLegend");
 				list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(l => l is ILegend && ((ILegend)l).UserName == "Année 1998");

@@ -8,6 +8,7 @@ using MibeTo.Mobile.Application.Component;
 using MibeTo.Mobile.Application.Layer;
 using MibeTo.Mobile.Framework;
 using Xunit;
+using static MibeTo.Tests.RunningProgram;
 using Forms = System.Windows.Forms;
 
 namespace MibeTo.Tests
@@ -27,17 +28,6 @@ namespace MibeTo.Tests
 		}
 
 		#region Outils
-
-		private static IEnumerable<T> Find<T>(Forms.Control root) where T : Forms.Control
-		{
-			foreach (Forms.Control c in root.Controls)
-			{
-				if (c is T)
-					yield return (T)c;
-				foreach (T t in Find<T>(c))
-					yield return t;
-			}
-		}
 
 		/// <summary>Les champs sur la ligne d'un libellé, de gauche à droite, comme l'utilisateur les lit.</summary>
 		private static T[] Row<T>(Forms.Control root, string label) where T : Forms.Control
@@ -167,23 +157,6 @@ namespace MibeTo.Tests
 					if (((Wine)wines[i]).Name.Trim() == name)
 						return (Wine)wines[i];
 				return null;
-			});
-		}
-
-		private Rack NewRack(string name, byte columns, byte rows)
-		{
-			return p.Run(delegate
-			{
-				RackBuilder b = new RackBuilder(p.App.ActiveCellar);
-				b.SetRackName(name);
-				b.SetColumnsSize(columns);
-				b.SetRowsSize(rows);
-				b.Save();
-				for (byte r = 0; r < rows; r++)
-					for (byte c = 0; c < columns; c++)
-						b.CreateRackItem(r, c).Save();
-				b.Close();
-				return b.Rack;
 			});
 		}
 
@@ -375,7 +348,7 @@ namespace MibeTo.Tests
 		public void Bottles_placed_through_the_rack_selector_are_in_the_rack_after_reopening()
 		{
 			string path = p.OpenNewCellar("emplacements");
-			NewRack("Casier A", 4, 4);
+			p.NewRack("Casier A", 4, 4);
 			WineWindow w = NewWine("Bourgueil");
 			p.Run(() => w.ShowChildDialog(WineChildWindowType.RackItems), delegate(Forms.Form f)
 			{
@@ -433,7 +406,7 @@ namespace MibeTo.Tests
 		public void Statistiques_count_bottles_purchases_consumption_and_value()
 		{
 			p.OpenNewCellar("statistiques");
-			Rack rack = NewRack("Casier A", 4, 4);
+			Rack rack = p.NewRack("Casier A", 4, 4);
 			Wine wine = p.Run(delegate
 			{
 				Wine v = (Wine)p.App.ActiveCellar.CreateItem(ObjectType.Wine);
@@ -467,7 +440,7 @@ namespace MibeTo.Tests
 		public void A_deleted_wine_is_gone_from_the_wines_and_the_racks_after_reopening()
 		{
 			string path = p.OpenNewCellar("suppression");
-			Rack rack = NewRack("Casier A", 2, 2);
+			Rack rack = p.NewRack("Casier A", 2, 2);
 			Wine wine = p.Run(delegate
 			{
 				Wine v = (Wine)p.App.ActiveCellar.CreateItem(ObjectType.Wine);
