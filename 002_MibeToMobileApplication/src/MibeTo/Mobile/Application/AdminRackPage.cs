@@ -505,15 +505,8 @@ namespace MibeTo.Mobile.Application.Layer
 
 		private static int ReadCounter(TextBox txt)
 		{
-			try
-			{
-				int value = Convert.ToInt32(txt.Text.Trim());
-				return (value <= byte.MaxValue) ? value : -1;
-			}
-			catch
-			{
-				return -1;
-			}
+			int value = Utility.TryParse(txt.Text.Trim(), -1);
+			return (value <= byte.MaxValue) ? value : -1;
 		}
 
 		/// <summary>
