@@ -8,8 +8,9 @@
 //   0x16 [0]            -> 0x16 [record], one per request, then 0x15   (CompleteSync, UpdateSync)
 //   0x2A [0]            -> 0x2A [0x0F, wine uid(4), chunk no, length(2), bytes], then 0x29 (ImageSync)
 //   0xAB 0xAC           -> end of the session
-// Frames: header byte, ushort total length (the 3 header bytes included), data; numbers are
-// little-endian, text is fixed-width by character count in Windows-1252.
+// Frames: header byte, ushort total length (the 3 header bytes included), data; the desktop's
+// answers count one more in their length field. Numbers are little-endian, text is fixed-width
+// by character count in Windows-1252.
 // Usage: mono SyncServer.exe <data file> [port]     (port 51236 by default, SyncPage2.PORT)
 using System;
 using System.Collections.Generic;
@@ -219,7 +220,7 @@ namespace MibeTo.Desktop
 		{
 			byte[] frame = new byte[3 + data.Length];
 			frame[0] = header;
-			BitConverter.GetBytes((ushort)frame.Length).CopyTo(frame, 1);
+			BitConverter.GetBytes((ushort)(frame.Length + 1)).CopyTo(frame, 1);	// as the desktop sends it
 			data.CopyTo(frame, 3);
 			s.Write(frame, 0, frame.Length);
 		}

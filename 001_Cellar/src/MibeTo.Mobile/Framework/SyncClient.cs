@@ -116,10 +116,11 @@ namespace MibeTo.Mobile.Framework
 							if(i2Read > 1)
 							{
 								UInt16 iLen = BitConverter.ToUInt16(buff,1);
-								if(iLen == 0 || iLen > buff.Length)
+								if(iLen == 0 || iLen > buff.Length + 1)
 								{
 									throw new IOException("Longueur de trame invalide");
 								}
+								iLen--;
 								while(iLen > i2Read)
 								{
 									// Waiting complete response
@@ -131,7 +132,7 @@ namespace MibeTo.Mobile.Framework
 									i2Read += iRead;
 								}
 
-								EventLog2.Write("Record Header (" + buff[0] + ")  len = (" + iLen + ")  receive = (" + i2Read + ")");
+								EventLog2.Write("Record Header (" + buff[0] + ")  len = (" + (iLen + 1) + ")  receive = (" + i2Read + ")");
 								
 								Message mReceive = new Message(buff[0],false,i2Read - 3);
 								mReceive.Append(buff,3,i2Read - 3);
