@@ -4,6 +4,8 @@ namespace MibeTo.Mobile.Application
     {
         Default = 0,
         Opposite = 1,
+
+        // Noms utilisés par le code
         Equal = Default,
     }
 }

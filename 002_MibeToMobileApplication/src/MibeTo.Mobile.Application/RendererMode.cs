@@ -12,6 +12,7 @@ namespace MibeTo.Mobile.Application
         /// </summary>
         Select,
 
+        // Noms utilisés par le code
         Display = Window,
     }
 }

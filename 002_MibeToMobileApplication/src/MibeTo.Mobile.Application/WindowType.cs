@@ -49,6 +49,7 @@ namespace MibeTo.Mobile.Application
 
         AdminLegends,
 
+        // Noms utilisés par le code
         WineEditor = Wine,
     }
 }

@@ -7,6 +7,8 @@ namespace MibeTo.Mobile.Framework
 	{
 		Add = 0,
 		Remove = 1,
+
+		// Noms utilisés par le code
 		Update = 2,
 		Insert = Add
 	}

@@ -11,7 +11,13 @@ namespace MibeTo.Mobile.Framework
 		Strong = 4,
 		VeryStrong = 5,
 
-		none = None, veryLow = VeryWeak, low = Weak, average = Average, strong = Strong, veryStrong = VeryStrong
+		// Noms utilisés par le code
+		none = None,
+		veryLow = VeryWeak,
+		low = Weak,
+		average = Average,
+		strong = Strong,
+		veryStrong = VeryStrong
 	}
 
 	public enum CarafageType : byte
@@ -26,7 +32,16 @@ namespace MibeTo.Mobile.Framework
 		Twelve = 8,
 		TwentyFour = 9,
 
-		none = Zero, half = Half, one = One, two = Two, three = Three, four = Four, six = Six, twelve = Twelve, twentFour = TwentyFour
+		// Noms utilisés par le code
+		none = Zero,
+		half = Half,
+		one = One,
+		two = Two,
+		three = Three,
+		four = Four,
+		six = Six,
+		twelve = Twelve,
+		twentFour = TwentyFour
 	}
 
 	public enum ColorType : byte
@@ -43,7 +58,14 @@ namespace MibeTo.Mobile.Framework
 		ReserveForFutureUse5 = 10,
 		Unknown = 4,
 
-		Rosé = Rosy, Rose = Rosy, Champagne = Yellow, Liqueur = LiqueurLike, Liquoreux = LiqueurLike, Others = Misc, None = Unknown
+		// Noms utilisés par le code
+		Rosé = Rosy,
+		Rose = Rosy,
+		Champagne = Yellow,
+		Liqueur = LiqueurLike,
+		Liquoreux = LiqueurLike,
+		Others = Misc,
+		None = Unknown
 	}
 
 	public enum ComplexityType : byte
@@ -57,7 +79,15 @@ namespace MibeTo.Mobile.Framework
 		Raced = 6,
 		Refined = 7,
 
-		none = None, ordinary = Ordinary, simple = Simple, fine = Fin, subtle = Subtle, elegant = Elegant, race = Raced, refined = Refined
+		// Noms utilisés par le code
+		none = None,
+		ordinary = Ordinary,
+		simple = Simple,
+		fine = Fin,
+		subtle = Subtle,
+		elegant = Elegant,
+		race = Raced,
+		refined = Refined
 	}
 
 	public enum DominantType : byte
@@ -69,7 +99,13 @@ namespace MibeTo.Mobile.Framework
 		Marrowy = 4,
 		VeryMarrowy = 5,
 
-		none = None, balanced = Balanced, verySour = VeryAcid, sour = Acid, soft = Marrowy, verySoft = VeryMarrowy
+		// Noms utilisés par le code
+		none = None,
+		balanced = Balanced,
+		verySour = VeryAcid,
+		sour = Acid,
+		soft = Marrowy,
+		verySoft = VeryMarrowy
 	}
 
 	[Flags]

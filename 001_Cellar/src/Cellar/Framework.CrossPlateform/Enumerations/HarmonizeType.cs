@@ -20,7 +20,11 @@ namespace MibeTo.Mobile.Framework
         Harmonious,
 
         // Noms utilisés par le code
-        none = None, unbalanced = Unbalanced, poorlyBalanced = LittleBbalanced, balanced = RatherBalancedWell,
-        veryBalanced = Balanced, harmonius = Harmonious
+        none = None,
+        unbalanced = Unbalanced,
+        poorlyBalanced = LittleBbalanced,
+        balanced = RatherBalancedWell,
+        veryBalanced = Balanced,
+        harmonius = Harmonious
     }
 }

@@ -10,6 +10,13 @@ namespace MibeTo.Mobile.Framework
         Strong,
         TooStrong,
 
-        none = None, missing = Miss, low = Weak, average = Average, nice = Beautiful, strong = Strong, veryStrong = TooStrong
+        // Noms utilisés par le code
+        none = None,
+        missing = Miss,
+        low = Weak,
+        average = Average,
+        nice = Beautiful,
+        strong = Strong,
+        veryStrong = TooStrong
     }
 }

@@ -74,13 +74,19 @@ namespace MibeTo.Mobile.Framework
         Assembly,
 
         // Noms utilisés par le code
-        NONE = Unknow, Row = Unknow, Storage = Unknow,
-        WineProviders = PurchaseSales, Purchase = PurchaseSales,
+        NONE = Unknow,
+        Row = Unknow,
+        Storage = Unknow,
+        WineProviders = PurchaseSales,
+        Purchase = PurchaseSales,
         WineCuvee = Assembly,
-        Appellation = Name, AppellationOrigine = Name,
-        Cepage = TypeOfWine, GrapeVariety = TypeOfWine,
+        Appellation = Name,
+        AppellationOrigine = Name,
+        Cepage = TypeOfWine,
+        GrapeVariety = TypeOfWine,
         Bottle = BottleType,
-        Classement = Classification, Ranking = Classification,
+        Classement = Classification,
+        Ranking = Classification,
         Region = Area,
         Supplier = Provider
     }

@@ -38,7 +38,17 @@ namespace MibeTo.Mobile.Framework
         Animal,
 
         // Noms utilisés par le code
-        none = None, plant = Vegetable, floral = Floral, fruity = Fruity, spicy = Spiced, wooden = Timbered,
-        empyreumatic = Empyreumatic, mineral = Mineral, barmy = Fermentaire, chemical = Chemical, honey = Honey, animal = Animal
+        none = None,
+        plant = Vegetable,
+        floral = Floral,
+        fruity = Fruity,
+        spicy = Spiced,
+        wooden = Timbered,
+        empyreumatic = Empyreumatic,
+        mineral = Mineral,
+        barmy = Fermentaire,
+        chemical = Chemical,
+        honey = Honey,
+        animal = Animal
     }
 }

@@ -12,7 +12,15 @@ namespace MibeTo.Mobile.Framework
         Developed,
         Intense,
 
-        none = None, weak = Weak, discreet = Discrete, moderate = Moderate, aromatic = Aromatic,
-        expressive = Expressive, perfumed = Bouquete, developed = Developed, intense = Intense
+        // Noms utilisés par le code
+        none = None,
+        weak = Weak,
+        discreet = Discrete,
+        moderate = Moderate,
+        aromatic = Aromatic,
+        expressive = Expressive,
+        perfumed = Bouquete,
+        developed = Developed,
+        intense = Intense
     }
 }

@@ -35,8 +35,17 @@ namespace MibeTo.Mobile.Framework
         Enormous = 10,
 
         // Noms utilisés par le code
-        none = None, veryThin = Fluet, thin = Thin, narrow = Narrow, slim = Slender, light = Light,
-        full = Packed, obese = Corpulent, vigorous = Robust, framed = Framed, huge = Enormous
+        none = None,
+        veryThin = Fluet,
+        thin = Thin,
+        narrow = Narrow,
+        slim = Slender,
+        light = Light,
+        full = Packed,
+        obese = Corpulent,
+        vigorous = Robust,
+        framed = Framed,
+        huge = Enormous
 
     }
 }

@@ -62,10 +62,24 @@ namespace MibeTo.Mobile.Framework
         Brown,
 
         // Noms utilisés par le code
-        none = None, Habitual = YellowGreen, Paille = YellowStraw, Dore = HoweverBlade, OrJaune = YellowGold,
-        Mordore = OldGold, Ambre = Amber, Fonce = DarkAmber, Brunatre = RussetRed, BrouNoix = BrouOfNut,
-        Violace = Purple, Pourpre = Crimson, Grenat = Garnet, Rubis = Ruby, Vermillon = Vermilion,
-        Brique = Brick, Acajou = MahoganyTree, Brune = Brown
+        none = None,
+        Habitual = YellowGreen,
+        Paille = YellowStraw,
+        Dore = HoweverBlade,
+        OrJaune = YellowGold,
+        Mordore = OldGold,
+        Ambre = Amber,
+        Fonce = DarkAmber,
+        Brunatre = RussetRed,
+        BrouNoix = BrouOfNut,
+        Violace = Purple,
+        Pourpre = Crimson,
+        Grenat = Garnet,
+        Rubis = Ruby,
+        Vermillon = Vermilion,
+        Brique = Brick,
+        Acajou = MahoganyTree,
+        Brune = Brown
     }
 
 }

@@ -11,6 +11,14 @@ namespace MibeTo.Mobile.Framework
         Deep,
         Intense,
 
-        none = None, weak = Weak, delicate = Light, clear = Clear, supported = Supported, dark = Sunk, deep = Deep, intense = Intense
+        // Noms utilisés par le code
+        none = None,
+        weak = Weak,
+        delicate = Light,
+        clear = Clear,
+        supported = Supported,
+        dark = Sunk,
+        deep = Deep,
+        intense = Intense
     }
 }

@@ -11,7 +11,16 @@ namespace MibeTo.Mobile.Framework
         Remove,
 
         // Noms utilisés par le code
-        Added = Add, ADDED = Add, Append = Add, DigitalCreate = Add, Etch = Add, Update = Add,
-        Deleted = Remove, REMOVED = Remove, Delete = Remove, DigitalDelete = Remove, Restock = Remove
+        Added = Add,
+        ADDED = Add,
+        Append = Add,
+        DigitalCreate = Add,
+        Etch = Add,
+        Update = Add,
+        Deleted = Remove,
+        REMOVED = Remove,
+        Delete = Remove,
+        DigitalDelete = Remove,
+        Restock = Remove
     }
 }

@@ -8,10 +8,19 @@ namespace MibeTo.Mobile.Framework
         LetterOnXNumericOnY = 8,
         NumericOnXLetterOnY = 16,
 
-        Aa = BothLetter, LetterXandLetterY = BothLetter, LeftToRight = BothLetter,
-        II = BothNumeric, NumericXandNumericY = BothNumeric, BottomToTop = BothNumeric,
-        AI = NumericOnXLetterOnY, LetterYandNumericX = NumericOnXLetterOnY, RightToLeft = NumericOnXLetterOnY,
-        I = LetterOnXNumericOnY, NumericXandLetterY = LetterOnXNumericOnY, TopToBottom = LetterOnXNumericOnY
+        // Noms utilisés par le code
+        Aa = BothLetter,
+        LetterXandLetterY = BothLetter,
+        LeftToRight = BothLetter,
+        II = BothNumeric,
+        NumericXandNumericY = BothNumeric,
+        BottomToTop = BothNumeric,
+        AI = NumericOnXLetterOnY,
+        LetterYandNumericX = NumericOnXLetterOnY,
+        RightToLeft = NumericOnXLetterOnY,
+        I = LetterOnXNumericOnY,
+        NumericXandLetterY = LetterOnXNumericOnY,
+        TopToBottom = LetterOnXNumericOnY
     }
 
 }

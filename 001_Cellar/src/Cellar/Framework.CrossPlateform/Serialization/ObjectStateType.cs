@@ -7,6 +7,7 @@ namespace MibeTo.Mobile.Framework
         Update,
         Delete,
 
+        // Noms utilisés par le code
         Editing = Update,
         Mark = 4,
         Borrowed = 5,
