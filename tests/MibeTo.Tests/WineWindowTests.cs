@@ -281,6 +281,21 @@ namespace MibeTo.Tests
 
 			Reopen(path);
 			Assert.Equal("60% Cabernet, 40% Merlot", p.Run(() => Wine("Pessac").Grid_Cepage));
+
+			// Abandonnés (« Non » à la fermeture), ils ne sont pas écrits par l'enregistrement suivant
+			w = Open(Wine("Pessac"));
+			p.Run(open, delegate(Forms.Form f)
+			{
+				foreach (TagCheckBox x in Find<TagCheckBox>(f).ToArray())
+					Call(x, "OnClick", EventArgs.Empty);
+				add(f, "Cabernet", "100");
+				Named<Forms.Button>(f, "Appliquer").PerformClick();
+			});
+			p.Run(() => w.Close(), RunningProgram.Press(Forms.DialogResult.No));
+			w = Open(Wine("Pessac"));
+			p.Run(delegate { Beside<Forms.TextBox>(General(), "Référence").Text = "PES01"; w.OnCommand(16); w.Close(); }, RunningProgram.Press(Forms.DialogResult.No));
+			Reopen(path);
+			Assert.Equal("60% Cabernet, 40% Merlot", p.Run(() => Wine("Pessac").Grid_Cepage));
 		}
 
 		[Fact]

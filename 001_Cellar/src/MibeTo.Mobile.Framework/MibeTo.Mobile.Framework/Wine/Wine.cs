@@ -848,6 +848,7 @@ namespace MibeTo.Mobile.Framework
 			this.RackItemWorkqueue.Clear();
 			this.PurchaseWorkqueue.Clear();
 			this.NoteWorkqueue.Clear();
+			this.AssemblyWorkqueue.Clear();
 		}
 
 		#endregion
