@@ -233,6 +233,30 @@ namespace MibeTo.Tests
 		}
 
 		[Fact]
+		public void The_first_rack_made_from_Home_replaces_the_no_rack_label()
+		{
+			p.OpenNewCellar("premier");
+			IRackWindow w = p.Run(delegate { IRackWindow r = (IRackWindow)p.App.Windows.GetWindows(WindowType.Rack)[0]; r.Show(); return r; });
+			OCLabel label = Field<OCLabel>(w, "m_adminRack");
+			Assert.True(p.Run(() => label.Visible));
+
+			p.Run(delegate
+			{
+				p.App.Commands["HomeCommand"].Execute();
+				ProgramStartTests.Tap(RunningProgram.Find<OCLabel>(p.App.Main).First(l => l.Visible && l.Text == "> Gérer les emplacements"));
+			}, delegate(Forms.Form f)
+			{
+				Field<Forms.TextBox>(f, "txtName").Text = "Cave 1";
+				Field<Forms.Button>(f, "btnSave").PerformClick();
+				Field<Forms.Button>(f, "btnClose").PerformClick();
+			});
+
+			p.Run(() => w.Show());
+			Assert.False(p.Run(() => label.Visible));
+			Assert.True(p.Run(() => Viewer(w).Visible));
+		}
+
+		[Fact]
 		public void A_tap_shows_the_chosen_preview_and_a_double_tap_opens_or_creates_the_wine()
 		{
 			p.OpenNewCellar("taps");

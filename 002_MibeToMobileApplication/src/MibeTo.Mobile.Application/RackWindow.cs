@@ -218,11 +218,8 @@ namespace MibeTo.Mobile.Application
       }
       else
       {
-        if (m_adminRack.Visible)
-        {
-          m_adminRack.Visible = false;
-          m_adminRack.SendToBack();
-        }
+        m_adminRack.Visible = false;
+        m_adminRack.SendToBack();
         if (!m_viewer.Visible)
         {
           m_viewer.Visible = true;
