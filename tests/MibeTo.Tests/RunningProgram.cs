@@ -155,6 +155,14 @@ namespace MibeTo.Tests
 			}
 		}
 
+		/// <summary>Shows the dialog on the device's screen (240×320 inside, as matchbox gives it) and checks that each control is within.</summary>
+		public static void OnScreen(Forms.Form f)
+		{
+			f.ClientSize = new System.Drawing.Size(240, 320);
+			foreach (Forms.Control c in f.Controls)
+				Assert.True(!c.Visible || f.ClientRectangle.Contains(c.Bounds), c.GetType().Name + " « " + c.Text + " » at " + c.Bounds);
+		}
+
 		/// <summary>A rack with all its slots in the open cellar, saved as the rack editor does.</summary>
 		public MibeTo.Mobile.Framework.Rack NewRack(string name, byte columns, byte rows)
 		{

@@ -435,6 +435,7 @@ namespace MibeTo.Tests
 		{
 			return delegate(Forms.Form f)
 			{
+				RunningProgram.OnScreen(f);
 				Forms.ListBox from = Field<Forms.ListBox>(f, show ? "lst1" : "lst2");
 				from.SelectedIndex = from.Items.IndexOf(header);
 				Field<Forms.Button>(f, show ? "btnAdd" : "button1").PerformClick();

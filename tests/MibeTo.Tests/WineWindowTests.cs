@@ -367,6 +367,7 @@ namespace MibeTo.Tests
 			WineWindow w = NewWine("Bourgueil");
 			p.Run(() => w.ShowChildDialog(WineChildWindowType.RackItems), delegate(Forms.Form f)
 			{
+				OnScreen(f);
 				RackSelector rack = Find<RackSelector>(f).Single();
 				Assert.True(rack.Visible && rack.Width > 0);
 				Assert.Equal(Point.Empty, rack.Location);

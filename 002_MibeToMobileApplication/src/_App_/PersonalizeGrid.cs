@@ -47,23 +47,24 @@ namespace MibeTo.Mobile.Application.Layer
             if (inputPanel1.Enabled) inputPanel1.Enabled = false;
             m_application.DeviceManager.ScreenSizeChanged += new EventHandler(OnScreenSizeChanged);
             EnsureControlLocation();
+            this.Resize += new EventHandler(OnScreenSizeChanged);
         }
 
         private void EnsureControlLocation()
         {
-            int middle = Width / 2;
+            int middle = ClientSize.Width / 2;
             label2.Location = new Point(middle, label2.Top);
             lst2.Location = new Point(middle, lst2.Top);
             lst2.Width = middle - 5;
             lst1.Width = middle - 5;
-            btnOk.Location = new Point(Width - (PADDING + btnOk.Width), Height - 25);
-            btnCancel.Location = new Point(PADDING, Height - (25));
+            btnOk.Location = new Point(ClientSize.Width - (PADDING + btnOk.Width), ClientSize.Height - 25);
+            btnCancel.Location = new Point(PADDING, ClientSize.Height - (25));
             button1.Location = new Point(PADDING, btnCancel.Top - (30));
             btnAdd.Location = new Point(PADDING, button1.Top - (25));
-            btnDown.Location = new Point(Width - (PADDING + btnOk.Width), btnOk.Top - (30));
-            btnUp.Location = new Point(Width - (PADDING + btnOk.Width), btnDown.Top - (25));
+            btnDown.Location = new Point(ClientSize.Width - (PADDING + btnOk.Width), btnOk.Top - (30));
+            btnUp.Location = new Point(ClientSize.Width - (PADDING + btnOk.Width), btnDown.Top - (25));
             lst1.Height = lst2.Height = btnUp.Top - label1.Bottom;
-            line.Width = Width;
+            line.Width = ClientSize.Width;
             line.Location = new Point(0, btnCancel.Top - 5);
         }
 

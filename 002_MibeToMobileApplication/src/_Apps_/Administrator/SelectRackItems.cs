@@ -30,6 +30,7 @@ namespace MibeTo.Mobile.Application.Layer
             this.CreateChildsControls();
             Utility.SetSIPStatus(false);
             m_application.DeviceManager.ScreenSizeChanged += new EventHandler(OnScreenSizeChanged);
+            this.Resize += new EventHandler(OnScreenSizeChanged);
         }
 
         /// <summary>
@@ -137,10 +138,10 @@ namespace MibeTo.Mobile.Application.Layer
         private void OnScreenSizeChanged(object sender, EventArgs e)
         {
             // modification de la width de la listbox,
-            line.Width = Width;
-            cmbRackList.Width = this.Width - 80;
+            line.Width = ClientSize.Width;
+            cmbRackList.Width = this.ClientSize.Width - 80;
             // idem pour le viewer
-            this.m_viewer.Size = new Size(this.Width, this.Height - 40);
+            this.m_viewer.Size = new Size(this.ClientSize.Width, this.ClientSize.Height - 40);
         }
         #endregion
     }
