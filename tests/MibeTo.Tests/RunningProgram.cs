@@ -163,6 +163,25 @@ namespace MibeTo.Tests
 				Assert.True(!c.Visible || f.ClientRectangle.Contains(c.Bounds), c.GetType().Name + " « " + c.Text + " » at " + c.Bounds);
 		}
 
+		/// <summary>The first control of type T below root showing the given text.</summary>
+		public static T Named<T>(Forms.Control root, string text) where T : Forms.Control
+		{
+			return Find<T>(root).First(c => c.Text == text);
+		}
+
+		/// <summary>A tap of the stylus on the control (at the given point).</summary>
+		public static void Tap(Forms.Control c, int x = 1, int y = 1)
+		{
+			c.Refresh();
+			Call(c, "OnMouseDown", new Forms.MouseEventArgs(Forms.MouseButtons.Left, 1, x, y, 0));
+			Call(c, "OnClick", EventArgs.Empty);
+		}
+
+		public static void Call(object o, string method, params object[] args)
+		{
+			o.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).Invoke(o, args);
+		}
+
 		/// <summary>A rack with all its slots in the open cellar, saved as the rack editor does.</summary>
 		public MibeTo.Mobile.Framework.Rack NewRack(string name, byte columns, byte rows)
 		{

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using MibeTo.Mobile.Application;
 using MibeTo.Mobile.Application.Component;
 using MibeTo.Mobile.Application.Layer;
@@ -41,11 +40,6 @@ namespace MibeTo.Tests
 			return Row<T>(root, label)[0];
 		}
 
-		private static T Named<T>(Forms.Control root, string text) where T : Forms.Control
-		{
-			return Find<T>(root).First(c => c.Text == text);
-		}
-
 		private static IEnumerable<T> All<T>(ObjectCollection items)
 		{
 			for (int i = 0; i < items.Count; i++)
@@ -55,14 +49,6 @@ namespace MibeTo.Tests
 		private static void Pick(Forms.ComboBox cb, string text)
 		{
 			cb.SelectedIndex = cb.Items.Cast<object>().Select(o => o.ToString()).ToList().IndexOf(text);
-		}
-
-		/// <summary>Un appui du stylet sur le contrôle (au point donné).</summary>
-		private static void Tap(Forms.Control c, int x = 1, int y = 1)
-		{
-			c.Refresh();
-			Call(c, "OnMouseDown", new Forms.MouseEventArgs(Forms.MouseButtons.Left, 1, x, y, 0));
-			Call(c, "OnClick", EventArgs.Empty);
 		}
 
 		/// <summary>Appui prolongé (clic droit ici) sur une fiche de la liste, puis l'article du menu contextuel.</summary>
@@ -77,11 +63,6 @@ namespace MibeTo.Tests
 			Forms.MenuItem mi = list.ContextMenu.MenuItems.Cast<Forms.MenuItem>().First(m => m.Text == item);
 			Assert.True(mi.Enabled, item);
 			mi.PerformClick();
-		}
-
-		private static void Call(object o, string method, params object[] args)
-		{
-			o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).Invoke(o, args);
 		}
 
 		private static Action<Forms.Form> Says(string text, Forms.DialogResult answer = Forms.DialogResult.OK)
@@ -339,17 +320,16 @@ namespace MibeTo.Tests
 			foreach (string name in new[] { "Printemps", "Été" })
 				p.Run(() => Tap(Named<OCLabel>(Page<WNote>(), "Cliquez ici pour créer une fiche")), delegate(Forms.Form f)
 				{
-					NotePage page = (NotePage)f;
-					page.txtDate.Text = new DateTime(2024, name == "Été" ? 7 : 4, 1).ToShortDateString();
-					page.txtName.Text = name;
-					page.btnSave.PerformClick();
+					Beside<Forms.TextBox>(f, "Date").Text = new DateTime(2024, name == "Été" ? 7 : 4, 1).ToShortDateString();
+					Beside<Forms.TextBox>(f, "Nom").Text = name;
+					Named<Forms.Button>(f, "Enregistrer").PerformClick();
 				});
 			p.Run(() => w.OnCommand(16));
 
 			// La plus récente en tête, 43 points par fiche
 			p.Run(() => Tap(Find<NoteViewer>(Page<WNote>()).Single(), 20, 43 + 20), delegate(Forms.Form f)
 			{
-				Assert.Equal("Printemps", ((NotePage)f).txtName.Text);
+				Assert.Equal("Printemps", Beside<Forms.TextBox>(f, "Nom").Text);
 				f.DialogResult = Forms.DialogResult.Cancel;
 			});
 			p.Run(() => Menu(Find<NoteViewer>(Page<WNote>()).Single(), 20, "Supprimer"), Says("Supprimer la fiche ?", Forms.DialogResult.Yes));

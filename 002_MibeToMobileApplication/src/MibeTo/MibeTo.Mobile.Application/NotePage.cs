@@ -80,35 +80,35 @@ namespace MibeTo.Mobile.Application
 		private Label lblFollowingDay;
 		private Label lblComment;
 
-		internal TextBox txtDate;
-		internal TextBox txtName;
-		internal TextBox txtTastingWith;
-		internal StarControl cmbVisualNote;
-		internal ComboBox cmbVisualColor;
-		internal ComboBox cmbVisualIntensity;
-		internal TextBox txtVisualComment;
-		internal StarControl cmbOlfactiveNote;
-		internal ComboBox cmbOlfactiveIntensity;
-		internal ComboBox cmbOlfDominant;
-		internal TextBox txtOlfactiveComment;
-		internal StarControl cmbGustatoryNote;
-		internal ComboBox cmbAromatic;
-		internal ComboBox cmbDominant;
-		internal ComboBox cmbHarmonize;
-		internal ComboBox cmbMatter;
-		internal ComboBox cmbSkeleton;
-		internal ComboBox cmbComplexity;
-		internal ComboBox cmbFinalAromatic;
-		internal TextBox txtPai;
-		internal TextBox txtGustatoryComment;
-		internal TextBox txtGustatoryComment2;
-		internal ComboBox cmbCarafage;
-		internal TextBox txtComponents;
-		internal TextBox txtFollowingDay;
-		internal TextBox txtComment;
+		private TextBox txtDate;
+		private TextBox txtName;
+		private TextBox txtTastingWith;
+		private StarControl cmbVisualNote;
+		private ComboBox cmbVisualColor;
+		private ComboBox cmbVisualIntensity;
+		private TextBox txtVisualComment;
+		private StarControl cmbOlfactiveNote;
+		private ComboBox cmbOlfactiveIntensity;
+		private ComboBox cmbOlfDominant;
+		private TextBox txtOlfactiveComment;
+		private StarControl cmbGustatoryNote;
+		private ComboBox cmbAromatic;
+		private ComboBox cmbDominant;
+		private ComboBox cmbHarmonize;
+		private ComboBox cmbMatter;
+		private ComboBox cmbSkeleton;
+		private ComboBox cmbComplexity;
+		private ComboBox cmbFinalAromatic;
+		private TextBox txtPai;
+		private TextBox txtGustatoryComment;
+		private TextBox txtGustatoryComment2;
+		private ComboBox cmbCarafage;
+		private TextBox txtComponents;
+		private TextBox txtFollowingDay;
+		private TextBox txtComment;
 
-		internal Button btnCancel;
-		internal Button btnSave;
+		private Button btnCancel;
+		private Button btnSave;
 
 		#endregion
 
@@ -119,7 +119,7 @@ namespace MibeTo.Mobile.Application
 		/// <summary>
 		/// Initializes a new instance of the <see cref="NotePage"/> class.
 		/// </summary>
-		public NotePage(Note note, IApplication theApp)
+		internal NotePage(Note note, IApplication theApp)
 		{
 			if (note == null)
 			{
@@ -131,11 +131,7 @@ namespace MibeTo.Mobile.Application
 
 			InitializeComponent();
 
-			// DeviceManager est nul tant que l'application n'est pas démarrée
-			if (this.m_app != null && this.m_app.DeviceManager != null)
-			{
-				this.m_app.DeviceManager.ScreenSizeChanged += new EventHandler(OnScreenSizeChanged);
-			}
+			this.m_app.DeviceManager.ScreenSizeChanged += new EventHandler(OnScreenSizeChanged);
 			this.sip.EnabledChanged += new EventHandler(OnSIPChanged);
 
 			this.btnCancel.Click += new EventHandler(btnCancel_Click);
@@ -159,6 +155,7 @@ namespace MibeTo.Mobile.Application
 			this.BindDataToUI();
 
 			this.EnsureControlLocation();
+			this.Resize += new EventHandler(OnScreenSizeChanged);
 		}
 
 		#endregion
@@ -170,10 +167,7 @@ namespace MibeTo.Mobile.Application
 		/// </summary>
 		public void ClearEvents()
 		{
-			if (this.m_app != null && this.m_app.DeviceManager != null)
-			{
-				this.m_app.DeviceManager.ScreenSizeChanged -= new EventHandler(OnScreenSizeChanged);
-			}
+			this.m_app.DeviceManager.ScreenSizeChanged -= new EventHandler(OnScreenSizeChanged);
 			this.sip.EnabledChanged -= new EventHandler(OnSIPChanged);
 
 			this.btnCancel.Click -= new EventHandler(btnCancel_Click);
@@ -221,17 +215,6 @@ namespace MibeTo.Mobile.Application
 			}
 
 			this.btnSave.Left = this.ctlsPane.Width - (this.btnSave.Width + 4);
-		}
-
-		protected override void OnResize(EventArgs e)
-		{
-			base.OnResize(e);
-
-			// Le gestionnaire de fenêtres agrandit la page à la taille de l'écran
-			if (this.theTitle != null)
-			{
-				this.EnsureControlLocation();
-			}
 		}
 
 		/// <summary>
