@@ -1,70 +1,153 @@
+using System;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
-using MibeTo.Mobile.Application;
 using MibeTo.Mobile.Application.Component;
-using MibeTo.Mobile.Application.Layer;
 using MibeTo.Mobile.Framework;
 using Xunit;
+using static MibeTo.Tests.RunningProgram;
 
 namespace MibeTo.Tests
 {
 	/// <summary>
-	/// AdminRackPage sans la fenêtre : ses pièces (aperçu RackBuilderPanel, combos de Utility) et ses étapes Bind/Resize/Save.
-	/// RackBuilderPanel ne fait que garder l'IApplication que la page lui passe : null suffit.
+	/// Outils > Administration > Gestion des emplacements (Layer.AdminRackPage), dans le programme démarré.
 	/// </summary>
+	[Collection("Program")]
 	public class AdminRackPageTests
 	{
-		[Fact]
-		public void A_rack_built_through_the_page_comes_back_from_the_cellar_file()
-		{
-			using (TempCellar t = new TempCellar())
-			using (RackBuilderPanel panel = new RackBuilderPanel(null))
-			using (ComboBox type = new ComboBox())
-			using (ComboBox naming = new ComboBox())
-			{
-				RackBuilder builder = AdminRackPage.Bind(panel, t.Cellar, null);   // <Nouvel emplacement>
-				RackBuilerComponent c = panel.Component;
-				Utility.PushRackType(type);
-				type.SelectedIndex = 3;                                          // Décalage vert. à partir 1ere ligne
-				Utility.PushLegend(naming);
-				naming.SelectedIndex = 3;                                        // Chiffre en X et lettre en Y
-				c.SetRackType(Utility.GetRackType(type));
-				c.SetNamingType(Utility.GetNamingType(naming));
-				c.SetInterval(2, 3);
-				Assert.Null(AdminRackPage.Resize(c, 4, 6));
-				Assert.Null(AdminRackPage.Save(c, builder, "Cave 1"));
-				builder.Close();
+		private readonly RunningProgram p;
 
-				Rack r = (Rack)t.Reopen().GetCollection((ushort)ObjectType.Rack)[0];
-				Assert.Equal("Cave 1|4|6|2|3|24", r.Name + "|" + r.Rows + "|" + r.Columns + "|" + r.RowSpace + "|" + r.ColumnSpace + "|" + r.Count);
-				Assert.Equal(RackType.VerticalShiftOnFirstLine, r.RackType);
-				Assert.Equal(RackNamingType.NumericOnXLetterOnY, r.NamingType);
-				Assert.Equal("D;6", r.Get(5, 3).GetLegend());
-			}
+		public AdminRackPageTests(RunningProgram program)
+		{
+			p = program;
+			p.Run(delegate { p.App.Close(); });
 		}
 
-		[Fact]
-		public void Shrinking_over_a_bottle_is_refused_and_the_rest_is_saved()
+		#region Outils
+
+		/// <summary>Les champs sur la ligne d'un libellé, de gauche à droite, comme l'utilisateur les lit.</summary>
+		private static T[] Row<T>(Form page, string label) where T : Control
 		{
-			using (TempCellar t = new TempCellar())
-			using (RackBuilderPanel panel = new RackBuilderPanel(null))
+			Label l = Find<Label>(page).First(c => c.Text == label);
+			return Find<T>(l.Parent).Where(c => Math.Abs(c.Top - l.Top) <= 4 && c.Left > l.Left).OrderBy(c => c.Left).ToArray();
+		}
+
+		private static void Enter(Form page, string label, params string[] values)
+		{
+			TextBox[] boxes = Row<TextBox>(page, label);
+			for (int i = 0; i < values.Length; i++)
+				boxes[i].Text = values[i];
+		}
+
+		private static void Choose(Form page, string label, string item)
+		{
+			ComboBox cb = Row<ComboBox>(page, label)[0];
+			cb.SelectedIndex = cb.FindStringExact(item);
+		}
+
+		private static void Save(Form page)
+		{
+			Find<Button>(page).Single(b => b.Text == "Enregistrer").PerformClick();
+		}
+
+		/// <summary>Un appui du stylet dans l'aperçu, au point donné.</summary>
+		private static void Tap(Form page, int x, int y)
+		{
+			RackBuilerComponent preview = Find<RackBuilerComponent>(page).Single();
+			preview.Refresh();
+			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(preview, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+		}
+
+		private static Action<Form> Says(string text)
+		{
+			return delegate(Form box)
 			{
-				Rack rack = t.NewRack("Cave 1", 6, 4);
-				Wine w = t.NewWine("Chablis");
-				w.RackItemWorkqueue.Set(WorkqueueItemType.Add, rack.Get(1, 1));
+				Assert.Equal(text, RunningProgram.MessageOf(box));
+				box.DialogResult = DialogResult.OK;
+			};
+		}
+
+		/// <summary>
+		/// Ouvre la page par le menu et fait les gestes depuis sa boucle, comme des touches de l'utilisateur ;
+		/// chaque message reçoit sa réponse ; puis Fermer.
+		/// </summary>
+		private void Page(Action<Form> gestures, params Action<Form>[] messages)
+		{
+			Exception error = null;
+			Action<Form> page = f => f.BeginInvoke((MethodInvoker)delegate
+			{
+				try { gestures(f); }
+				catch (Exception e) { error = e; }
+				Find<Button>(f).Single(b => b.Text == "Fermer").PerformClick();
+			});
+			try { p.Run(() => p.Menu("Outils", "Administration", "Gestion des emplacements").PerformClick(), new[] { page }.Concat(messages).ToArray()); }
+			finally { if (error != null) throw new Exception("Gestion des emplacements : " + error.Message, error); }
+		}
+
+		private Rack OnlyRack()
+		{
+			return p.Run(delegate
+			{
+				ObjectCollection racks = p.App.ActiveCellar.GetCollection((ushort)ObjectType.Rack);
+				Assert.Equal(1, racks.Count);
+				return (Rack)racks[0];
+			});
+		}
+
+		#endregion
+
+		[Fact]
+		public void A_rack_made_in_the_page_grows_keeps_its_bottle_is_renamed_and_comes_back_from_the_file()
+		{
+			string path = p.OpenNewCellar("emplacements");
+			Page(delegate(Form f)
+			{
+				Assert.Equal("<Nouvel emplacement>", Row<ComboBox>(f, "Emplacement :")[0].Text);
+				Button save = Find<Button>(f).Single(b => b.Text == "Enregistrer");
+				int bottom = save.Bottom;
+				f.Height += 32;	// la page suit la taille de l'écran : les boutons restent en bas
+				Assert.Equal(bottom + 32, save.Bottom);
+				Enter(f, "Nom :", "Cave 1");
+				Enter(f, "Taille :", "3", "4");
+				Enter(f, "Espacement :", "2", "3");
+				Choose(f, "Type :", "Décalage vert. à partir 1ere ligne");
+				Choose(f, "Nommage :", "Chiffre en X et lettre en Y");
+				TabControl tabs = Find<TabControl>(f).Single();
+				tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().Single(t => t.Text == "Aperçu");
+				Tap(f, 50, 30);	// B1 exclue : après la légende, des cases de 20 px (la 2e colonne n'est pas décalée)
+				Save(f);
+			});
+
+			Rack rack = OnlyRack();
+			p.Run(delegate
+			{
+				Wine w = (Wine)p.App.ActiveCellar.CreateItem(ObjectType.Wine);
+				w.Name = "Chablis";
+				w.Save();
+				w.RackItemWorkqueue.Set(WorkqueueItemType.Add, rack.Get(3, 2));	// dernière ligne
 				w.RackItemWorkqueue.Apply(true);
+			});
 
-				RackBuilder builder = AdminRackPage.Bind(panel, t.Cellar, rack);
-				Assert.Equal(AdminRackPage.MSG_ZERO, AdminRackPage.Resize(panel.Component, 0, 6));
-				Assert.Equal(AdminRackPage.MSG_ROWS, AdminRackPage.Resize(panel.Component, 1, 6));
-				Assert.Equal(AdminRackPage.MSG_COLUMNS, AdminRackPage.Resize(panel.Component, 4, 1));
-				Assert.Null(AdminRackPage.Resize(panel.Component, 3, 5));
-				Assert.Null(AdminRackPage.Save(panel.Component, builder, "Cave Un"));
-				builder.Close();
+			Page(delegate(Form f)
+			{
+				Assert.Equal("Cave 1", Row<ComboBox>(f, "Emplacement :")[0].Text);
+				Enter(f, "Taille :", "5", "6");
+				Save(f);
+				Enter(f, "Taille :", "2", "6");
+				Save(f);
+				Assert.Equal("5", Row<TextBox>(f, "Taille :")[0].Text);	// la taille acceptée est rétablie
+				Enter(f, "Nom :", "Cave Un");
+				Save(f);
+			}, Says("Impossible de retirer ces lignes : des bouteilles y sont rangées."));
 
-				Rack back = (Rack)t.Reopen().GetCollection((ushort)ObjectType.Rack)[0];
-				Assert.Equal("Cave Un|3|5|15", back.Name + "|" + back.Rows + "|" + back.Columns + "|" + back.Count);
-				Assert.True(back.ExistWine(1, 1));
-			}
+			p.Run(delegate { p.App.Close(); p.App.Open(path); });
+			Rack back = OnlyRack();
+			Assert.Equal("Cave Un|5|6|2|3|29", back.Name + "|" + back.Rows + "|" + back.Columns + "|" + back.RowSpace + "|" + back.ColumnSpace + "|" + back.Count);
+			Assert.Equal(RackType.VerticalShiftOnFirstLine, back.RackType);
+			Assert.Equal(RackNamingType.LetterYandNumericX, back.NamingType);
+			Assert.False(back.Exist(1, 0));
+			Assert.True(back.ExistWine(3, 2));
 		}
 	}
 }

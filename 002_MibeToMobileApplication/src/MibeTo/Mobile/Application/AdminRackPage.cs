@@ -18,17 +18,7 @@ namespace MibeTo.Mobile.Application.Layer
 	/// </summary>
 	public class AdminRackPage : System.Windows.Forms.Form
 	{
-		#region Messages
-
-		internal const string MSG_NAME		= "Le nom de l'emplacement est obligatoire.";
-		internal const string MSG_ZERO		= "Un emplacement doit avoir au moins une ligne et une colonne.";
-		internal const string MSG_ROWS		= "Impossible de retirer ces lignes : des bouteilles y sont rangées.";
-		internal const string MSG_COLUMNS	= "Impossible de retirer ces colonnes : des bouteilles y sont rangées.";
-		internal const string MSG_NUMBER	= "Le nombre de lignes, de colonnes et l'espacement doivent être des nombres entiers (255 au plus).";
-		internal const string MSG_SPACE		= "L'espacement doit être d'au moins 1.";
-		private const string NEW_RACK		= "<Nouvel emplacement>";
-
-		#endregion
+		private const string NEW_RACK = "<Nouvel emplacement>";
 
 		#region Controls
 		private System.Windows.Forms.MainMenu dummyMenu;
@@ -109,6 +99,7 @@ namespace MibeTo.Mobile.Application.Layer
 
 			LoadRacks(null);
 			EnsureControlLocation();
+			this.Resize += new EventHandler(OnScreenSizeChanged);
 		}
 
 		protected override void OnClosing(CancelEventArgs e)
@@ -368,57 +359,6 @@ namespace MibeTo.Mobile.Application.Layer
 		#endregion
 
 		#region Rack builder
-		/// <summary>
-		/// Relie l'aperçu à un RackBuilder : nouvel emplacement si rack est null, sinon l'emplacement existant.
-		/// </summary>
-		internal static RackBuilder Bind(RackBuilderPanel panel, Cellar cellar, Rack rack)
-		{
-			RackBuilder builder = (rack == null) ? new RackBuilder(cellar) : new RackBuilder(rack);
-			panel.SetDatasource(builder);
-			if (rack == null)
-			{
-				// Un nouvel emplacement n'a encore aucune case : toutes sont à créer, aucune n'est exclue.
-				panel.Component.ForceToRefresh();
-			}
-			return builder;
-		}
-
-		/// <summary>
-		/// Change la taille de l'emplacement dans l'aperçu.
-		/// </summary>
-		/// <returns>null si accepté, sinon le message du refus (taille nulle, bouteilles rangées dans les cases retirées)</returns>
-		internal static string Resize(RackBuilerComponent component, int rows, int columns)
-		{
-			if (!component.SetRows((byte)rows))
-				return (rows < 1) ? MSG_ZERO : MSG_ROWS;
-			if (!component.SetColumns((byte)columns))
-				return (columns < 1) ? MSG_ZERO : MSG_COLUMNS;
-			return null;
-		}
-
-		/// <summary>
-		/// Enregistre l'emplacement et ses cases (les nouvelles cases sont créées, les cases exclues supprimées).
-		/// </summary>
-		/// <returns>null si enregistré, sinon le message du refus</returns>
-		internal static string Save(RackBuilerComponent component, RackBuilder builder, string name)
-		{
-			if (name == null || name.Trim().Length == 0)
-				return MSG_NAME;
-			if (!builder.AllowResizeRows(component.Rows))
-				return (component.Rows < 1) ? MSG_ZERO : MSG_ROWS;
-			if (!builder.AllowResizeColumns(component.Columns))
-				return (component.Columns < 1) ? MSG_ZERO : MSG_COLUMNS;
-
-			component.SetName(name.Trim());
-			component.BindDataToRackBuilder();
-			if (!builder.Save())
-				return MSG_ZERO;
-
-			// Crée et enregistre chaque nouvelle case puis prévient la fenêtre "Ma cave" (Rack.Change)
-			component.BindDataToRackBuilder2();
-			return null;
-		}
-
 		private void CloseBuilder()
 		{
 			if (m_builder != null)
@@ -471,7 +411,13 @@ namespace MibeTo.Mobile.Application.Layer
 		private void SetActiveRack(Rack rack)
 		{
 			CloseBuilder();
-			m_builder = Bind(m_panel, m_application.ActiveCellar, rack);
+			m_builder = (rack == null) ? new RackBuilder(m_application.ActiveCellar) : new RackBuilder(rack);
+			m_panel.SetDatasource(m_builder);
+			if (rack == null)
+			{
+				// Un nouvel emplacement n'a encore aucune case : toutes sont à créer, aucune n'est exclue.
+				m_panel.Component.ForceToRefresh();
+			}
 
 			// Un espacement nul (ancien fichier) est ramené à 1 : l'aperçu et la cave divisent par l'espacement
 			m_rowSpace = Math.Max((int)m_builder.Rack.RowSpace, 1);
@@ -503,7 +449,7 @@ namespace MibeTo.Mobile.Application.Layer
 			txtColumnSpace.Text = m_columnSpace.ToString();
 		}
 
-		private static int ReadCounter(TextBox txt)
+		private int ReadCounter(TextBox txt)
 		{
 			int value = Utility.TryParse(txt.Text.Trim(), -1);
 			return (value <= byte.MaxValue) ? value : -1;
@@ -522,15 +468,17 @@ namespace MibeTo.Mobile.Application.Layer
 
 			string message = null;
 			if (rows < 0 || columns < 0 || rowSpace < 0 || columnSpace < 0)
-				message = MSG_NUMBER;
+				message = "Le nombre de lignes, de colonnes et l'espacement doivent être des nombres entiers (255 au plus).";
 			else if (rowSpace < 1 || columnSpace < 1)
-				message = MSG_SPACE;
+				message = "L'espacement doit être d'au moins 1.";
+			else if (rows < 1 || columns < 1)
+				message = "Un emplacement doit avoir au moins une ligne et une colonne.";
 
 			m_panel.Component.SuspendPaint();
-			if (message == null)
-			{
-				message = Resize(m_panel.Component, rows, columns);
-			}
+			if (message == null && !m_panel.Component.SetRows((byte)rows))
+				message = "Impossible de retirer ces lignes : des bouteilles y sont rangées.";
+			if (message == null && !m_panel.Component.SetColumns((byte)columns))
+				message = "Impossible de retirer ces colonnes : des bouteilles y sont rangées.";
 			if (message == null)
 			{
 				m_rowSpace = rowSpace;
@@ -550,17 +498,26 @@ namespace MibeTo.Mobile.Application.Layer
 
 		private void ShowWarningMessage(string message)
 		{
-			m_application.ShowMessage(message, MessageBoxIcon.Exclamation, MessageBoxButtons.OK);
+			MessageBox.Show(message, "MibeTo", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 		}
 
+		/// <summary>
+		/// Enregistre l'emplacement et ses cases (les nouvelles cases sont créées, les cases exclues supprimées),
+		/// avec la taille acceptée par ApplyCounters.
+		/// </summary>
 		private void SaveRack()
 		{
-			string message = Save(m_panel.Component, m_builder, txtName.Text);
-			if (message != null)
+			if (txtName.Text.Trim().Length == 0)
 			{
-				ShowWarningMessage(message);
+				ShowWarningMessage("Le nom de l'emplacement est obligatoire.");
 				return;
 			}
+			m_panel.Component.SetName(txtName.Text.Trim());
+			m_panel.Component.BindDataToRackBuilder();
+			m_builder.Save();
+
+			// Crée et enregistre chaque nouvelle case puis prévient la fenêtre "Ma cave" (Rack.Change)
+			m_panel.Component.BindDataToRackBuilder2();
 			m_saved = true;
 			LoadRacks(m_builder.Rack);
 		}
@@ -621,13 +578,6 @@ namespace MibeTo.Mobile.Application.Layer
 		#endregion
 
 		#region Dynamics
-		protected override void OnResize(EventArgs e)
-		{
-			base.OnResize (e);
-			if (m_panel != null)
-				EnsureControlLocation();
-		}
-
 		private void EnsureControlLocation()
 		{
 			int bottom = this.ClientSize.Height;
