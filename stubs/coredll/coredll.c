@@ -2,6 +2,8 @@
  * Stand-in for the Windows CE system DLLs coredll.dll and commdlg.dll
  * (device only): just the entry points the program P/Invokes, built as
  * libcoredll.so and reached through the <dllmap> entries of App.config.
+ * ChooseColor shows the basic colours in an X window and waits for a tap on
+ * one (picked) or for the window's closing (Alt+F4: cancelled).
  * Strings arrive as UTF-8 (Mono's default on Linux); BOOL is a 4-byte int.
  */
 #include <stdint.h>
@@ -84,7 +86,77 @@ int CreateProcess(const char *image, const char *cmdLine, void *processAttribute
 	return 1;
 }
 
-/* commdlg.dll: the colour dialog accepts the colour it was given (rgbResult untouched). */
+/* commdlg.dll: the colour dialog */
 
-int ChooseColor(void *chooseColor) { return 1; }
+/* CHOOSECOLOR as the program's class lays it out (lCustData is an int there). */
+typedef struct {
+	int32_t lStructSize;
+	void *hwndOwner, *hInstance;
+	uint32_t rgbResult;
+	void *lpCustColors;
+	uint32_t Flags;
+	int32_t lCustData;
+	void *lpfnHook, *lpTemplateName;
+} CHOOSECOLOR;
+
+/* The basic colours of the Windows colour dialog, 6 rows of 8, as COLORREF (0x00BBGGRR). */
+static const uint32_t basicColors[48] = {
+	0x8080FF, 0x80FFFF, 0x80FF80, 0x80FF00, 0xFFFF80, 0xFF8000, 0xC080FF, 0xFF80FF,
+	0x0000FF, 0x00FFFF, 0x00FF80, 0x40FF00, 0xFFFF00, 0xC08000, 0xC08080, 0xFF00FF,
+	0x404080, 0x4080FF, 0x00FF00, 0x808000, 0x804000, 0xFF8080, 0x400080, 0x8000FF,
+	0x000080, 0x0080FF, 0x008000, 0x408000, 0xFF0000, 0xA00000, 0x800080, 0xFF0080,
+	0x000040, 0x004080, 0x004000, 0x404000, 0x800000, 0x400000, 0x400040, 0x800040,
+	0x000000, 0x008080, 0x408080, 0x808080, 0x808040, 0xC0C0C0, 0x400040, 0xFFFFFF,
+};
+
+#define CELL 28	/* a cell and its 4-pixel gap */
+
+/*
+ * Modal: a window of the 48 colours over the program, until a tap on a cell
+ * (rgbResult = its colour, TRUE) or its closing (WM_DELETE_WINDOW: FALSE, rgbResult kept).
+ * A plain top-level window: matchbox shows it full-screen, as the device did, and
+ * closes it with Alt+F4 (which it would send to the program's window for a dialog).
+ * The screen is 24-bit TrueColor (Xvfb 240x320x24): a pixel is 0xRRGGBB.
+ */
+int ChooseColor(CHOOSECOLOR *cc)
+{
+	Display *d;
+	Window w;
+	Atom deleteWindow;
+	XEvent e;
+	GC gc;
+	int i, chosen = -1, closed = 0, width = 8 * CELL + 4, height = 6 * CELL + 4;
+
+	if ((d = XOpenDisplay(NULL)) == NULL)
+		return 0;
+	w = XCreateSimpleWindow(d, DefaultRootWindow(d), (DisplayWidth(d, DefaultScreen(d)) - width) / 2,
+		(DisplayHeight(d, DefaultScreen(d)) - height) / 2, width, height, 1, 0, 0xD4D0C8);	/* grey, for the white cell */
+	XSelectInput(d, w, ExposureMask | ButtonPressMask);
+	deleteWindow = XInternAtom(d, "WM_DELETE_WINDOW", False);
+	XSetWMProtocols(d, w, &deleteWindow, 1);
+	XStoreName(d, w, "Couleur");
+	XMapRaised(d, w);
+	gc = XCreateGC(d, w, 0, NULL);
+	while (chosen < 0 && !closed) {
+		XNextEvent(d, &e);
+		if (e.type == Expose && e.xexpose.count == 0)
+			for (i = 0; i < 48; i++) {
+				uint32_t c = basicColors[i];
+				XSetForeground(d, gc, (c & 0xFF) << 16 | (c & 0xFF00) | c >> 16);
+				XFillRectangle(d, w, gc, 4 + i % 8 * CELL, 4 + i / 8 * CELL, CELL - 4, CELL - 4);
+			}
+		else if (e.type == ButtonPress && e.xbutton.x % CELL >= 4 && e.xbutton.y % CELL >= 4
+			&& e.xbutton.x / CELL < 8 && e.xbutton.y / CELL < 6)
+			chosen = e.xbutton.y / CELL * 8 + e.xbutton.x / CELL;
+		else if (e.type == ClientMessage && (Atom)e.xclient.data.l[0] == deleteWindow)
+			closed = 1;
+	}
+	XFreeGC(d, gc);
+	XDestroyWindow(d, w);
+	XCloseDisplay(d);
+	if (closed)
+		return 0;
+	cc->rgbResult = basicColors[chosen];
+	return 1;
+}
 uint32_t CommDlgExtendedError(void) { return 0; }

@@ -2,6 +2,8 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
 using MibeTo.Mobile.Application;
 using MibeTo.Mobile.Application.Component;
 using MibeTo.Mobile.Framework;
@@ -483,9 +485,8 @@ namespace MibeTo.Tests
 				type.SelectedIndex = type.Items.IndexOf(kind2);
 				Field<Forms.TextBox>(f, "txtElseValue").Text = value2;
 			}
-			// Le choix de couleur du terminal rend la couleur choisie ; son remplaçant rend celle qu'on lui donne
+			// La couleur est posée telle quelle ; la fenêtre des couleurs a son propre test
 			f.GetType().GetField("m_color", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, color);
-			Field<Forms.Button>(f, "btnChooseColor").PerformClick();
 			Field<Forms.Button>(f, "btnSave").PerformClick();
 		}
 
@@ -567,6 +568,54 @@ namespace MibeTo.Tests
 			}, RunningProgram.Press(Forms.DialogResult.Yes));
 			Assert.Equal(13, p.Run(() => p.App.Legends.Count));
 			Assert.Equal(new[] { colors[13], colors[12] }, Slot(Viewer(RackWindow("Cave")), p.Run(() => rack.Get(0, 0))));
+		}
+
+		[DllImport("libX11")] private static extern IntPtr XOpenDisplay(IntPtr name);
+		[DllImport("libX11")] private static extern IntPtr XDefaultRootWindow(IntPtr d);
+		[DllImport("libX11")] private static extern int XQueryTree(IntPtr d, IntPtr w, out IntPtr root, out IntPtr parent, out IntPtr children, out int n);
+		[DllImport("libX11")] private static extern int XFetchName(IntPtr d, IntPtr w, out string name);
+		[DllImport("libX11")] private static extern IntPtr XInternAtom(IntPtr d, string name, bool onlyIfExists);
+		[DllImport("libX11")] private static extern int XSendEvent(IntPtr d, IntPtr w, bool propagate, IntPtr mask, long[] e);
+		[DllImport("libX11")] private static extern int XCloseDisplay(IntPtr d);
+
+		/// <summary>Attend la fenêtre des couleurs (au-dessus des autres) et lui envoie un évènement X (XEvent : 24 longs).</summary>
+		private static void SendToColourWindow(params long[] e)
+		{
+			new Thread(delegate()
+			{
+				IntPtr d = XOpenDisplay(IntPtr.Zero), root, parent, children, w = IntPtr.Zero;
+				string name = null;
+				for (int n; name != "Couleur"; Thread.Sleep(50))
+					if (XQueryTree(d, XDefaultRootWindow(d), out root, out parent, out children, out n) != 0 && n > 0)
+						XFetchName(d, w = Marshal.ReadIntPtr(children, (n - 1) * IntPtr.Size), out name);
+				Array.Resize(ref e, 24);
+				e[4] = (long)w;
+				if (e[0] == 33)	// ClientMessage WM_PROTOCOLS : WM_DELETE_WINDOW
+				{
+					e[5] = (long)XInternAtom(d, "WM_PROTOCOLS", false);
+					e[7] = (long)XInternAtom(d, "WM_DELETE_WINDOW", false);
+				}
+				XSendEvent(d, w, false, IntPtr.Zero, e);
+				XCloseDisplay(d);
+			}) { IsBackground = true }.Start();
+		}
+
+		[Fact]
+		public void Modifier_la_couleur_takes_the_tapped_colour_and_keeps_it_when_closed()
+		{
+			p.OpenNewCellar("couleur");
+			p.Run(() => p.Menu("Outils", "Administration", "Gestion des légendes").PerformClick(), delegate(Forms.Form f)
+			{
+				Forms.PictureBox shown = Field<Forms.PictureBox>(f, "userColor");
+				Assert.Equal(Color.Red.ToArgb(), shown.BackColor.ToArgb());
+				SendToColourWindow(4, 0, 0, 0, 0, 0, 0, 0, 160 | 18L << 32, 0, 1L << 32);	// ButtonPress, bouton 1, 6e case de la 1re ligne
+				Field<Forms.Button>(f, "btnChooseColor").PerformClick();
+				Assert.Equal(Color.FromArgb(0, 128, 255).ToArgb(), shown.BackColor.ToArgb());
+				SendToColourWindow(33, 0, 0, 0, 0, 0, 32);
+				Field<Forms.Button>(f, "btnChooseColor").PerformClick();
+				Assert.Equal(Color.FromArgb(0, 128, 255).ToArgb(), shown.BackColor.ToArgb());
+				f.DialogResult = Forms.DialogResult.OK;
+			});
 		}
 
 		private static ILegend Legend(string kind, string value, int index = 1)
