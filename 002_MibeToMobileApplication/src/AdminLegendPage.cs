@@ -89,6 +89,7 @@ namespace MibeTo.Mobile.Application.Layer
 			SetControlFont(this.panLegend);
 
 			panLegend.Top = 0;
+			this.Resize += new EventHandler(OnScreenSizeChanged);
 		}
 
 		protected override void OnClosing(CancelEventArgs e)
@@ -634,12 +635,6 @@ namespace MibeTo.Mobile.Application.Layer
 
 		private void OnScreenSizeChanged(object sender, EventArgs e) 
 		{
-			EnsureControlLocation();
-		}
-
-		protected override void OnResize(EventArgs e)
-		{
-			base.OnResize(e);
 			EnsureControlLocation();
 		}
 	}

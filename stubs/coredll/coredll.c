@@ -9,7 +9,6 @@
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
-#include <time.h>
 #include <X11/Xlib.h>
 
 typedef struct { int32_t x, y; } POINT;
@@ -17,12 +16,9 @@ typedef struct { int32_t x, y; } POINT;
 /* coredll.dll: windows, messages, capture */
 
 intptr_t SendMessage(void *hWnd, uint32_t msg, intptr_t wParam, intptr_t lParam) { return 0; }
-intptr_t DefWindowProc(void *hWnd, uint32_t msg, intptr_t wParam, intptr_t lParam) { return 0; }
 void *GetCapture(void) { return NULL; }
 int SetForegroundWindow(void *hWnd) { return 1; }
-int SetActiveWindow(void *hWnd) { return 1; }
 int SipShowIM(uint32_t flags) { return 1; }
-uint32_t GetLastError(void) { return 0; }
 
 /* SM_CXSCREEN (0) / SM_CYSCREEN (1): the X server's default screen, else 240x320. */
 int GetSystemMetrics(int index)
@@ -56,19 +52,6 @@ int GetMouseMovePoints(POINT *points, uint32_t size, uint32_t *retrieved)
 	points[0].x = rx * 4;
 	points[0].y = ry * 4;
 	*retrieved = 1;
-	return 1;
-}
-
-/* Timing, in nanoseconds */
-
-int QueryPerformanceFrequency(int64_t *frequency) { *frequency = 1000000000; return 1; }
-
-int QueryPerformanceCounter(int64_t *count)
-{
-	struct timespec ts;
-
-	clock_gettime(CLOCK_MONOTONIC, &ts);
-	*count = (int64_t)ts.tv_sec * 1000000000 + ts.tv_nsec;
 	return 1;
 }
 

@@ -103,14 +103,11 @@ namespace MibeTo.Mobile.Application
 	
 		public override void Reset()
 		{
-			this.m_color.Dispose();
-			this.m_color = new CHOOSECOLOR();
 		}
 
 		protected override bool RunDialog(IntPtr hwndOwner)
 		{
-			this.m_color.hwndOwner = hwndOwner;
-			return ChooseColor(this.m_color);
+			return false;
 		}
 
 		public DialogResult ShowDialog()
