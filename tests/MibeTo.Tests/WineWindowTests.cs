@@ -378,7 +378,11 @@ namespace MibeTo.Tests
 		{
 			string path = p.OpenNewCellar("illustration");
 			string small = p.Folder + "etiquette.png", large = p.Folder + "grande.bmp";
-			using (Bitmap b = new Bitmap(80, 60)) b.Save(small, System.Drawing.Imaging.ImageFormat.Png);
+			using (Bitmap b = new Bitmap(80, 60, System.Drawing.Imaging.PixelFormat.Format24bppRgb))	// sans canal alpha, comme une photo
+			{
+				using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.Blue);
+				b.Save(small, System.Drawing.Imaging.ImageFormat.Png);
+			}
 			using (Bitmap b = new Bitmap(300, 300)) b.Save(large, System.Drawing.Imaging.ImageFormat.Bmp);
 			Func<string, Action<Forms.Form>> choose = file => delegate(Forms.Form f)
 			{
@@ -395,6 +399,17 @@ namespace MibeTo.Tests
 			Reopen(path);
 			w = Open(Wine("Vouvray"), TabPageType.Image);
 			Assert.Equal(new Rectangle(0, 0, 80, 60), p.Run(() => Find<Forms.PictureBox>(Page<WImage>()).Single().Bounds));
+			Assert.Equal(Color.Blue.ToArgb(), p.Run(delegate
+			{
+				Forms.PictureBox picture = Find<Forms.PictureBox>(Page<WImage>()).Single();
+				picture.Refresh();
+				using (Bitmap screen = new Bitmap(1, 1))
+				using (Graphics g = Graphics.FromImage(screen))
+				{
+					g.CopyFromScreen(picture.PointToScreen(new Point(40, 30)), Point.Empty, screen.Size);	// ce que l'écran montre
+					return screen.GetPixel(0, 0).ToArgb();
+				}
+			}));
 			p.Run(() => w.Close(), RunningProgram.Press(Forms.DialogResult.No));
 		}
 

@@ -129,7 +129,7 @@ namespace MibeTo.Mobile.Application.Component
                                 m_picture.Image.Dispose();
                             }
 
-                            m_picture.Image = image;
+                            m_picture.Image = new System.Drawing.Bitmap(image); // copie 32 bits : une image 24 bits ou JPEG n'est pas toujours dessinée
                             m_picture.Size = new System.Drawing.Size(image.Width, image.Height);
                         }
                     }
@@ -185,7 +185,7 @@ namespace MibeTo.Mobile.Application.Component
                             m_picture.Image.Dispose();
                         }
                         
-                        m_picture.Image = image;
+                        m_picture.Image = new System.Drawing.Bitmap(image); // copie 32 bits : une image 24 bits ou JPEG n'est pas toujours dessinée
                         m_picture.Size = new System.Drawing.Size(image.Width, image.Height);
                         this.RefreshControl();
                     }
