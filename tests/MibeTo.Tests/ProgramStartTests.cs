@@ -75,6 +75,9 @@ namespace MibeTo.Tests
 			Assert.Equal(linked, p.Run(() => p.App.ActiveCellar.Linked));
 			Assert.Equal(linked, p.Run(() => p.Menu("Outils", "Synchronisation").Enabled));
 			Assert.Equal(WindowType.Rack, p.Run(() => p.App.ActiveWindow.Type));
+			// Le modèle apporte déjà des éléments dans chaque liste de référence
+			ObjectType[] lists = { ObjectType.Country, ObjectType.Area, ObjectType.Name, ObjectType.TypeOfWine, ObjectType.Category, ObjectType.BottleType, ObjectType.Classification };
+			Assert.Equal(template, p.Run(() => lists.All(type => p.App.ActiveCellar.GetCollection((ushort)type) != null && p.App.ActiveCellar.GetCollection((ushort)type).Count > 0)));
 		}
 
 		[Fact]
