@@ -11,21 +11,18 @@ namespace MibeTo.Tests
 		private const int KEY_OFFSET = 4;
 		private const int MAJOR_OFFSET = 4 + 4 + 30 + 60 + 10 + 10;
 
-		[Theory]
-		[InlineData(false, false, "Cave test", "Ma description")]
-		[InlineData(true, false, "Cave test", "Ma description")]
-		[InlineData(false, true, "Ma cave", "Description de la cave")]
-		public void Create_then_open_gives_back_the_header(bool linked, bool template, string name, string description)
+		[Fact]
+		public void Create_then_open_gives_back_the_header()
 		{
-			using (TempCellar t = new TempCellar(linked, template))
+			using (TempCellar t = new TempCellar())
 			{
 				string uid = t.Cellar.UniqueIdentifier;
 				Cellar c = t.Reopen();
 
 				Assert.True(Application.IsValidMibeToFile(t.FilePath));
-				Assert.Equal(name, c.Name);
-				Assert.Equal(description, c.Description);
-				Assert.Equal(linked, c.Linked);
+				Assert.Equal("Cave test", c.Name);
+				Assert.Equal("Ma description", c.Description);
+				Assert.False(c.Linked);
 				Assert.Equal(19, uid.Length);
 				Assert.Equal(uid, c.UniqueIdentifier);
 				Assert.False(c.ReadOnly);

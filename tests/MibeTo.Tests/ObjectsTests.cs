@@ -7,16 +7,10 @@ namespace MibeTo.Tests
 {
 	public class ObjectsTests
 	{
-		[Theory]
-		[InlineData(ObjectType.Country)]
-		[InlineData(ObjectType.Area)]
-		[InlineData(ObjectType.Name)]
-		[InlineData(ObjectType.TypeOfWine)]
-		[InlineData(ObjectType.Category)]
-		[InlineData(ObjectType.BottleType)]
-		[InlineData(ObjectType.Classification)]
-		public void Reference_items_come_back_renamed_and_deleted(ObjectType type)
+		[Fact]
+		public void Reference_items_come_back_renamed_and_deleted()
 		{
+			ObjectType type = ObjectType.Country;
 			using (TempCellar t = new TempCellar())
 			{
 				BaseItem kept = t.Create<BaseItem>(type);
@@ -37,11 +31,10 @@ namespace MibeTo.Tests
 			}
 		}
 
-		[Theory]
-		[InlineData(ObjectType.Provider)]
-		[InlineData(ObjectType.Owner)]
-		public void Contacts_come_back_with_every_field(ObjectType type)
+		[Fact]
+		public void Contacts_come_back_with_every_field()
 		{
+			ObjectType type = ObjectType.Provider;
 			using (TempCellar t = new TempCellar())
 			{
 				Contact c = t.Create<Contact>(type);

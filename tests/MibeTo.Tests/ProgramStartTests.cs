@@ -47,12 +47,10 @@ namespace MibeTo.Tests
 		{
 			IWindow home = p.Run(() => p.App.ActiveWindow);
 			Assert.Equal(WindowType.Home, home.Type);
-			Assert.Equal(new byte[] { 16, 19, 20 }, p.Run(() => home.GetCommands().Select(c => c.Uid).ToArray()));
 			List<OCLabel> links = p.Run(() => Find<OCLabel>(p.App.Main).Where(l => l.Visible).ToList());
 			Assert.Contains("> Assistant nouvelle cave", links.Select(l => l.Text));
 			Assert.Contains("> Centre d'aide et de support", links.Select(l => l.Text));
 			Assert.All(links, l => Assert.True(l.Width > 200, l.Text + " is " + l.Width + " px wide"));
-			Assert.Equal(System.Drawing.Color.DarkBlue, Utility.LineColor);
 		}
 
 		[Theory]

@@ -2,26 +2,31 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Threading;
 using MibeTo.Desktop;
 using MibeTo.Mobile.Framework;
 using Xunit;
+using Forms = System.Windows.Forms;
 
 namespace MibeTo.Tests
 {
 	// Synchronisation with the desktop program: Cellar.GetSyncEngine against the stand-in
-	// (stubs/SyncServer) on a copy of its sample data, on a free port.
+	// (stubs/SyncServer) on a copy of its sample data, on the port SyncPage2 calls.
+	[Collection("Program")]
 	public class SyncTests : IDisposable
 	{
+		private readonly RunningProgram p;
 		private readonly TempCellar m_pocket = new TempCellar(linked: true);
 		private readonly string m_data;
 		private readonly SyncServer m_server;
 		private readonly int m_port;
 
-		public SyncTests()
+		public SyncTests(RunningProgram program)
 		{
+			p = program;
 			m_data = Path.Combine(m_pocket.Folder, "desktop.txt");
 			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample-cellar.txt"), m_data);
-			m_server = new SyncServer(m_data, 0);
+			m_server = new SyncServer(m_data, 51236);
 			m_port = m_server.Start();
 		}
 
@@ -100,7 +105,29 @@ namespace MibeTo.Tests
 		[Fact]
 		public void Complete_sync_recreates_the_cellar_with_the_desktop_data()
 		{
-			Sync(SynchronisationType.Complete);
+			// Outils > Synchronisation sur la cave liée : "Copie exacte" vers l'adresse saisie, gardée dans les réglages
+			m_pocket.App.Close();
+			p.Run(() => p.App.Open(m_pocket.FilePath));
+			string state = null;
+			p.Run(() => p.Menu("Outils", "Synchronisation").PerformClick(), delegate(Forms.Form f)
+			{
+				Forms.ComboBox type = RunningProgram.Find<Forms.ComboBox>(f).Single();
+				type.SelectedIndex = type.Items.IndexOf("Copie exacte");
+				RunningProgram.Find<Forms.TextBox>(f).Single().Text = "127.0.0.1";
+				f.BeginInvoke((Forms.MethodInvoker)delegate
+				{
+					Forms.Button start = RunningProgram.Named<Forms.Button>(f, "Démarrer");
+					start.PerformClick();
+					for (int i = 0; i < 400 && !start.Enabled; i++, Thread.Sleep(50))	// rendu à la fin du travail
+						Forms.Application.DoEvents();
+					Thread.Sleep(100);	// le fil de synchronisation s'achève
+					state = RunningProgram.Find<Forms.Label>(f).Single(l => l.BackColor == System.Drawing.Color.LightGray).Text;
+					f.Close();
+				});
+			}, RunningProgram.Press(Forms.DialogResult.Yes));
+			Assert.Equal("Votre cave est à jour.", state);
+			Assert.Equal("127.0.0.1", p.Run(() => p.App.Settings.Server));
+			p.Run(() => p.App.Close());
 			m_pocket.Reopen();
 
 			Assert.Equal(new[] { "Bourgogne", "Vallée du Rhône" }, Items(ObjectType.Area).Cast<BaseItem>().Select(a => a.Name).OrderBy(n => n));

@@ -13,11 +13,11 @@ namespace MibeTo.Tests
 		public readonly string FilePath;
 		public readonly Application App = new Application();
 
-		public TempCellar(bool linked = false, bool template = false)
+		public TempCellar(bool linked = false)
 		{
 			Directory.CreateDirectory(Folder);
 			FilePath = Path.Combine(Folder, "cave.ocm");
-			App.Create(FilePath, "Cave test", "Ma description", linked, template);
+			App.Create(FilePath, "Cave test", "Ma description", linked, false);
 			App.Open(FilePath);
 		}
 
