@@ -395,7 +395,23 @@ namespace MibeTo.Tests
 		{
 			Rectangle cell = grid.GetCellBounds(row, Math.Max(column, 0));
 			Point pt = column < 0 ? new Point(cell.X - 4, cell.Y + 4) : new Point(cell.X + 4, cell.Y - 4);
+			grid.Select();	// le tap donne le focus à la grille (Mono y ouvre l'éditeur de la cellule courante)
 			Call(grid, "OnMouseDown", new Forms.MouseEventArgs(Forms.MouseButtons.Left, 1, pt.X, pt.Y, 0));
+		}
+
+		/// <summary>
+		/// Le vin que montre la première ligne après le pas : l'éditeur de cellule s'il y est ouvert, sinon la ligne
+		/// telle que la grille l'a redessinée (une ligne qu'elle n'invalide pas garde son dessin d'avant).
+		/// </summary>
+		private string ShownAfter(WineDatagrid grid, Action step)
+		{
+			string drawn = p.Run(() => (string)grid[0, 0]);
+			Forms.InvalidateEventHandler redraw = (s, e) => { if (e.InvalidRect.Contains(grid.GetCellBounds(0, 1))) drawn = (string)grid[0, 0]; };
+			grid.Invalidated += redraw;
+			p.Run(step);
+			grid.Invalidated -= redraw;
+			Forms.TextBox editor = ((Forms.DataGridTextBoxColumn)grid.TableStyles[0].GridColumnStyles[0]).TextBox;
+			return p.Run(() => editor.Visible ? editor.Text : drawn);
 		}
 
 		[Fact]
@@ -413,8 +429,11 @@ namespace MibeTo.Tests
 			Assert.Equal("Vin,Année,Réf.,Prix,Estimation", string.Join(",", grid.TableStyles[0].GridColumnStyles.Cast<Forms.DataGridColumnStyle>().Take(5).Select(c => c.HeaderText)));
 			Assert.Equal("Pauillac|2005|Grand vin|Rouge|2", string.Join("|", new[] { "Vin", "Année", "Réf.", "Couleur", "Bouteilles" }.Select(c => g.Wines.Rows[1][c])));
 
-			p.Run(() => TapHeader(grid, 0, 1));
+			string shown = ShownAfter(grid, () => TapHeader(grid, 0, 1));
 			Assert.Equal("2005,2005,2010", string.Join(",", Enumerable.Range(0, 3).Select(i => g.Wines.DefaultView[i]["Année"])));
+			p.Run(() => TapHeader(grid, 0, -1));
+			Assert.Equal(shown, p.Run(() => ((IWineWindow)p.App.ActiveWindow).Wine.Name));
+			Grid();
 			p.Run(() => TapHeader(grid, 0, 1));
 			Assert.Equal("Meursault", g.Wines.DefaultView[0]["Vin"]);
 

@@ -57,6 +57,9 @@ namespace MibeTo.Mobile.Application
                 {
                     viewer.Sort = columnName;
                 }
+                // Ni l'éditeur que Mono a ouvert sur l'ancienne ligne, ni l'ancien dessin : la liste se montre dans le nouvel ordre
+                this.EndEdit(TableStyles[0].GridColumnStyles[this.CurrentCell.ColumnNumber], this.CurrentRowIndex, true);
+                this.Refresh();
             }
         }
 

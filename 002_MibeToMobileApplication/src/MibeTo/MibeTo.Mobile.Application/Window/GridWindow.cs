@@ -147,6 +147,7 @@ namespace MibeTo.Mobile.Application
 			m_grid.Location						= new Point(0, 30);
 			m_grid.Size						= new Size(m_window.Width, DEFAULT_GRID_HEIGHT);
 			m_grid.RowHeadersVisible				= true;
+			m_grid.ReadOnly						= true;
 			m_grid.Font							= Utility.GetThemeFontRegular();
 			m_grid.Text							= "dataGrid1";
 
@@ -511,6 +512,8 @@ namespace MibeTo.Mobile.Application
 		private void Search(string text)
 		{
 			this.Application.Animate(AnimationType.Search);
+			// Déliée le temps du remplissage : remplie depuis vide, la grille en lecture seule de Mono ne suivait plus la ligne touchée
+			m_grid.DataSource	= null;
 			this.ClearDataTable();
 
 			if (text == "*")
@@ -526,6 +529,7 @@ namespace MibeTo.Mobile.Application
 
 				m_table.EndLoadData();
 			}
+			m_grid.DataSource	= m_table;
 			
 			System.Windows.Forms.Application.DoEvents();
 
