@@ -25,13 +25,6 @@ namespace MibeTo.Tests
 
 		#region Outils
 
-		/// <summary>Les champs sur la ligne d'un libellé, de gauche à droite, comme l'utilisateur les lit.</summary>
-		private static T[] Row<T>(Form page, string label) where T : Control
-		{
-			Label l = Find<Label>(page).First(c => c.Text == label);
-			return Find<T>(l.Parent).Where(c => Math.Abs(c.Top - l.Top) <= 4 && c.Left > l.Left).OrderBy(c => c.Left).ToArray();
-		}
-
 		private static void Enter(Form page, string label, params string[] values)
 		{
 			TextBox[] boxes = Row<TextBox>(page, label);

@@ -163,6 +163,18 @@ namespace MibeTo.Tests
 				Assert.True(!c.Visible || f.ClientRectangle.Contains(c.Bounds), c.GetType().Name + " « " + c.Text + " » at " + c.Bounds);
 		}
 
+		/// <summary>The fields on a label's line, left to right, as the user reads them.</summary>
+		public static T[] Row<T>(Forms.Control root, string label) where T : Forms.Control
+		{
+			Forms.Label l = Find<Forms.Label>(root).First(c => c.Text == label);
+			return Find<T>(l.Parent).Where(c => Math.Abs(c.Top - l.Top) <= 4 && c.Left > l.Left).OrderBy(c => c.Left).ToArray();
+		}
+
+		public static T Beside<T>(Forms.Control root, string label) where T : Forms.Control
+		{
+			return Row<T>(root, label)[0];
+		}
+
 		/// <summary>The first control of type T below root showing the given text.</summary>
 		public static T Named<T>(Forms.Control root, string text) where T : Forms.Control
 		{

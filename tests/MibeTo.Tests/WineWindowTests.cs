@@ -28,18 +28,6 @@ namespace MibeTo.Tests
 
 		#region Outils
 
-		/// <summary>Les champs sur la ligne d'un libellé, de gauche à droite, comme l'utilisateur les lit.</summary>
-		private static T[] Row<T>(Forms.Control root, string label) where T : Forms.Control
-		{
-			Forms.Label l = Find<Forms.Label>(root).First(c => c.Text == label);
-			return Find<T>(l.Parent).Where(c => Math.Abs(c.Top - l.Top) <= 4 && c.Left > l.Left).OrderBy(c => c.Left).ToArray();
-		}
-
-		private static T Beside<T>(Forms.Control root, string label) where T : Forms.Control
-		{
-			return Row<T>(root, label)[0];
-		}
-
 		private static IEnumerable<T> All<T>(ObjectCollection items)
 		{
 			for (int i = 0; i < items.Count; i++)
