@@ -93,15 +93,6 @@ namespace MibeTo.Tests
 			return Find<ComboBox>(editor).First().Items.Cast<object>().Select(i => i.ToString()).ToArray();
 		}
 
-		private static Action<Form> Says(string text, DialogResult answer = DialogResult.OK)
-		{
-			return delegate(Form box)
-			{
-				Assert.Equal(text, RunningProgram.MessageOf(box));
-				box.DialogResult = answer;
-			};
-		}
-
 		private string[] Names(ObjectType type)
 		{
 			return p.Run(() => p.App.ActiveCellar.GetCollection((ushort)type).ToArray().Select(o => o.ToString().Trim()).OrderBy(n => n).ToArray());

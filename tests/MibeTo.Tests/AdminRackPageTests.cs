@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using MibeTo.Mobile.Application.Component;
 using MibeTo.Mobile.Framework;
@@ -40,7 +39,7 @@ namespace MibeTo.Tests
 
 		private static void Save(Form page)
 		{
-			Find<Button>(page).Single(b => b.Text == "Enregistrer").PerformClick();
+			Named<Button>(page, "Enregistrer").PerformClick();
 		}
 
 		/// <summary>Un appui du stylet dans l'aperçu, au point donné.</summary>
@@ -48,17 +47,7 @@ namespace MibeTo.Tests
 		{
 			RackBuilerComponent preview = Find<RackBuilerComponent>(page).Single();
 			preview.Refresh();
-			typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-				.Invoke(preview, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
-		}
-
-		private static Action<Form> Says(string text)
-		{
-			return delegate(Form box)
-			{
-				Assert.Equal(text, RunningProgram.MessageOf(box));
-				box.DialogResult = DialogResult.OK;
-			};
+			Call(preview, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
 		}
 
 		/// <summary>
@@ -72,7 +61,7 @@ namespace MibeTo.Tests
 			{
 				try { gestures(f); }
 				catch (Exception e) { error = e; }
-				Find<Button>(f).Single(b => b.Text == "Fermer").PerformClick();
+				Named<Button>(f, "Fermer").PerformClick();
 			});
 			try { p.Run(() => p.Menu("Outils", "Administration", "Gestion des emplacements").PerformClick(), new[] { page }.Concat(messages).ToArray()); }
 			finally { if (error != null) throw new Exception("Gestion des emplacements : " + error.Message, error); }
@@ -97,7 +86,7 @@ namespace MibeTo.Tests
 			Page(delegate(Form f)
 			{
 				Assert.Equal("<Nouvel emplacement>", Row<ComboBox>(f, "Emplacement :")[0].Text);
-				Button save = Find<Button>(f).Single(b => b.Text == "Enregistrer");
+				Button save = Named<Button>(f, "Enregistrer");
 				int bottom = save.Bottom;
 				f.Height += 32;	// la page suit la taille de l'écran : les boutons restent en bas
 				Assert.Equal(bottom + 32, save.Bottom);

@@ -108,6 +108,16 @@ namespace MibeTo.Tests
 			return delegate(Forms.Form f) { f.DialogResult = result; };
 		}
 
+		/// <summary>An answer that checks the message box's text, then presses the given button.</summary>
+		public static Action<Forms.Form> Says(string text, Forms.DialogResult answer = Forms.DialogResult.OK)
+		{
+			return delegate(Forms.Form box)
+			{
+				Assert.Equal(text, MessageOf(box));
+				box.DialogResult = answer;
+			};
+		}
+
 		public T Run<T>(Func<T> step)
 		{
 			T result = default(T);

@@ -8,6 +8,7 @@ using MibeTo.Mobile.Application;
 using MibeTo.Mobile.Application.Component;
 using MibeTo.Mobile.Framework;
 using Xunit;
+using static MibeTo.Tests.RunningProgram;
 using Forms = System.Windows.Forms;
 
 namespace MibeTo.Tests
@@ -176,15 +177,6 @@ namespace MibeTo.Tests
 		{
 			return p.Run(() => Enumerable.Range(0, shot.Width * shot.Height).Count(i => v.GetItemAt(new Point(i % shot.Width, i / shot.Width)) == item
 				&& shot.GetPixel(i % shot.Width, i / shot.Width).ToArgb() == Color.Black.ToArgb()));
-		}
-
-		private static Action<Forms.Form> Says(string text, Forms.DialogResult answer = Forms.DialogResult.OK)
-		{
-			return delegate(Forms.Form box)
-			{
-				Assert.Equal(text, RunningProgram.MessageOf(box));
-				box.DialogResult = answer;
-			};
 		}
 
 		#endregion

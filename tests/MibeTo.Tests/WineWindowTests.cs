@@ -53,15 +53,6 @@ namespace MibeTo.Tests
 			mi.PerformClick();
 		}
 
-		private static Action<Forms.Form> Says(string text, Forms.DialogResult answer = Forms.DialogResult.OK)
-		{
-			return delegate(Forms.Form box)
-			{
-				Assert.Equal(text, RunningProgram.MessageOf(box));
-				box.DialogResult = answer;
-			};
-		}
-
 		private void Items(ObjectType type, params string[] names)
 		{
 			p.Run(delegate
