@@ -41,11 +41,6 @@ namespace MibeTo.Tests
 			throw new MissingFieldException(o.GetType().Name, name);
 		}
 
-		private static void Call(object o, string method, params object[] args)
-		{
-			o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
-		}
-
 		/// <summary>Outils > Moteur graphique : la cave est refermée puis rouverte.</summary>
 		private void Engine(string name)
 		{
