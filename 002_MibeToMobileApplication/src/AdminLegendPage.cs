@@ -159,6 +159,7 @@ namespace MibeTo.Mobile.Application.Layer
 	
 		protected override void Dispose( bool disposing )
 		{
+			this.sipDummy.Dispose();
 			base.Dispose( disposing );
 		}
 

@@ -83,6 +83,7 @@ namespace MibeTo.Mobile.Application.Layer
 		protected override void Dispose( bool disposing )
 		{
 			this.inputPanel1.EnabledChanged -= new EventHandler(inputPanel1_EnabledChanged);
+			this.inputPanel1.Dispose();
 			base.Dispose( disposing );
 		}
 

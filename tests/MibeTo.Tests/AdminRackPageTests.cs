@@ -130,6 +130,23 @@ namespace MibeTo.Tests
 			Assert.Equal(RackNamingType.LetterYandNumericX, back.NamingType);
 			Assert.False(back.Exist(1, 0));
 			Assert.True(back.ExistWine(3, 2));
+
+			// Un espacement nul (reçu de l'ordinateur) : la cave se dessine, la page l'affiche ramené à 1
+			p.Run(delegate { p.App.Close(); });
+			p.OpenNewCellar("espacement-nul");
+			p.Run(delegate
+			{
+				RackBuilder b = new RackBuilder(p.App.ActiveCellar);
+				b.SetRackName("Cave 0");
+				b.SetSpace(0, 0);
+				b.Save();
+				b.Close();
+			});
+			Page(delegate(Form f)
+			{
+				Find<RackBuilerComponent>(f).Single().Refresh();
+				Assert.Equal(new[] { "1", "1" }, Row<TextBox>(f, "Espacement :").Select(t => t.Text).ToArray());
+			});
 		}
 	}
 }

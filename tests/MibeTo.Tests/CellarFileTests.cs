@@ -26,6 +26,17 @@ namespace MibeTo.Tests
 				Assert.Equal(19, uid.Length);
 				Assert.Equal(uid, c.UniqueIdentifier);
 				Assert.False(c.ReadOnly);
+
+				// Des caves créées à la suite ont chacune leur identifiant, de A à Z
+				string[] uids = new string[30];
+				for (int i = 0; i < uids.Length; i++)
+				{
+					t.App.Create(Path.Combine(t.Folder, i + ".ocm"), "Cave", "", false, false);
+					t.App.Open(Path.Combine(t.Folder, i + ".ocm"));
+					uids[i] = t.App.ActiveCellar.UniqueIdentifier;
+				}
+				Assert.Equal(uids.Length, new System.Collections.Generic.HashSet<string>(uids).Count);
+				Assert.Contains("Z", string.Join("", uids));
 			}
 		}
 

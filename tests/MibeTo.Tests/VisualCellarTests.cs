@@ -678,6 +678,11 @@ namespace MibeTo.Tests
 				legends.Add(Legend("Note", "15", 0));
 				string file = System.IO.Path.Combine(t.Folder, "cave.legends");
 				new LegendWriter(file).Write(legends);
+				// Une légende multiple sans sa première condition est ignorée, les autres sont lues
+				System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
+				xml.Load(file);
+				xml.DocumentElement.AppendChild(xml.CreateElement("Legend")).Attributes.Append(xml.CreateAttribute("Type")).Value = "M";
+				xml.Save(file);
 
 				LegendCollection back = new LegendCollection(null);
 				new LegendReader(file).Read(back);

@@ -196,11 +196,13 @@ namespace MibeTo.Tests
 			p.Run(delegate
 			{
 				WGeneral g = General();
+				Tap(Named<Forms.Control>(g, "+ Classification et prix"));
+				Pick(Beside<Forms.ComboBox>(g, "Couleur"), "Blanc");
 				Beside<Forms.TextBox>(g, "Référence").Text = "CHM01";
 				Tap(Beside<CommandButton>(g, "Référence"));
 			}, Says("Champs correctement alimentés."));
-			Assert.Equal(new[] { "Château Margaux", "2015", "Marie", "France" },
-				p.Run(() => new[] { "Nom", "Année", "Proprietaire", "Pays" }.Select(l => Beside<Forms.Control>(General(), l).Text).ToArray()));
+			Assert.Equal(new[] { "Château Margaux", "2015", "Marie", "France", "Rouge" },
+				p.Run(() => new[] { "Nom", "Année", "Proprietaire", "Pays", "Couleur" }.Select(l => Beside<Forms.Control>(General(), l).Text).ToArray()));
 			p.Run(() => w.Close(), RunningProgram.Press(Forms.DialogResult.No));
 		}
 

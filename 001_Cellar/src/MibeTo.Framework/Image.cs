@@ -61,6 +61,8 @@ namespace MibeTo.Mobile.Framework
 					}
 					catch
 					{
+						if (imagefile != null)
+							imagefile.Close();
 						imagefile = null;
 						m_stream = null;
 					}

@@ -113,7 +113,7 @@ namespace MibeTo.Mobile.Framework {
 						RackItem ri = null;
 
 						if (rackExiste) {
-							ri = rack.Get(row, col);
+							ri = rack.Get(col, row);
 
 							Wine w = ((Wine)m_wines.GetFromParentUid(wineUid));
 
@@ -128,7 +128,7 @@ namespace MibeTo.Mobile.Framework {
 								}
 							} else {
 								RackBuilder builder = GetBuilder(rack);
-								ri = builder.CreateRackItem(col, row);
+								ri = builder.CreateRackItem(row, col);
 								if (w != null)
 									ri.Wine = w;
 							}

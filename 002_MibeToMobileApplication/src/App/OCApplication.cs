@@ -161,9 +161,9 @@ namespace MibeTo.Mobile.Application
 			if(m_application.ActiveCellar.ReadOnly)
 			{
 				stdwin.MessageBox.Show("Cave entrée en mode <lecture seule>.", MSG_TITLE, stdwin.MessageBoxButtons.OK, stdwin.MessageBoxIcon.Asterisk, stdwin.MessageBoxDefaultButton.Button1);
-
-				FireReadOnlyChange();
 			}
+
+			FireReadOnlyChange();
 		}
 
 		private void m_application_CloseCellar(object sender, EventArgs e)

@@ -109,8 +109,8 @@ namespace MibeTo.Mobile.Application.Component
 		{
 			m_rows = m_builder.Rack.Rows;
 			m_columns = m_builder.Rack.Columns;
-			m_rowInterval = m_builder.Rack.RowSpace;
-			m_columnInterval = m_builder.Rack.ColumnSpace;
+			m_rowInterval = Math.Max((int)m_builder.Rack.RowSpace, 1);
+			m_columnInterval = Math.Max((int)m_builder.Rack.ColumnSpace, 1);
 			m_namingType = m_builder.Rack.NamingType;
 			m_rackType = m_builder.Rack.RackType;
 			m_needRecreate = true;

@@ -42,6 +42,13 @@ namespace MibeTo.Mobile.Application.Component
 			}			
 		}
 		
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				Clear(true);
+			base.Dispose(disposing);
+		}
+
 		protected override void OnPaintBackground(PaintEventArgs pevent)
 		{
 			
@@ -125,7 +132,7 @@ namespace MibeTo.Mobile.Application.Component
 		internal void ForceToRefresh()
 		{
 			DetermineControlSize();
-			this.Invalidate();
+			Clear(false);
 		}
 		
 		internal void DetermineControlSize()

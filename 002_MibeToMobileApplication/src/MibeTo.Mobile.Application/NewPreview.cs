@@ -56,7 +56,7 @@ namespace MibeTo.Mobile.Application
             DrawInfos(mapGraphics, new Rectangle(0, 0, SIZE.Width, SIZE.Height));
 
             Rectangle rect = new Rectangle(0, 0, SIZE.Width - 1, SIZE.Height - 1);
-            mapGraphics.DrawRectangle(new Pen(Color.Black), rect);
+            mapGraphics.DrawRectangle(m_blackPen, rect);
 
             graphics.DrawImage(map, 0, 0);
 

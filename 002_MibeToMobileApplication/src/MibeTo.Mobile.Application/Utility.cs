@@ -162,7 +162,7 @@ namespace MibeTo.Mobile.Application
         /// <returns>True if the process was created</returns>
         internal static bool CreateProcess(string file)
         {
-            return CreateProcess(null, file, new ProcessInfo());
+            return CreateProcess(file, null, new ProcessInfo());
         }
 
         /// <summary>
@@ -808,7 +808,11 @@ namespace MibeTo.Mobile.Application
         /// <param name="color">The color to set</param>
         internal static void Select(ComboBox cb, ColorType color)
         {
-            if (color == ColorType.White)
+            if (color == ColorType.Red)
+            {
+                cb.SelectedIndex = 0;
+            }
+            else if (color == ColorType.White)
             {
                 cb.SelectedIndex = 1;
             }

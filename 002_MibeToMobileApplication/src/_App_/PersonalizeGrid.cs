@@ -142,6 +142,7 @@ namespace MibeTo.Mobile.Application.Layer
         }
         protected override void Dispose( bool disposing )
         {
+            this.inputPanel1.Dispose();
             base.Dispose( disposing );
         }
 

@@ -50,7 +50,7 @@ namespace MibeTo.Mobile.Framework
 		/// <returns>True if read with succes</returns>
 		public bool ReadHeader()
 		{
-			if (m_fs.Position < m_fileLength)
+			if (m_fs.Position + 4 <= m_fileLength)
 			{
 				UInt16 position = 0;
 				UInt16 length = 0;

@@ -20,9 +20,9 @@ namespace MibeTo.Mobile.Application.Component
 			m_image=image;
 			if( m_image.Width > base.Width || m_image.Height > base.Height )
 			{
-				if( m_image.Width > m_image.Height )
+				if( m_image.Width >= m_image.Height )
 				{
-					Bitmap newimage=new Bitmap( base.Width, (int)((float)base.Height * (float)m_image.Height / m_image.Width) );
+					Bitmap newimage=new Bitmap( base.Width, (int)((float)base.Width * (float)m_image.Height / m_image.Width) );
 					Graphics gr=Graphics.FromImage( newimage );
 					gr.DrawImage( m_image, new Rectangle(0, 0, newimage.Width, newimage.Height), new Rectangle(0, 0, m_image.Width, m_image.Height), GraphicsUnit.Pixel );
 					m_image=newimage;
@@ -30,7 +30,7 @@ namespace MibeTo.Mobile.Application.Component
 				}
 				else if( m_image.Width < m_image.Height )
 				{
-					Bitmap newimage=new Bitmap((int)((float)base.Width * (float)m_image.Width / m_image.Height), base.Height );
+					Bitmap newimage=new Bitmap((int)((float)base.Height * (float)m_image.Width / m_image.Height), base.Height );
 					Graphics gr=Graphics.FromImage( newimage );
 					gr.DrawImage( m_image, new Rectangle(0, 0, newimage.Width, newimage.Height), new Rectangle(0, 0, m_image.Width, m_image.Height), GraphicsUnit.Pixel );
 					m_image=newimage;

@@ -97,6 +97,7 @@ namespace MibeTo.Mobile.Application.Layer
 				FileName = ofs.FileName;
 			}
 
+			ofs.Dispose();
 			ofs = null;
 		}
 

@@ -245,6 +245,7 @@ namespace MibeTo.Mobile.Application
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
+			this.sip.Dispose();
 			base.Dispose(disposing);
 		}
 

@@ -42,6 +42,13 @@ namespace MibeTo.Mobile.Application.Component
 			ClearBitmap();
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				ClearBitmap();
+			base.Dispose(disposing);
+		}
+
 		public void ClearBitmap()
 		{
 			if(b != null)

@@ -343,7 +343,7 @@ namespace MibeTo.Mobile.Application.Layer
 			//! Not Empty list to enter.
 			if (m_wine.AssemblyWorkqueue.Count != m_wine.AssemblyWorkqueue.ItemRemoved)
 			{
-				byte total			= 0;
+				int total			= 0;
 
 				for (int i = 0; i < m_wine.Assemblies.Count; i++)
 				{

@@ -257,6 +257,8 @@ namespace MibeTo.Mobile.Application.Layer
 		private void ClearVars(object[] arguments)
 		{
 			this.btnStart.Enabled		= true;
+			this.btnStart.Visible		= true;
+			this.comboBox1.Enabled		= true;
 
 			UnRegister(m_client);
 

@@ -377,7 +377,9 @@ namespace MibeTo.Mobile.Application
 						File.Delete(fileName);
 					}
 					catch
-					{}
+					{
+						this.Application.ShowMessage("Impossible de supprimer la cave.", MessageBoxIcon.Warning, MessageBoxButtons.OK);
+					}
 				}
 			}
 		}

@@ -42,7 +42,7 @@ namespace MibeTo.Mobile.Application
 
 		public IWinePreview Selected
 		{
-			get{return (IWinePreview)m_list[m_selectedIndex];}
+			get{return m_selectedIndex < 0 ? null : (IWinePreview)m_list[m_selectedIndex];}
 			set
 			{
 				for(int i=0;i<m_list.Count;i++)

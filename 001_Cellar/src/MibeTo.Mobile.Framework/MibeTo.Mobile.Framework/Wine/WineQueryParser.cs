@@ -158,7 +158,7 @@ namespace MibeTo.Mobile.Framework
 			{
 				try
 				{
-					float deg = Convert.ToSingle(value.Substring(1));
+					float deg = Convert.ToSingle(value.Substring(1).Replace(',', '.'), System.Globalization.NumberFormatInfo.InvariantInfo);
 					res = new DegreeFilter(deg);
 				}
 				catch {} // no numeric value

@@ -156,6 +156,7 @@ namespace MibeTo.Mobile.Application.Component
             {
                 this.SetWineImage(open.FileName);
             }
+            open.Dispose();
 		}
 
 		internal void SetWineImage(string fileName)
@@ -187,6 +188,7 @@ namespace MibeTo.Mobile.Application.Component
                         
                         m_picture.Image = new System.Drawing.Bitmap(image); // copie 32 bits : une image 24 bits ou JPEG n'est pas toujours dessinée
                         m_picture.Size = new System.Drawing.Size(image.Width, image.Height);
+                        image.Dispose();
                         this.RefreshControl();
                     }
                 }

@@ -21,7 +21,7 @@ namespace MibeTo.Mobile.Application
 		{
 			get
 			{
-                return WindowType.NewCellar;
+                return WindowType.MibeTo;
 			}
 		}
 
@@ -60,6 +60,7 @@ namespace MibeTo.Mobile.Application
 			if (res == DialogResult.OK)
 				m_fileName		= o.FileName;
 
+			o.Dispose();
 			o					= null;
 
 			return res;

@@ -67,6 +67,7 @@ namespace MibeTo.Mobile.Application
 				m_useTemplate		= n.UseTemplateFile;
 			}
 
+			n.Dispose();
 			n						= null;
 
 			return res;

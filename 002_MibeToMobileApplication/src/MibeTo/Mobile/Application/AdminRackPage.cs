@@ -60,7 +60,7 @@ namespace MibeTo.Mobile.Application.Layer
 		private int m_rowSpace = 1;
 		private int m_columnSpace = 1;
 
-		public AdminRackPage(IApplication application)
+		public AdminRackPage(IApplication application, Rack rack)
 		{
 			InitializeComponent();
 
@@ -97,7 +97,7 @@ namespace MibeTo.Mobile.Application.Layer
 			Utility.PushRackType(cmbRackType);
 			Utility.PushLegend(cmbNaming);
 
-			LoadRacks(null);
+			LoadRacks(rack);
 			EnsureControlLocation();
 			this.Resize += new EventHandler(OnScreenSizeChanged);
 		}
@@ -112,6 +112,7 @@ namespace MibeTo.Mobile.Application.Layer
 		protected override void Dispose( bool disposing )
 		{
 			this.sipDummy.EnabledChanged -= new EventHandler(sipDummy_EnabledChanged);
+			this.sipDummy.Dispose();
 			base.Dispose( disposing );
 		}
 

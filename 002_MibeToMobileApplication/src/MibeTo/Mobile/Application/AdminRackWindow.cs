@@ -42,7 +42,7 @@ namespace MibeTo.Mobile.Application
 
 		public DialogResult ShowDialog()
 		{
-			MibeTo.Mobile.Application.Layer.AdminRackPage dlg = new Layer.AdminRackPage(m_application);
+			MibeTo.Mobile.Application.Layer.AdminRackPage dlg = new Layer.AdminRackPage(m_application, m_workingRack);
 			DialogResult result = dlg.ShowDialog();
 			dlg.Dispose();
 			dlg = null;

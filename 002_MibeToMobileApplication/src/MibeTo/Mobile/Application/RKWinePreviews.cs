@@ -17,6 +17,7 @@ namespace MibeTo.Mobile.Application
 
 		public override void OnUnInitialize()
 		{
+			((OCApplication)this.Application).WinePreviewManager.Change -= new EventHandler(this.WinePreviewManager_Change);
 			base.OnUnInitialize();
 		}
 

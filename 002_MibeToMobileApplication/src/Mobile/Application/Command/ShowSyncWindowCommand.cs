@@ -17,6 +17,7 @@ namespace MibeTo.Mobile.Application
 			if (this.Application.ActiveCellar == null)
 			{
 				this.Application.ShowMessage("Aucune cave ouverte", MessageBoxIcon.Warning, MessageBoxButtons.OK);
+				this.Application.StopAnimate();
 				return;
 			}
 
@@ -26,6 +27,7 @@ namespace MibeTo.Mobile.Application
 					"Impossible de continuer, votre cave n'est pas en mode liée.", 
 					MessageBoxIcon.Warning, 
 					MessageBoxButtons.OK);
+				this.Application.StopAnimate();
 				return;
 			}
 

@@ -983,7 +983,7 @@ namespace MibeTo.Mobile.Application.Component
             Control ctl = this.GetActiveControl(parent);
             if(ctl != null)
             {
-                Point topLeft = ctl.PointToScreen(ctl.Location);
+                Point topLeft = parent.PointToScreen(ctl.Location);
                 if(!bounds.Contains(topLeft.X, topLeft.Y))
                 {
                     this.m_scroll.Value = Math.Min(this.m_scroll.Maximum, this.m_scroll.Value + 80);

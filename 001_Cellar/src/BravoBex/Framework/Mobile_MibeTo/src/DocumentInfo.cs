@@ -3,8 +3,8 @@ namespace MibeTo.Mobile.Framework
 {
 	public sealed class DocumentInfo : BaseObject
 	{
-		private string		m_name;
-		private string		m_comment;
+		private string		m_name = string.Empty;
+		private string		m_comment = string.Empty;
 		private DateTime	m_creation;
 		private DateTime	m_update;
 		private string		m_uid = string.Empty;

@@ -250,6 +250,7 @@ namespace MibeTo.Mobile.Application.Layer
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+			this.sip.Dispose();
 			base.Dispose(disposing);
         }
 

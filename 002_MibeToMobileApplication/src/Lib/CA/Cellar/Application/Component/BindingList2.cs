@@ -56,6 +56,7 @@ namespace MibeTo.Mobile.Application
 		public void CopyFrom(ArrayList source, int index) 
 		{
 			InnerList.InsertRange(index, source);
+			m_originalList = null;
 			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, index));
 		}
 
@@ -103,15 +104,18 @@ namespace MibeTo.Mobile.Application
 		protected override void OnClearComplete()
 		{
 			// Respond to Clear method (raise ListChanged)
+			m_originalList = null;
 			OnListChanged(resetEvent);
 		}
 
 		protected override void OnInsertComplete(int index, object value) 
 		{
+			m_originalList = null;
 		}
 
 		protected override void OnRemoveComplete(int index, object value) 
 		{
+			m_originalList = null;
 		}
 
 		// Respond to SetThing event - raise ItemChanged
@@ -120,6 +124,7 @@ namespace MibeTo.Mobile.Application
 		{
 			if(oldValue!=newValue)
 			{
+				m_originalList = null;
 				OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
 			}
 		}
@@ -148,7 +153,7 @@ namespace MibeTo.Mobile.Application
 		{
 			get
 			{
-				return false;
+				return m_allowAddNew;
 			}
 		}
 

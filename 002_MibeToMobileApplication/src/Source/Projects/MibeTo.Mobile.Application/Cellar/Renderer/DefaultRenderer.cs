@@ -112,8 +112,8 @@ namespace MibeTo.Mobile.Application
 			int widthPixel = width*(rack.Columns+1);
 			int heightPixel = height*(rack.Rows+1);
 
-			int rows = rack.RowSpace;
-			int columns = rack.ColumnSpace;
+			int rows = Math.Max((int)rack.RowSpace, 1);
+			int columns = Math.Max((int)rack.ColumnSpace, 1);
 
 			if ( rows >= rack.Rows )
 			{
@@ -130,13 +130,13 @@ namespace MibeTo.Mobile.Application
 			
 			// en fonction du nombre de colonne, determiner le nombre de pixel vide ajoutes
 			double nbSpaCols = 0;
-			nbSpaCols = Math.Floor((double)(rack.Columns/rack.ColumnSpace))*PIXEL_SPACE;
+			nbSpaCols = Math.Floor((double)(rack.Columns/Math.Max((int)rack.ColumnSpace, 1)))*PIXEL_SPACE;
 
 			widthPixel += Convert.ToInt32(nbSpaCols);
 			
 			// en fonction du nombre de rangee, determiner le nombre de pixel vide ajoutes
 			double nbSpaRows = 0;
-			nbSpaRows = Math.Floor((double)(rack.Rows/rack.RowSpace))*PIXEL_SPACE;
+			nbSpaRows = Math.Floor((double)(rack.Rows/Math.Max((int)rack.RowSpace, 1)))*PIXEL_SPACE;
 
 			heightPixel += Convert.ToInt32(nbSpaRows);
 
@@ -227,7 +227,7 @@ namespace MibeTo.Mobile.Application
 			
 			for ( byte eachRow = 0; eachRow < m_rack.Rows; eachRow++ )
 			{
-				Rectangle r = new Rectangle(0, m_itemSize.Height + (m_itemSize.Height*eachRow) + Convert.ToInt32(Math.Floor((double)(eachRow/m_rack.RowSpace)*PIXEL_SPACE) ), 
+				Rectangle r = new Rectangle(0, m_itemSize.Height + (m_itemSize.Height*eachRow) + Convert.ToInt32(Math.Floor((double)(eachRow/Math.Max((int)m_rack.RowSpace, 1))*PIXEL_SPACE) ), 
 					m_itemSize.Width, m_itemSize.Height);
 
 				if ( DrawLegend == true )
@@ -262,17 +262,17 @@ namespace MibeTo.Mobile.Application
 					}
 
 					// Titre des colonnes //
-					if ( eachRow == 0 )
+					if ( eachRow == 0 && DrawLegend == true )
 					{
-						r = new Rectangle(m_itemSize.Width + (m_itemSize.Width*eachColumn) + Convert.ToInt32(Math.Floor((double)(eachColumn/m_rack.ColumnSpace)*PIXEL_SPACE) ), 
+						r = new Rectangle(m_itemSize.Width + (m_itemSize.Width*eachColumn) + Convert.ToInt32(Math.Floor((double)(eachColumn/Math.Max((int)m_rack.ColumnSpace, 1))*PIXEL_SPACE) ), 
 							0, 
 							m_itemSize.Width, m_itemSize.Height);
 
 						DrawLegendText(g, r, (byte)eachColumn, false);
 					}
 					
-					x = x + (eachColumn*m_itemSize.Width) + Convert.ToInt32(Math.Floor((double)(eachColumn/m_rack.ColumnSpace)*PIXEL_SPACE));
-					y = y + (eachRow*m_itemSize.Height) + Convert.ToInt32(Math.Floor((double)(eachRow/m_rack.RowSpace)*PIXEL_SPACE));
+					x = x + (eachColumn*m_itemSize.Width) + Convert.ToInt32(Math.Floor((double)(eachColumn/Math.Max((int)m_rack.ColumnSpace, 1))*PIXEL_SPACE));
+					y = y + (eachRow*m_itemSize.Height) + Convert.ToInt32(Math.Floor((double)(eachRow/Math.Max((int)m_rack.RowSpace, 1))*PIXEL_SPACE));
 
 					r = new Rectangle( x + m_itemSize.Width,
 						y + m_itemSize.Height,
@@ -682,8 +682,8 @@ namespace MibeTo.Mobile.Application
 		/// <param name="r">Informations sur la taille du rack</param>
 		private void DetermineItemSize( Rectangle r )
 		{
-			int rows = m_rack.RowSpace;
-			int columns = m_rack.ColumnSpace;
+			int rows = Math.Max((int)m_rack.RowSpace, 1);
+			int columns = Math.Max((int)m_rack.ColumnSpace, 1);
 
 			if ( rows >= m_rack.Rows )
 			{
@@ -859,7 +859,7 @@ namespace MibeTo.Mobile.Application
 					}
 					else
 					{
-						p = new Pen( Color.Gray );
+						p = m_cache.GetPen( Color.Gray, 1 );
 					}
 				}
 				else if ( item.Wine == m_wine )

@@ -95,10 +95,10 @@ namespace MibeTo.Mobile.Application
 			return BitConverter.ToInt32(colorBytes, 0);
 		}
 	
-		public void Dispose()
+		protected override void Dispose(bool disposing)
 		{
 			this.m_color.Dispose();
-			base.Dispose(true);
+			base.Dispose(disposing);
 		}
 	
 		public override void Reset()

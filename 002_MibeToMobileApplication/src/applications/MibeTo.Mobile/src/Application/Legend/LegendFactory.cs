@@ -43,7 +43,8 @@ namespace MibeTo.Mobile.Application
 			{
 				result = new MultipleLegend();
 				ILegend l = Create(0,reader);
-				if (l!=null) ((MultipleLegend)result).Add(l);
+				if (l==null) return null;
+				((MultipleLegend)result).Add(l);
 				result.UserName = l.UserName;
 				result.Index = l.Index;
 				((DefaultLegend)result).SetColor(l.GetColor());

@@ -58,7 +58,7 @@ namespace MibeTo.Mobile.Application
 
 				legends.Sort();
 			}
-			return false;
+			return true;
 		}	
 	}
 }

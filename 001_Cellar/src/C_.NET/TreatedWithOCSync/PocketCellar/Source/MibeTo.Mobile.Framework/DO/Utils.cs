@@ -4,6 +4,7 @@ namespace MibeTo.Mobile.Framework
 {
 	internal class Utils
 	{
+		private static Random render = new Random();
 
 		public static string EnsureString(string s, int length)
 		{
@@ -19,11 +20,9 @@ namespace MibeTo.Mobile.Framework
 		{
 			string name = string.Empty;
 
-			Random render = new Random();
-
 			for(int j=1;j < 17;j++)
 			{
-				name += (char)render.Next(65,90);
+				name += (char)render.Next(65,91);
 				if(j<16 && j % 4 == 0)
 					name += "-";
 			}

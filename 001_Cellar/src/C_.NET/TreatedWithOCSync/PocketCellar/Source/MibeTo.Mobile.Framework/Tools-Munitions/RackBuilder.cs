@@ -159,6 +159,8 @@ namespace MibeTo.Mobile.Framework
 					m_rack.TrimToRows(rows);
 					m_rack.SetRows(rows);
 				}
+				else
+					return false;
 			}
 			else
 				m_rack.SetRows(rows);
@@ -212,6 +214,8 @@ namespace MibeTo.Mobile.Framework
 					m_rack.TrimToColumns(columns);
 					m_rack.SetColumns(columns);
 				}
+				else
+					return false;
 			}
 			else
 				m_rack.SetColumns(columns);
