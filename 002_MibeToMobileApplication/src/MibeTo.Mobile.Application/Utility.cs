@@ -156,9 +156,9 @@ namespace MibeTo.Mobile.Application
         }
 
         /// <summary>
-        /// Create a process from a command line
+        /// Create a process from a program file
         /// </summary>
-        /// <param name="file">Command line</param>
+        /// <param name="file">Image name</param>
         /// <returns>True if the process was created</returns>
         internal static bool CreateProcess(string file)
         {
