@@ -225,9 +225,13 @@ namespace MibeTo.Mobile.Application
 		{
 			#region Dessiner les rangees ( RACK(V) )
 			
+			// Un espacement nul compte pour 1
+			int rowSpace = Math.Max((int)m_rack.RowSpace, 1);
+			int columnSpace = Math.Max((int)m_rack.ColumnSpace, 1);
+
 			for ( byte eachRow = 0; eachRow < m_rack.Rows; eachRow++ )
 			{
-				Rectangle r = new Rectangle(0, m_itemSize.Height + (m_itemSize.Height*eachRow) + Convert.ToInt32(Math.Floor((double)(eachRow/Math.Max((int)m_rack.RowSpace, 1))*PIXEL_SPACE) ), 
+				Rectangle r = new Rectangle(0, m_itemSize.Height + (m_itemSize.Height*eachRow) + Convert.ToInt32(Math.Floor((double)(eachRow/rowSpace)*PIXEL_SPACE) ), 
 					m_itemSize.Width, m_itemSize.Height);
 
 				if ( DrawLegend == true )
@@ -264,15 +268,15 @@ namespace MibeTo.Mobile.Application
 					// Titre des colonnes //
 					if ( eachRow == 0 && DrawLegend == true )
 					{
-						r = new Rectangle(m_itemSize.Width + (m_itemSize.Width*eachColumn) + Convert.ToInt32(Math.Floor((double)(eachColumn/Math.Max((int)m_rack.ColumnSpace, 1))*PIXEL_SPACE) ), 
+						r = new Rectangle(m_itemSize.Width + (m_itemSize.Width*eachColumn) + Convert.ToInt32(Math.Floor((double)(eachColumn/columnSpace)*PIXEL_SPACE) ), 
 							0, 
 							m_itemSize.Width, m_itemSize.Height);
 
 						DrawLegendText(g, r, (byte)eachColumn, false);
 					}
 					
-					x = x + (eachColumn*m_itemSize.Width) + Convert.ToInt32(Math.Floor((double)(eachColumn/Math.Max((int)m_rack.ColumnSpace, 1))*PIXEL_SPACE));
-					y = y + (eachRow*m_itemSize.Height) + Convert.ToInt32(Math.Floor((double)(eachRow/Math.Max((int)m_rack.RowSpace, 1))*PIXEL_SPACE));
+					x = x + (eachColumn*m_itemSize.Width) + Convert.ToInt32(Math.Floor((double)(eachColumn/columnSpace)*PIXEL_SPACE));
+					y = y + (eachRow*m_itemSize.Height) + Convert.ToInt32(Math.Floor((double)(eachRow/rowSpace)*PIXEL_SPACE));
 
 					r = new Rectangle( x + m_itemSize.Width,
 						y + m_itemSize.Height,
