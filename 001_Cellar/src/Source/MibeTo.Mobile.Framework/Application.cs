@@ -90,12 +90,18 @@ namespace MibeTo.Mobile.Framework
 			{
 				Stream s=GetTemplate();
 				FileStream f=new FileStream(path,FileMode.Create,FileAccess.Write);
-				byte[] buffer=new byte[1024];
-				int n=0;
-				while((n=s.Read(buffer,0,1024))>0)
-					f.Write(buffer,0,n);
-				f.Close();f=null;
-				s.Close();s=null;
+				try
+				{
+					byte[] buffer=new byte[1024];
+					int n=0;
+					while((n=s.Read(buffer,0,1024))>0)
+						f.Write(buffer,0,n);
+				}
+				finally
+				{
+					f.Close();f=null;
+					s.Close();s=null;
+				}
 				return;
 			}
 			m_activeCellar=new Cellar(this);
@@ -131,18 +137,24 @@ namespace MibeTo.Mobile.Framework
 			DocumentReader d=new DocumentReader();
 			DocumentInfo info=new DocumentInfo();
 			d.Open(path);
-			if(d.ReadHeader())
+			try
 			{
-				if(d.RecordHeader.Code==1001)
+				if(d.ReadHeader())
 				{
-					if(d.ReadData())
+					if(d.RecordHeader.Code==1001)
 					{
-						info.Load(d.Data);info.SetToNone();
-						r=true;
+						if(d.ReadData())
+						{
+							info.Load(d.Data);info.SetToNone();
+							r=true;
+						}
 					}
 				}
 			}
-			d.Close();d=null;
+			finally
+			{
+				d.Close();d=null;
+			}
 			return r;
 		}
 		/// <summary>

@@ -349,110 +349,118 @@ namespace MibeTo.Mobile.Framework
 			DocumentReader fs = new DocumentReader();
 			fs.Open(m_filePath);
 
-			// set the stream reader inside our own internal parser
-			parser.SetReader(fs);
-			parser.OnParseBegin(this);
-
-			// Loop reading record and find the associate parse method
-			while (fs.ReadHeader())
+			try
 			{
-				m_documentInfo.Increment();
+				// set the stream reader inside our own internal parser
+				parser.SetReader(fs);
+				parser.OnParseBegin(this);
 
-				// Check if it is header
-				if (m_isFirstLoad && fs.RecordHeader.Code == 1001)
+				// Loop reading record and find the associate parse method
+				while (fs.ReadHeader())
 				{
-					m_isFirstLoad = false;
+					m_documentInfo.Increment();
 
-					if (!fs.ReadData())
-						continue;
-
-					m_documentInfo.Load(fs.Data);
-					m_documentInfo.SetToNone();
-
-					// Set the new cellar properties
-					if (m_documentInfo.IsReadOnly)
-						SetReadOnly(true);
-					if (m_documentInfo.Key == "ZZZZ")
-						SetReadOnly(true);
-
-					if (m_documentInfo.MajorVersion == m_application.MajorVersion)
-						continue;
-
-					fs.Close();
-					valid = false;
-					MisMatchVersionEventArgs e = new MisMatchVersionEventArgs(m_application.MajorVersion, m_documentInfo.MajorVersion, m_filePath);
-					m_application.OnMisMatchVersion(e);
-					break;
-				}
-
-				// use the inner parser
-				if (parser.ParseHeader(fs.RecordHeader, fs.Position))
-				{
-					if (fs.ReadData())
-						parser.ParseItem(fs.RecordHeader, fs.Data, fs.Offset);
-				}
-				else
-				{
-					fs.MoveNextRecord();
-				}
-			}
-
-			// When loading is complete, compute links between item
-			// and so on
-			if (valid)
-			{
-				ObjectCollection racks  = GetCollection((ushort)ObjectType.Rack);
-				ObjectCollection wines  = GetCollection((ushort)ObjectType.Wine);
-
-				if (racks != null)
-				{
-					for (int i = 0; i < rackItems.Count; i++)
+					// Check if it is header
+					if (m_isFirstLoad && fs.RecordHeader.Code == 1001)
 					{
-						Rack rack = (Rack)racks.Get(rackItems[i].ParentUID);
-						if (rack != null)
+						m_isFirstLoad = false;
+
+						if (!fs.ReadData())
+							continue;
+
+						m_documentInfo.Load(fs.Data);
+						m_documentInfo.SetToNone();
+
+						// Set the new cellar properties
+						if (m_documentInfo.IsReadOnly)
+							SetReadOnly(true);
+						if (m_documentInfo.Key == "ZZZZ")
+							SetReadOnly(true);
+
+						if (m_documentInfo.MajorVersion == m_application.MajorVersion)
+							continue;
+
+						fs.Close();
+						valid = false;
+						MisMatchVersionEventArgs e = new MisMatchVersionEventArgs(m_application.MajorVersion, m_documentInfo.MajorVersion, m_filePath);
+						m_application.OnMisMatchVersion(e);
+						break;
+					}
+
+					// use the inner parser
+					if (parser.ParseHeader(fs.RecordHeader, fs.Position))
+					{
+						if (fs.ReadData())
+							parser.ParseItem(fs.RecordHeader, fs.Data, fs.Offset);
+					}
+					else
+					{
+						fs.MoveNextRecord();
+					}
+				}
+
+				// When loading is complete, compute links between item
+				// and so on
+				if (valid)
+				{
+					ObjectCollection racks  = GetCollection((ushort)ObjectType.Rack);
+					ObjectCollection wines  = GetCollection((ushort)ObjectType.Wine);
+
+					if (racks != null)
+					{
+						for (int i = 0; i < rackItems.Count; i++)
 						{
-							// Set rack item parent
-							rackItems[i].SetParent(rack);
-							// Add rack item to rack
-							rack.Add(rackItems[i]);
-							// Add rack item to wine
-							Wine wine = (Wine)wines.GetFast(rackItems[i].WineUID);
-							if (wine != null)
+							Rack rack = (Rack)racks.Get(rackItems[i].ParentUID);
+							if (rack != null)
 							{
-								wine.RackItems.Add(rackItems[i]);
+								// Set rack item parent
+								rackItems[i].SetParent(rack);
+								// Add rack item to rack
+								rack.Add(rackItems[i]);
+								// Add rack item to wine
+								Wine wine = (Wine)wines.GetFast(rackItems[i].WineUID);
+								if (wine != null)
+								{
+									wine.RackItems.Add(rackItems[i]);
+								}
 							}
 						}
 					}
-				}
-				rackItems.Clear();
-				rackItems = null;
-				racks = null;
+					rackItems.Clear();
+					rackItems = null;
+					racks = null;
 
-				// Compute cuvée's
-				ObjectCollection cuvées = m_collections[(ushort)ObjectType.InternalCuvee];
-				if (cuvées != null)
-				{
-					for (int i = 0; i < cuvées.Count; i++)
+					// Compute cuvée's
+					ObjectCollection cuvées = m_collections[(ushort)ObjectType.InternalCuvee];
+					if (cuvées != null)
 					{
-						Cuvee cuv = (Cuvee)cuvées[i];
-						Wine w = (Wine)wines.GetFast(cuv.WineSystemUid);
-						if (w != null)
+						for (int i = 0; i < cuvées.Count; i++)
 						{
-							w.SetCuvee(cuv);
-							cuv.SetParent(w);
+							Cuvee cuv = (Cuvee)cuvées[i];
+							Wine w = (Wine)wines.GetFast(cuv.WineSystemUid);
+							if (w != null)
+							{
+								w.SetCuvee(cuv);
+								cuv.SetParent(w);
+							}
 						}
 					}
+					wines.addFastIndex = false;
+					wines.ClearFastIndex();
 				}
-				wines.addFastIndex = false;
-				wines.ClearFastIndex();
+
+				// Parsing was successful then do the finish
+				if (valid)
+				{
+					parser.OnParseComplete();
+
+					fs.Close(); // Free the mutex when parsing complete
+				}
 			}
-
-			// Parsing was successful then do the finish
-			if (valid)
+			catch
 			{
-				parser.OnParseComplete();
-
-				fs.Close(); // Free the mutex when parsing complete
+				fs.Close();
+				throw;
 			}
 
 			fs = null;

@@ -41,7 +41,7 @@ namespace MibeTo.Mobile.Framework
 			if (value != null && value.Length == 10)
 			{
 				string[] strArray = value.Split(DateTimeSeparator);
-				DateTime date = DateTime.Now;
+				DateTime date = DateTime.MinValue;
 				if (strArray.Length == 3)
 				{
 					try
