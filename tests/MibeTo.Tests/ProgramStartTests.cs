@@ -47,6 +47,7 @@ namespace MibeTo.Tests
 		{
 			IWindow home = p.Run(() => p.App.ActiveWindow);
 			Assert.Equal(WindowType.Home, home.Type);
+			Assert.True(p.Run(() => p.App.DeviceManager.ScreenSizeSupported)); // l'écran 240×320 du Pocket PC
 			List<OCLabel> links = p.Run(() => Find<OCLabel>(p.App.Main).Where(l => l.Visible).ToList());
 			Assert.Contains("> Assistant nouvelle cave", links.Select(l => l.Text));
 			Assert.Contains("> Centre d'aide et de support", links.Select(l => l.Text));

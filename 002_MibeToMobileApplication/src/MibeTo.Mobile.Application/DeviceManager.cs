@@ -32,7 +32,7 @@ namespace MibeTo.Mobile.Application
         private ControlInfoCollection controls = new ControlInfoCollection();
         private IApplication application;
         private Size currentScreenSize = Size.Empty;
-        private static Size[] screens;
+        private static Size[] screens = new Size[] { new Size(240, 320) }; // écran portrait du Pocket PC (le mode paysage n'est pas supporté)
         private static Size defaultSize;
 
         #region Constructors
@@ -116,15 +116,21 @@ namespace MibeTo.Mobile.Application
                 if (reader != null)
                 {
                     string line = null;
-                    while ((line = reader.ReadLine()) != null)
+                    try
                     {
-                        if (line != null && line != String.Empty && !line.StartsWith("#"))
+                        while ((line = reader.ReadLine()) != null)
                         {
-                            line = line.Trim();
-                            ParseString(line);
+                            if (line != null && line != String.Empty && !line.StartsWith("#"))
+                            {
+                                line = line.Trim();
+                                ParseString(line);
+                            }
                         }
                     }
-                    reader.Close();
+                    finally
+                    {
+                        reader.Close();
+                    }
                 }
                 stream.Close();
             }

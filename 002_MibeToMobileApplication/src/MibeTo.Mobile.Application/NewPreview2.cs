@@ -30,6 +30,11 @@ namespace MibeTo.Mobile.Application
                 TitleFont.Dispose();
                 TitleFont = null;
             }
+            if (TitleFont2 != null)
+            {
+                TitleFont2.Dispose();
+                TitleFont2 = null;
+            }
             if (DefaultFont != null)
             {
                 DefaultFont.Dispose();

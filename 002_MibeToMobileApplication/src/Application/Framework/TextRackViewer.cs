@@ -62,7 +62,7 @@ namespace MibeTo.Mobile.Application.Component
         #endregion
         #region publics methodes
 
-        private string m_showRackWindowString = string.Empty;
+        private string m_showRackWindowString = "Cliquez ici pour gérér vos bouteilles";
         public void SetStringResource(string value)
         {
             m_showRackWindowString = value;
@@ -325,7 +325,7 @@ namespace MibeTo.Mobile.Application.Component
             g.DrawImage(m_viewAllRack, r.X + 4, r.Y + 8);
 
             SolidBrush sb = new SolidBrush(this.ForeColor);
-            g.DrawString("Cliquez ici pour gérér vos bouteilles", titleFont, sb, r.X + 22, r.Y + 10);
+            g.DrawString(m_showRackWindowString, titleFont, sb, r.X + 22, r.Y + 10);
             // clean
             sb.Dispose();
             sb = null;

@@ -35,7 +35,7 @@ namespace MibeTo.Mobile.Application.Component {
 			m_image=AppHelper.GetImage("puceoc.gif");
 			m_star=AppHelper.GetImage("smallstar.gif");
 		}
-		~NoteViewer()
+		protected override void Dispose( bool disposing )
 		{
 			if( m_image!=null )
 			{
@@ -57,6 +57,7 @@ namespace MibeTo.Mobile.Application.Component {
 				m_titleFont.Dispose();
 				m_titleFont=null;
 			}
+			base.Dispose( disposing );
 		}
 
 		internal void SetWine( Wine wine )

@@ -27,11 +27,23 @@ namespace MibeTo.Mobile.Application
 			{
 				Stream readFile = this.GetFile();
 				FileStream writeFile = new FileStream(fileName,FileMode.Create,FileAccess.Write);
-				byte[] data = new byte[1024];
-				int read=0;
-				while((read = readFile.Read(data,0,1024)) > 0)
+				try
 				{
-					writeFile.Write(data,0,read);
+					byte[] data = new byte[1024];
+					int read=0;
+					while((read = readFile.Read(data,0,1024)) > 0)
+					{
+						writeFile.Write(data,0,read);
+					}
+				}
+				catch
+				{
+					// pas de fichier d'aide incomplet : il sera installé au prochain lancement
+					writeFile.Close();
+					File.Delete(fileName);
+					if (readFile != null)
+						readFile.Close();
+					throw;
 				}
 				writeFile.Close();
 				writeFile=null;
