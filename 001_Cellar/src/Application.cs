@@ -141,7 +141,7 @@ namespace MibeTo.Mobile.Framework
 			{
 				if(d.ReadHeader())
 				{
-					if(d.RecordHeader.Code==1001)
+					if(d.RecordHeader.Code==(ushort)ObjectType.Header)
 					{
 						if(d.ReadData())
 						{

@@ -47,7 +47,7 @@ namespace MibeTo.Mobile.Framework
 			get 
 			{
 				if(m_wineUid=="0000") return null;
-				Wine r=(Wine)Cellar.Get(1012,m_wineUid);
+				Wine r=(Wine)Cellar.Get((ushort)ObjectType.Wine,m_wineUid);
 				if(r==null) 
 				{
 					m_wineUid="0000";
@@ -70,7 +70,7 @@ namespace MibeTo.Mobile.Framework
 			get 
 			{
 				if(m_typeOfWineUid=="0000") return TypeOfWine.Empty;
-				TypeOfWine r=(TypeOfWine)Cellar.Get(1029,m_typeOfWineUid);
+				TypeOfWine r=(TypeOfWine)Cellar.Get((ushort)ObjectType.TypeOfWine,m_typeOfWineUid);
 				if(r==null) 
 				{
 					r=TypeOfWine.Empty;

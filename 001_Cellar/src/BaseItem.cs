@@ -17,7 +17,7 @@ namespace MibeTo.Mobile.Framework
 			set 
 			{
 				
-				m_name=Utils.EnsureString(value,50);
+				m_name=Utils.EnsureString(value,Constants.BASE_ITEM_NAME_LENGTH);
 				SetState(ObjectState.Update);
 			}
 		}
@@ -26,7 +26,7 @@ namespace MibeTo.Mobile.Framework
 		/// </summary>
 		public override ushort Length
 		{
-			get {return Convert.ToUInt16(50+base.Length);}
+			get {return Convert.ToUInt16(Constants.BASE_ITEM_NAME_LENGTH+base.Length);}
 		}
 
 		/// <summary>
@@ -37,7 +37,7 @@ namespace MibeTo.Mobile.Framework
 		override internal bool Write(BytesManager manager)
 		{
 			base.Write(manager);
-			manager.Write(m_name.PadRight(50,' '));
+			manager.Write(m_name.PadRight(Constants.BASE_ITEM_NAME_LENGTH,' '));
 			return true;
 		}
 		/// <summary>
@@ -48,7 +48,7 @@ namespace MibeTo.Mobile.Framework
 		override internal bool Load(BytesManager manager)
 		{
 			base.Load(manager);
-			m_name=manager.GetString(50);
+			m_name=manager.GetString(Constants.BASE_ITEM_NAME_LENGTH);
 			return true;
 		}
 		/// <summary>

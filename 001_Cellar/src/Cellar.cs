@@ -122,7 +122,7 @@ namespace MibeTo.Mobile.Framework
 
 			// If this is not an header object , save the header object too
 			if (item.ObjectType != ObjectType.Header && !BulkEnabled)
-				ObjectWriter.WriteHeader(1001, m_documentInfo);
+				ObjectWriter.WriteHeader((ushort)ObjectType.Header, m_documentInfo);
 
 			// Update cellar internal object collection
 			if (added || deleted)
@@ -361,7 +361,7 @@ namespace MibeTo.Mobile.Framework
 					m_documentInfo.Increment();
 
 					// Check if it is header
-					if (m_isFirstLoad && fs.RecordHeader.Code == 1001)
+					if (m_isFirstLoad && fs.RecordHeader.Code == (ushort)ObjectType.Header)
 					{
 						m_isFirstLoad = false;
 
@@ -688,7 +688,7 @@ namespace MibeTo.Mobile.Framework
 			get
 			{
 				int curSpace = KeyGenerator.Current(m_documentInfo.Key);
-				double val = (double)curSpace / (double)3111697* (double)100;
+				double val = (double)curSpace / (double)KeyGenerator.MAX* (double)100;
 				return Convert.ToInt32(val);
 			}
 		}

@@ -19,14 +19,14 @@ namespace MibeTo.Mobile.Framework {
 		}
 
 		public override Message SendMessage() {
-			Message msg = new Message(8, false, 1);
+			Message msg = new Message(MessageConstants.ALL_NEXT_OBJECT, false, 1);
 			msg.AppendByte(0);
 			return msg;
 		}
 
 		public override bool HandleMessage(Message msg) {
 
-			if (msg.Header != 8)
+			if (msg.Header != MessageConstants.ALL_NEXT_OBJECT)
 				return false;
 
 			if (msg.Header == RC_LIST)
@@ -73,8 +73,7 @@ namespace MibeTo.Mobile.Framework {
 				// objects type contact
 				case ObjectType.Owner:
 				case ObjectType.Provider: {
-					Contact contact;
-						contact = (Contact)list.GetFromParentUid(m.GetString(4, false));
+						Contact contact = (Contact)list.GetFromParentUid(m.GetString(4, false));
 						if (contact == null) {
 							contact = (Contact)Client.Cellar.CreateItem(type);
 							contact.SetLinkedSystemUid(m.GetString(4));
@@ -364,20 +363,20 @@ namespace MibeTo.Mobile.Framework {
 		/// </summary>
 		private RackBuilder GetBuilder(Rack rack) {
 			if (rack == null) {
-				RackBuilder bCoullasse = new RackBuilder(Client.Cellar);
-				AddBuilder(bCoullasse);
-				return bCoullasse;
+				RackBuilder newBuilder = new RackBuilder(Client.Cellar);
+				AddBuilder(newBuilder);
+				return newBuilder;
 			}
 
 			for (int i = 0; i < m_builders.Count; i++) {
-				RackBuilder buidler1 = (RackBuilder)m_builders[i];
-				if (buidler1.Rack == rack) {
-					return buidler1;
+				RackBuilder existing = (RackBuilder)m_builders[i];
+				if (existing.Rack == rack) {
+					return existing;
 				}
 			}
-			RackBuilder builder2 = new RackBuilder(rack);
-			AddBuilder(builder2);
-			return builder2;
+			RackBuilder builder = new RackBuilder(rack);
+			AddBuilder(builder);
+			return builder;
 		}
 
 		private void AddBuilder(RackBuilder builder) {

@@ -18,8 +18,7 @@ namespace MibeTo.Mobile.Framework
 			{
 				m_workingObject = m_listHelper[m_index];
 				m_index++;
-				Message msg = BuildMessage(m_workingObject);
-				return msg;
+				return BuildMessage(m_workingObject);
 			}
 			m_workingObject = null;
 			return null;
@@ -34,7 +33,7 @@ namespace MibeTo.Mobile.Framework
 			}
 			else if (obj.ObjectType == ObjectType.PurchaseSales)
 			{
-				msg = BuildPurshaseSales(obj);
+				msg = BuildPurchaseSales(obj);
 			}
 			else if (obj.ObjectType == ObjectType.RackItem)
 			{
@@ -92,7 +91,7 @@ namespace MibeTo.Mobile.Framework
 			return msg;
 		}
 
-		private Message BuildPurshaseSales(BaseObject obj)
+		private Message BuildPurchaseSales(BaseObject obj)
 		{
 			Message msg = null;
 			PurchaseSales p = (PurchaseSales)obj;

@@ -8,21 +8,21 @@ namespace MibeTo.Mobile.Framework {
 		public CollectionManager() {
 
 			m_list = new ArrayList();
-			m_list.Add(new ObjectCollection(1012));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.Wine));
 			((ObjectCollection)m_list[0]).addFastIndex = true;
-			m_list.Add(new ObjectCollection(1029));
-			m_list.Add(new ObjectCollection(1026));
-			m_list.Add(new ObjectCollection(1030));
-			m_list.Add(new ObjectCollection(1025));
-			m_list.Add(new ObjectCollection(1024));
-			m_list.Add(new ObjectCollection(1027));
-			m_list.Add(new ObjectCollection(1028));
-			m_list.Add(new ObjectCollection(1021));
-			m_list.Add(new ObjectCollection(1022));
-			m_list.Add(new ObjectCollection(1010));
-			m_list.Add(new ObjectCollection(1011));
-			m_list.Add(new ObjectCollection(1033));
-			ObjectCollection img = new ObjectCollection(1071);
+			m_list.Add(new ObjectCollection((ushort)ObjectType.TypeOfWine));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.Category));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.Classification));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.BottleType));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.Area));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.Country));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.Name));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.Provider));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.Owner));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.Rack));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.RackItem));
+			m_list.Add(new ObjectCollection((ushort)ObjectType.ImageHeader));
+			ObjectCollection img = new ObjectCollection((ushort)ObjectType.InternalCuvee);
 			img.internalUse = true;
 			m_list.Add(img);
 		}

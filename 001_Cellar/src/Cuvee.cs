@@ -30,7 +30,7 @@ namespace MibeTo.Mobile.Framework
 			{
 				if (value != m_name)
 				{
-					m_name = Utils.EnsureString(value, NAME_LENGTH) as string;
+					m_name = Utils.EnsureString(value, NAME_LENGTH);
 					SetState(ObjectState.Update);
 				}
 			}

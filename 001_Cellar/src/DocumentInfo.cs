@@ -51,7 +51,7 @@ namespace MibeTo.Mobile.Framework
 			get { return m_name; }
 			set 
 			{ 
-				m_name = Utils.EnsureString(value, 30)as string;
+				m_name = Utils.EnsureString(value, 30);
 				SetState(ObjectState.Update);
 			}
 		}
@@ -134,7 +134,7 @@ namespace MibeTo.Mobile.Framework
 			get { return m_comment; }
 			set 
 			{
-				m_comment = Utils.EnsureString(value, 60) as string;
+				m_comment = Utils.EnsureString(value, 60);
 				SetState(ObjectState.Update);
 			}
 		}

@@ -52,17 +52,17 @@ namespace MibeTo.Mobile.Framework
 		{
 			if (m_fs.Position + 4 <= m_fileLength)
 			{
-				UInt16 position = 0;
+				UInt16 code = 0;
 				UInt16 length = 0;
 				Byte[] data = new Byte[2];
 
 				m_fs.Read(data, 0, 2);
-				position = BitConverter.ToUInt16(data, 0);
+				code = BitConverter.ToUInt16(data, 0);
 
 				m_fs.Read(data, 0, 2);
 				length = BitConverter.ToUInt16(data, 0);
 
-				m_recordHeader = new RecordHeader(position, length);
+				m_recordHeader = new RecordHeader(code, length);
 			
 				m_read = true;
 			}

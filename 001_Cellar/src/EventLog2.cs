@@ -21,7 +21,6 @@ namespace MibeTo.Mobile.Framework
 
         static EventLog2()
         {
-			path = null;
 			path = @"\Program files\";
             if (File.Exists(path + FILE_NAME))
             {

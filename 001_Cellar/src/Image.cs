@@ -52,12 +52,12 @@ namespace MibeTo.Mobile.Framework
 					{
 						imagefile = new FileStream(imagePath, FileMode.Open, FileAccess.Read, FileShare.Read);
 
-						Byte[] m_rawdata = new Byte[imagefile.Length];
-						imagefile.Read(m_rawdata, 0, m_rawdata.Length);
+						Byte[] rawData = new Byte[imagefile.Length];
+						imagefile.Read(rawData, 0, rawData.Length);
 
 						imagefile.Close();
 
-						m_stream = new MemoryStream(m_rawdata);
+						m_stream = new MemoryStream(rawData);
 					}
 					catch
 					{

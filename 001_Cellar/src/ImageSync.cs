@@ -42,23 +42,23 @@ namespace MibeTo.Mobile.Framework
 			if (code == 0x0f)
 			{
 				string wineUid = m.GetString(4);
-				byte n = m.GetByte();
-				ushort n2  = m.GetShort();
+				byte chunk = m.GetByte();
+				ushort length  = m.GetShort();
 
 				Wine item = GetWine(wineUid);
-				if (item != null && n2 > 0)
+				if (item != null && length > 0)
 				{
 					string fileName = GenerateFileName(wineUid);
 
-					if (n == 0)
+					if (chunk == 0)
 					{
 						if (System.IO.File.Exists(path + fileName))
 							System.IO.File.Delete(path + fileName);
 					}
 
 					FileStream fs  = new FileStream(path + fileName, FileMode.Append, FileAccess.Write);
-					byte[] data = new byte[n2];
-					for (int i = 0 ; i < n2 ; i++)
+					byte[] data = new byte[length];
+					for (int i = 0 ; i < length ; i++)
 					{
 						data[i] = m.GetByte();
 					}

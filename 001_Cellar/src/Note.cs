@@ -324,8 +324,7 @@ namespace MibeTo.Mobile.Framework
 				{
 					return null;
 				}
-				Wine item = (Wine)Cellar.Get((ushort)ObjectType.Wine, m_wineUid);
-				return item;
+				return (Wine)Cellar.Get((ushort)ObjectType.Wine, m_wineUid);
 			}
 			set
 			{

@@ -8,7 +8,7 @@ namespace MibeTo.Mobile.Framework
 	/// </summary>
 	public class ObjectCollection
 	{
-		private ushort m_name;
+		private ushort m_code;
 		private ArrayList m_list;
 		private Hashtable m_listIndex = new Hashtable();
 		internal bool addFastIndex = false;
@@ -18,10 +18,10 @@ namespace MibeTo.Mobile.Framework
 		/// <summary>
 		/// Initialize the list
 		/// </summary>
-		/// <param name="name">Code of the object</param>
-		internal ObjectCollection(ushort name)
+		/// <param name="code">Code of the object</param>
+		internal ObjectCollection(ushort code)
 		{
-			m_name = name;
+			m_code = code;
 			m_list = new ArrayList();
 		}
 
@@ -43,7 +43,7 @@ namespace MibeTo.Mobile.Framework
 		/// </summary>
 		public ushort Name
 		{
-			get{return m_name;}
+			get{return m_code;}
 		}
 
 		/// <summary>

@@ -40,8 +40,7 @@ namespace MibeTo.Mobile.Framework
 			{
 				m_workingObject = m_listHelper[m_index];
 				m_index++;
-				Message msg = BuildMessage(m_workingObject);
-				return msg;
+				return BuildMessage(m_workingObject);
 			}
 			m_workingObject = null;
 			return null;
@@ -54,7 +53,7 @@ namespace MibeTo.Mobile.Framework
 			if(obj.ObjectType == ObjectType.Wine)
 			{
 				Wine wine = (Wine)obj;
-				msg = new Message(12, false, 363);
+				msg = new Message(MessageConstants.PUT_NEXT_OBJECT, false, 363);
 				msg.AppendByte(GetRecordType(wine.ObjectType));
 				msg.AppendString(wine.LinkedSystemUid); 
 				msg.AppendString(wine.Reference.PadRight(10, ' '));
@@ -92,7 +91,7 @@ namespace MibeTo.Mobile.Framework
 			else if(obj.ObjectType == ObjectType.PurchaseSales)
 			{
 				PurchaseSales purchase = (PurchaseSales)obj;
-				msg = new Message(12, false, 284);
+				msg = new Message(MessageConstants.PUT_NEXT_OBJECT, false, 284);
 				msg.AppendByte(GetRecordType(purchase.ObjectType));
 				msg.AppendString(purchase.LinkedSystemUid); 
 				msg.AppendString(purchase.Wine.LinkedSystemUid.PadRight(4, ' '));
@@ -106,7 +105,7 @@ namespace MibeTo.Mobile.Framework
 			else if(obj.ObjectType == ObjectType.Note)
 			{
 				Note note = (Note)obj;
-				msg = new Message(12, false, 1600);
+				msg = new Message(MessageConstants.PUT_NEXT_OBJECT, false, 1600);
 				msg.AppendByte(GetRecordType(note.ObjectType));
 				msg.AppendString(note.LinkedSystemUid); 
 				msg.AppendString(note.Wine.LinkedSystemUid); 
@@ -141,7 +140,7 @@ namespace MibeTo.Mobile.Framework
 			else if(obj.ObjectType == ObjectType.RackItem)
 			{
 				RackItem item = (RackItem)obj;
-				msg = new Message(12, false, 55);
+				msg = new Message(MessageConstants.PUT_NEXT_OBJECT, false, 55);
 				msg.AppendByte(GetRecordType(item.ObjectType));
 				msg.AppendString(item.LinkedSystemUid); 
 				msg.AppendString(item.Parent.LinkedSystemUid);
@@ -158,24 +157,24 @@ namespace MibeTo.Mobile.Framework
 			}
 			else if(obj.ObjectType == ObjectType.Owner || obj.ObjectType == ObjectType.Provider)
 			{
-				Contact countact = (Contact)obj;
-				msg = new Message(12, false, 435);
-				msg.AppendByte(GetRecordType(countact.ObjectType));
-				msg.AppendString(countact.LinkedSystemUid); 
-				msg.AppendString(countact.Name.PadRight(60, ' '));
-				msg.AppendString(countact.Address1.PadRight(100, ' '));
-				msg.AppendString(countact.Address2.PadRight(100, ' '));
-				msg.AppendString(countact.Phone.PadRight(20, ' '));
-				msg.AppendString(countact.Fax.PadRight(20, ' '));
-				msg.AppendString(countact.Email.PadRight(30, ' '));
-				msg.AppendString(countact.ZipCode.PadRight(10, ' '));
-				msg.AppendString(countact.City.PadRight(30, ' '));
-				msg.AppendString(countact.Web.PadRight(60, ' '));
+				Contact contact = (Contact)obj;
+				msg = new Message(MessageConstants.PUT_NEXT_OBJECT, false, 435);
+				msg.AppendByte(GetRecordType(contact.ObjectType));
+				msg.AppendString(contact.LinkedSystemUid); 
+				msg.AppendString(contact.Name.PadRight(60, ' '));
+				msg.AppendString(contact.Address1.PadRight(100, ' '));
+				msg.AppendString(contact.Address2.PadRight(100, ' '));
+				msg.AppendString(contact.Phone.PadRight(20, ' '));
+				msg.AppendString(contact.Fax.PadRight(20, ' '));
+				msg.AppendString(contact.Email.PadRight(30, ' '));
+				msg.AppendString(contact.ZipCode.PadRight(10, ' '));
+				msg.AppendString(contact.City.PadRight(30, ' '));
+				msg.AppendString(contact.Web.PadRight(60, ' '));
 			}
 			else
 			{
 				BaseItem item = (BaseItem)obj;
-				msg = new Message(12, false, 55);
+				msg = new Message(MessageConstants.PUT_NEXT_OBJECT, false, 55);
 				msg.AppendByte(GetRecordType(item.ObjectType));
 				msg.AppendString(item.LinkedSystemUid.PadRight(4, ' ')); 
 				msg.AppendString(item.Name.PadRight(50, ' '));
@@ -236,7 +235,7 @@ namespace MibeTo.Mobile.Framework
 
 		public override bool HandleMessage(Message msg)
 		{
-			if(msg.Header == 13)
+			if(msg.Header == MessageConstants.SYS_UID)
 			{
 				return ProcessMessage(msg);
 			}

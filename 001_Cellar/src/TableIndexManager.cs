@@ -7,10 +7,10 @@ namespace MibeTo.Mobile.Framework {
 
 		public TableIndexManager() {
 			m_list = new ArrayList();
-			m_list.Add(new Table(1020));
-			m_list.Add(new Table(1031));
-			m_list.Add(new Table(1032));
-			m_list.Add(new Table(1072));
+			m_list.Add(new Table((ushort)ObjectType.PurchaseSales));
+			m_list.Add(new Table((ushort)ObjectType.Image));
+			m_list.Add(new Table((ushort)ObjectType.Note));
+			m_list.Add(new Table((ushort)ObjectType.Assembly));
 		}
 		/// <summary>
 		/// Obtiens une table en fonction de son code

@@ -197,7 +197,7 @@ namespace MibeTo.Mobile.Framework
 			// ConsumeBottle(1)
 			// PurchaseBottle(1)
 			// Comment(255)
-			string bakId = m.GetString(4);
+			string purchaseId = m.GetString(4);
 			string wineId = m.GetString(4);
 
 			Wine currentWine = (Wine)m_speedObjectAccess[wineId];
@@ -207,11 +207,11 @@ namespace MibeTo.Mobile.Framework
 				return;
 			}
 
-			PurchaseSales item = (PurchaseSales)m_speedObjectAccess[bakId];
+			PurchaseSales item = (PurchaseSales)m_speedObjectAccess[purchaseId];
 			if(item == null)
 			{
 				item = (PurchaseSales)Client.Cellar.CreateItem(ObjectType.PurchaseSales);
-				item.SetLinkedSystemUid(bakId);
+				item.SetLinkedSystemUid(purchaseId);
 				AddSpeedObject(item);
 			}
 			item.Provider = (Provider)m_speedObjectAccess[m.GetString(4)];
@@ -512,7 +512,7 @@ namespace MibeTo.Mobile.Framework
 		private void AddRacks(Cellar cellar)
 		{
 			// Rack collection
-			ObjectCollection list = cellar.GetCollection(1010);
+			ObjectCollection list = cellar.GetCollection((ushort)ObjectType.Rack);
 			// Rack objects
 			for(int i=0;i<list.Count;i++)
 			{
@@ -539,7 +539,7 @@ namespace MibeTo.Mobile.Framework
 		private void AddWines(Cellar cellar)
 		{
 			// Wine collection
-			ObjectCollection list = cellar.GetCollection(1012);
+			ObjectCollection list = cellar.GetCollection((ushort)ObjectType.Wine);
 
 			// Wines
 			for(int i=0;i<list.Count;i++)

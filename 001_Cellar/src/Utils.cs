@@ -4,7 +4,7 @@ namespace MibeTo.Mobile.Framework
 {
 	internal class Utils
 	{
-		private static Random render = new Random();
+		private static Random random = new Random();
 
 		public static string EnsureString(string s, int length)
 		{
@@ -22,7 +22,7 @@ namespace MibeTo.Mobile.Framework
 
 			for(int j=1;j < 17;j++)
 			{
-				name += (char)render.Next(65,91);
+				name += (char)random.Next(65,91);
 				if(j<16 && j % 4 == 0)
 					name += "-";
 			}

@@ -918,8 +918,8 @@ namespace MibeTo.Mobile.Framework
 				Rack currentRack = null;
 				for (int i=0; i<RackItems.Count;i++)
 				{
-                    RackItem rackItem = (RackItem)RackItems[i];
-                    if ((object)rackItem.Parent != (object)currentRack)
+                    RackItem rackItem = RackItems[i];
+                    if (rackItem.Parent != currentRack)
 					{
 						currentRack = rackItem.Parent;
                         sb.Append(currentRack.Name + " : ");

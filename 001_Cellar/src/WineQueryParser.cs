@@ -194,8 +194,7 @@ namespace MibeTo.Mobile.Framework
 			
 			if (reverse)
 			{
-				IFilter res2 = new ReverseFilter(res);
-				return res2;
+				return new ReverseFilter(res);
 			}
 			
 			return res;

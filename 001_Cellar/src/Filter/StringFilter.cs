@@ -17,8 +17,7 @@ namespace MibeTo.Mobile.Framework.Filter {
 		#endregion
 
 		public bool Match(Wine w) {
-			int match = -1;
-			match = w.Reference.ToLower().IndexOf(m_filter);
+			int match = w.Reference.ToLower().IndexOf(m_filter);
 			if (match > -1)
 				return true;
 			match = w.Name.ToLower().IndexOf(m_filter);
