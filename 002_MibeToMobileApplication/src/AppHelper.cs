@@ -23,8 +23,7 @@ namespace MibeTo.Mobile.Application
             Stream st = asm.GetManifestResourceStream(RES_NAMESPACE + name);
             if (st != null)
             {
-                Bitmap bitmap = new Bitmap(st);
-                return bitmap;
+                return new Bitmap(st);
             }
 
             return null;

@@ -194,15 +194,15 @@ namespace MibeTo.Mobile.Application
 
 		#endregion
 
-		internal void DataObjectChanged(Wine sc)
+		internal void DataObjectChanged(Wine wine)
 		{
-			int index = List.IndexOf(sc);
+			int index = List.IndexOf(wine);
 			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index));
 		}
 
-		internal void DataObjectCancelChanged(Wine sc)
+		internal void DataObjectCancelChanged(Wine wine)
 		{
-			int index = List.IndexOf(sc);
+			int index = List.IndexOf(wine);
 			List.RemoveAt(index);
 			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, index));
 		}

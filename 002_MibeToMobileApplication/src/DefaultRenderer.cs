@@ -129,14 +129,12 @@ namespace MibeTo.Mobile.Application
 
 			
 			// en fonction du nombre de colonne, determiner le nombre de pixel vide ajoutes
-			double nbSpaCols = 0;
-			nbSpaCols = Math.Floor((double)(rack.Columns/Math.Max((int)rack.ColumnSpace, 1)))*PIXEL_SPACE;
+			double nbSpaCols = Math.Floor((double)(rack.Columns/Math.Max((int)rack.ColumnSpace, 1)))*PIXEL_SPACE;
 
 			widthPixel += Convert.ToInt32(nbSpaCols);
 			
 			// en fonction du nombre de rangee, determiner le nombre de pixel vide ajoutes
-			double nbSpaRows = 0;
-			nbSpaRows = Math.Floor((double)(rack.Rows/Math.Max((int)rack.RowSpace, 1)))*PIXEL_SPACE;
+			double nbSpaRows = Math.Floor((double)(rack.Rows/Math.Max((int)rack.RowSpace, 1)))*PIXEL_SPACE;
 
 			heightPixel += Convert.ToInt32(nbSpaRows);
 
@@ -183,8 +181,7 @@ namespace MibeTo.Mobile.Application
 				Rectangle r = (Rectangle)de.Key;
                 if (r.Contains(p.X, p.Y))
                 {
-                    RackItem item = (RackItem)de.Value;
-                    return item;
+                    return (RackItem)de.Value;
                 }
 			}
 
@@ -236,7 +233,7 @@ namespace MibeTo.Mobile.Application
 
 				if ( DrawLegend == true )
 				{
-					DrawLegendText(g, r, (byte)eachRow, true);
+					DrawLegendText(g, r, eachRow, true);
 				}
 				#region Dessiner les colonnes du RACK(H)
 				for ( byte eachColumn = 0; eachColumn < m_rack.Columns; eachColumn++ )
@@ -272,7 +269,7 @@ namespace MibeTo.Mobile.Application
 							0, 
 							m_itemSize.Width, m_itemSize.Height);
 
-						DrawLegendText(g, r, (byte)eachColumn, false);
+						DrawLegendText(g, r, eachColumn, false);
 					}
 					
 					x = x + (eachColumn*m_itemSize.Width) + Convert.ToInt32(Math.Floor((double)(eachColumn/columnSpace)*PIXEL_SPACE));
@@ -284,7 +281,7 @@ namespace MibeTo.Mobile.Application
 						m_itemSize.Height );
 
 
-					DrawItem(g, r, (byte)eachRow, (byte)eachColumn);
+					DrawItem(g, r, eachRow, eachColumn);
 				}
 				#endregion
 			}
@@ -373,10 +370,10 @@ namespace MibeTo.Mobile.Application
 				Pen penShadow = m_cache.GetPen( Color.Gray, 1 );
 			
 				g.DrawRectangle( penShadow, r );
-				Rectangle interial = r;
+				Rectangle interior = r;
 				if ( Mode == RendererMode.Window )
 				{
-					interial.Inflate(-3,-3);
+					interior.Inflate(-3,-3);
 				}
 				bool isActive = false;
 				if ( item.IsEmpty == true )
@@ -386,7 +383,7 @@ namespace MibeTo.Mobile.Application
 				}
 				else
 				{
-					DrawInnerSquare(g, interial, item.Wine);
+					DrawInnerSquare(g, interior, item.Wine);
 					if ( item.Wine == m_wine )
 					{
 						p = m_cache.GetPen( Color.Black, 2 );
@@ -399,11 +396,11 @@ namespace MibeTo.Mobile.Application
 					AddHistory(r, item);
 				}
 
-				g.DrawRectangle( p, interial );
+				g.DrawRectangle( p, interior );
 				if ( isActive == true )
 				{
-					interial.Inflate(-1,-1);
-					g.DrawRectangle( p, interial );
+					interior.Inflate(-1,-1);
+					g.DrawRectangle( p, interior );
 				}
 			}
 		}
@@ -541,10 +538,10 @@ namespace MibeTo.Mobile.Application
 			{				
 				Pen p = null;
 				
-				Rectangle interial = r;
+				Rectangle interior = r;
 				if ( Mode == RendererMode.Window )
 				{
-					interial.Inflate(-1,-1);
+					interior.Inflate(-1,-1);
 				}
 				
 				bool isActive = false;
@@ -556,7 +553,7 @@ namespace MibeTo.Mobile.Application
 				}
 				else
 				{
-					DrawInnerRound(g, interial, item.Wine);
+					DrawInnerRound(g, interior, item.Wine);
 					if ( item.Wine == m_wine )
 					{
 						p = m_cache.GetPen( Color.Black, 2 );
@@ -569,11 +566,11 @@ namespace MibeTo.Mobile.Application
 					AddHistory(r, item);
 				}
 
-				g.DrawEllipse( p, interial );
+				g.DrawEllipse( p, interior );
 				if ( isActive == true )
 				{
-					interial.Inflate(-1,-1);
-					g.DrawEllipse( p, interial );
+					interior.Inflate(-1,-1);
+					g.DrawEllipse( p, interior );
 				}
 			}
 		}
@@ -700,8 +697,7 @@ namespace MibeTo.Mobile.Application
 			}
 
 			// En fonction du nombre de rangee.. determiner des marges
-			double nbSpaRows = 0;
-			nbSpaRows = Math.Floor((double)(m_rack.Rows/rows))*PIXEL_SPACE;
+			double nbSpaRows = Math.Floor((double)(m_rack.Rows/rows))*PIXEL_SPACE;
 			double heightAvailable = r.Height-nbSpaRows;
 			int itemHeightBoundSize = Convert.ToInt32(Math.Floor(heightAvailable/(m_rack.Rows+1)));
 			
@@ -718,8 +714,7 @@ namespace MibeTo.Mobile.Application
 
 			
 			// en fonction du nombre de colonne.. determiner des marges
-			double nbSpaCols = 0;
-			nbSpaCols = Math.Floor((double)(m_rack.Columns/columns))*PIXEL_SPACE;
+			double nbSpaCols = Math.Floor((double)(m_rack.Columns/columns))*PIXEL_SPACE;
 			double widthAvailable = r.Width-nbSpaCols;
 			int itemWidthBoundSize = Convert.ToInt32(Math.Floor(widthAvailable/(m_rack.Columns+1)));
 			
@@ -824,13 +819,13 @@ namespace MibeTo.Mobile.Application
 					DrawCross(g, r);
 				}
 
-				Rectangle interial = r;
-				interial.Inflate(-4,-4);
+				Rectangle interior = r;
+				interior.Inflate(-4,-4);
 				if ( b != null )
 				{
-					g.FillRectangle( b, interial );
+					g.FillRectangle( b, interior );
 				}
-				g.DrawRectangle( p, interial );
+				g.DrawRectangle( p, interior );
 
 				AddHistory(r, item);
 			}
@@ -892,13 +887,13 @@ namespace MibeTo.Mobile.Application
 					DrawCross(g, r);
 				}
 
-				Rectangle interial = r;
-				interial.Inflate(-1,-1);
+				Rectangle interior = r;
+				interior.Inflate(-1,-1);
 				if ( b != null )
 				{
-					g.FillEllipse( b, interial );
+					g.FillEllipse( b, interior );
 				}
-				g.DrawEllipse( p, interial );
+				g.DrawEllipse( p, interior );
 
 				AddHistory(r, item);
 			}

@@ -98,9 +98,9 @@ namespace MibeTo.Mobile.Application
 		private void EnsureControlsVisible()
 		{
 			if (this.Application.SipEnabled)
-				m_grid.Size	= new Size(((Control)((OCApplication)this.Application).Main).Width, this.GetAvailableHeight() - 80);
+				m_grid.Size	= new Size(((OCApplication)this.Application).Main.Width, this.GetAvailableHeight() - Constant.SIP_HEIGHT);
 			else
-				m_grid.Size	= new Size(((Control)((OCApplication)this.Application).Main).Width, this.GetAvailableHeight());
+				m_grid.Size	= new Size(((OCApplication)this.Application).Main.Width, this.GetAvailableHeight());
 
 			m_searchButton.Location	= new Point(m_grid.Width - 35, 0);
 			

@@ -38,7 +38,7 @@ namespace MibeTo.Mobile.Application
         private System.Windows.Forms.ContextMenu m_test = new System.Windows.Forms.ContextMenu();
         private System.Windows.Forms.Panel m_container = null;
         private System.Windows.Forms.Panel m_containerCloseCellar = null;
-        private System.Windows.Forms.Panel m_containerMibeTo = null;
+        private System.Windows.Forms.Panel m_containerOpenCellar = null;
 
         private MibeTo.Mobile.Application.Component.OCLabel lblRecent = null;
         private System.Windows.Forms.Label lblAdminTitle = null;
@@ -58,15 +58,15 @@ namespace MibeTo.Mobile.Application
 
         private void SetControlLayout()
         {
-            DeviceOrientationType dot = GetOrientationType();
+            DeviceOrientationType orientation = GetOrientationType();
             m_container.Size = new System.Drawing.Size(((OCApplication)Application).Main.Width, ((OCApplication)Application).Main.GetContainerHeight());
             m_containerCloseCellar.Size = m_container.Size;
-            m_containerMibeTo.Size = m_container.Size;
+            m_containerOpenCellar.Size = m_container.Size;
 
             lblTitle.Width = m_container.Width;
             lblAdminTitle.Width = m_container.Width;
             lblAdminTitle.Invalidate();
-            if (dot == DeviceOrientationType.Landscape)
+            if (orientation == DeviceOrientationType.Landscape)
             {
                 lblSearch.Location = new System.Drawing.Point(m_container.Width / 2 + 5, lblNewWine.Top);
                 lblSearch.BringToFront();
@@ -175,10 +175,10 @@ namespace MibeTo.Mobile.Application
             #endregion //Cellar is Close
 
             #region Control show when cellar is opened
-            m_containerMibeTo = new System.Windows.Forms.Panel();
-            m_containerMibeTo.Size = Utility.AvailableSize;
-            m_containerMibeTo.Location = new System.Drawing.Point(0, 20);
-            m_container.Controls.Add(m_containerMibeTo);
+            m_containerOpenCellar = new System.Windows.Forms.Panel();
+            m_containerOpenCellar.Size = Utility.AvailableSize;
+            m_containerOpenCellar.Location = new System.Drawing.Point(0, 20);
+            m_container.Controls.Add(m_containerOpenCellar);
 
             i = 0;
 
@@ -187,9 +187,9 @@ namespace MibeTo.Mobile.Application
             lblNewWine.Text = "> Nouveau vin";
             lblNewWine.Font = Utility.GetThemeFontRegular();
             lblNewWine.Location = new System.Drawing.Point(5, i);
-            lblNewWine.Size = new System.Drawing.Size(m_containerMibeTo.Width, 16);
+            lblNewWine.Size = new System.Drawing.Size(m_containerOpenCellar.Width, 16);
             lblNewWine.Click += new EventHandler(lblNewWine_Click);
-            m_containerMibeTo.Controls.Add(lblNewWine);
+            m_containerOpenCellar.Controls.Add(lblNewWine);
             i += 20;
             #endregion //New Wine
 
@@ -198,9 +198,9 @@ namespace MibeTo.Mobile.Application
             lblSearch.Text = "> Rechercher";
             lblSearch.Font = Utility.GetThemeFontRegular();
             lblSearch.Location = new System.Drawing.Point(5, i);
-            lblSearch.Size = new System.Drawing.Size(m_containerMibeTo.Width, 16);
+            lblSearch.Size = new System.Drawing.Size(m_containerOpenCellar.Width, 16);
             lblSearch.Click += new EventHandler(lblViewCellarList_Click);
-            m_containerMibeTo.Controls.Add(lblSearch);
+            m_containerOpenCellar.Controls.Add(lblSearch);
             i += 20;
             #endregion //Search
 
@@ -209,9 +209,9 @@ namespace MibeTo.Mobile.Application
             lblViewCellar.Text = "> Ma cave - visuelle";
             lblViewCellar.Font = Utility.GetThemeFontRegular();
             lblViewCellar.Location = new System.Drawing.Point(5, i);
-            lblViewCellar.Size = new System.Drawing.Size(m_containerMibeTo.Width, 16);
+            lblViewCellar.Size = new System.Drawing.Size(m_containerOpenCellar.Width, 16);
             lblViewCellar.Click += new EventHandler(lblViewCellar_Click);
-            m_containerMibeTo.Controls.Add(lblViewCellar);
+            m_containerOpenCellar.Controls.Add(lblViewCellar);
 
             i += 20;
             #endregion //View Celar VUE
@@ -221,9 +221,9 @@ namespace MibeTo.Mobile.Application
             lblViewCellarList.Text = "> Ma cave - liste";
             lblViewCellarList.Font = Utility.GetThemeFontRegular();
             lblViewCellarList.Location = new System.Drawing.Point(5, i);
-            lblViewCellarList.Size = new System.Drawing.Size(m_containerMibeTo.Width, 16);
+            lblViewCellarList.Size = new System.Drawing.Size(m_containerOpenCellar.Width, 16);
             lblViewCellarList.Click += new EventHandler(lblViewCellarList_Click);
-            m_containerMibeTo.Controls.Add(lblViewCellarList);
+            m_containerOpenCellar.Controls.Add(lblViewCellarList);
             i += 20;
             #endregion //View Celar LISTE
 
@@ -234,7 +234,7 @@ namespace MibeTo.Mobile.Application
             this.lblAdminTitle.ForeColor = Utility.GetForeColor();
             this.lblAdminTitle.Location = new System.Drawing.Point(0, i);
             this.lblAdminTitle.Size = new System.Drawing.Size(m_container.Width, 16);
-            m_containerMibeTo.Controls.Add(this.lblAdminTitle);
+            m_containerOpenCellar.Controls.Add(this.lblAdminTitle);
             i += 22;
 
             #region Multi-legend
@@ -242,9 +242,9 @@ namespace MibeTo.Mobile.Application
             lblAdminRack.Text = "> Gérer les emplacements";
             lblAdminRack.Font = Utility.GetThemeFontRegular();
             lblAdminRack.Location = new System.Drawing.Point(5, i);
-            lblAdminRack.Size = new System.Drawing.Size(m_containerMibeTo.Width, 16);
+            lblAdminRack.Size = new System.Drawing.Size(m_containerOpenCellar.Width, 16);
             lblAdminRack.Click += new EventHandler(lblAdminRack_Click);
-            m_containerMibeTo.Controls.Add(lblAdminRack);
+            m_containerOpenCellar.Controls.Add(lblAdminRack);
             i += 20;
             #endregion //Multi-legend
 
@@ -253,9 +253,9 @@ namespace MibeTo.Mobile.Application
             lblAdminList.Text = "> Gérer les listes";
             lblAdminList.Font = Utility.GetThemeFontRegular();
             lblAdminList.Location = new System.Drawing.Point(5, i);
-            lblAdminList.Size = new System.Drawing.Size(m_containerMibeTo.Width, 16);
+            lblAdminList.Size = new System.Drawing.Size(m_containerOpenCellar.Width, 16);
             lblAdminList.Click += new EventHandler(lblAdminList_Click);
-            m_containerMibeTo.Controls.Add(lblAdminList);
+            m_containerOpenCellar.Controls.Add(lblAdminList);
             i += 20;
             #endregion //Multi-list
 
@@ -263,9 +263,9 @@ namespace MibeTo.Mobile.Application
 			lblType = new MibeTo.Mobile.Application.Component.OCLabel();
             lblType.TextAlignment = System.Drawing.ContentAlignment.TopRight;
             lblType.Font = Utility.GetThemeFontRegular();
-            lblType.Location = new System.Drawing.Point(m_containerMibeTo.Width - 120, i);
+            lblType.Location = new System.Drawing.Point(m_containerOpenCellar.Width - 120, i);
             lblType.Size = new System.Drawing.Size(120, 16);
-            m_containerMibeTo.Controls.Add(lblType);
+            m_containerOpenCellar.Controls.Add(lblType);
             #endregion
 
             #endregion
@@ -374,7 +374,7 @@ namespace MibeTo.Mobile.Application
         #region Gestion des events
         private void Application_MibeTo(object sender, EventArgs e)
         {
-            m_containerMibeTo.Visible = true;
+            m_containerOpenCellar.Visible = true;
             m_containerCloseCellar.Visible = false;
 
             lblType.Text = "Mode : " + (Application.ActiveCellar.Linked ? "lié" : "autonome");
@@ -398,7 +398,7 @@ namespace MibeTo.Mobile.Application
 				lblRecent.Tag = Application.RecentFiles[Application.RecentFiles.Count - 1].FilePath;
 				lblRecent.Text = "> Ouvrir \"" + System.IO.Path.GetFileNameWithoutExtension(Application.RecentFiles[Application.RecentFiles.Count - 1].FilePath) + "\"";
 			}
-            m_containerMibeTo.Visible = false;
+            m_containerOpenCellar.Visible = false;
             m_containerCloseCellar.Visible = true;
         }
 

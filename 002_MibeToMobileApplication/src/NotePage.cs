@@ -186,7 +186,7 @@ namespace MibeTo.Mobile.Application
 			int htt = this.ClientSize.Height - this.containerPanel.Top;
 			if (this.sip.Enabled == true)
 			{
-				htt -= 80;
+				htt -= Constant.SIP_HEIGHT;
 			}
 
 			this.containerPanel.Height = htt;

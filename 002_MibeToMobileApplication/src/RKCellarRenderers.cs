@@ -47,7 +47,7 @@ namespace MibeTo.Mobile.Application
 				new EventHandler(CellarRendererManager_Change);
 		}
 
-		private void RKWinePreviews_InternalStartUp(object sender, EventArgs e)
+		private void RKCellarRenderers_InternalStartUp(object sender, EventArgs e)
 		{
 		}
 

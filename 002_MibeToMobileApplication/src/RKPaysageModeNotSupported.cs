@@ -18,7 +18,7 @@ namespace MibeTo.Mobile.Application
 		{
 			base.OnInitialize(application);
 
-			application.ApplicationStartUp += new EventHandler(this.OnFixStarup);
+			application.ApplicationStartUp += new EventHandler(this.OnFixStartup);
 		}
 
 		public override void OnUnInitialize()
@@ -26,7 +26,7 @@ namespace MibeTo.Mobile.Application
 			base.OnUnInitialize();
 		}
 
-		private void OnFixStarup(object sender,EventArgs e)
+		private void OnFixStartup(object sender,EventArgs e)
 		{
 			System.Windows.Forms.Form actif = ((OCApplication)this.Application).Main;
 			bool oldCapture = actif.Capture;

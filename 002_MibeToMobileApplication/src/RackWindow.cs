@@ -116,7 +116,7 @@ namespace MibeTo.Mobile.Application
       this.Application.DeviceManager.ScreenSizeChanged -= new EventHandler(OnScreenSizeChanged);
       if (m_oldRack != null)
       {
-        m_oldRack.Change -= new EventHandler(value_Change);
+        m_oldRack.Change -= new EventHandler(Rack_Change);
       }
       
       this.Application.ActiveCellar.UnRegisterSpy(m_rackSpy);
@@ -262,7 +262,7 @@ namespace MibeTo.Mobile.Application
       cmbRackList.Width = line.Width - 80;
       if (this.Application.SipEnabled)
       {
-        m_viewer.Size = new Size(line.Width,GetAvailableHeight() - 80);
+        m_viewer.Size = new Size(line.Width,GetAvailableHeight() - Constant.SIP_HEIGHT);
         return;
       }
       m_viewer.Size = new Size(line.Width,GetAvailableHeight());
@@ -408,11 +408,11 @@ namespace MibeTo.Mobile.Application
         m_menu.MenuItems.Add(mnuLarge);
       }
 
-      for(int of = 0;of < m_menu.MenuItems.Count;of++)
+      for(int i = 0;i < m_menu.MenuItems.Count;i++)
       {
-        if (m_menu.MenuItems[of].Checked)
+        if (m_menu.MenuItems[i].Checked)
         {
-          m_menu.MenuItems[of].Checked = false;
+          m_menu.MenuItems[i].Checked = false;
         }
       }
       RackSizeMode size = ((OCApplication) this.Application).Settings.SizeMode;
@@ -457,10 +457,10 @@ namespace MibeTo.Mobile.Application
     {
       if (m_oldRack != null)
       {
-        m_oldRack.Change -= new EventHandler(value_Change);
+        m_oldRack.Change -= new EventHandler(Rack_Change);
       }
       m_oldRack = Rack;
-      m_oldRack.Change += new EventHandler(value_Change);
+      m_oldRack.Change += new EventHandler(Rack_Change);
       
       if (cmbRackList.SelectedIndex > -1)
       {
@@ -471,7 +471,7 @@ namespace MibeTo.Mobile.Application
     }
 
     Rack m_oldRack = null;
-    private void value_Change(object sender, EventArgs e)
+    private void Rack_Change(object sender, EventArgs e)
     {
       if (!m_viewer.Consuming)
       {

@@ -225,38 +225,32 @@ namespace MibeTo.Mobile.Application
 
 		private IWindow GetNewCellarWindow()
 		{
-			IWindow window = new NewCellarWindow(m_application);
-			return window;
+			return new NewCellarWindow(m_application);
 		}
 
 		private IWindow GetAdminListWindow()
 		{
-			IWindow window = new AdminListWindow(m_application);
-			return window;
+			return new AdminListWindow(m_application);
 		}
 
 		private IWindow GetAdminRackWindow()
 		{
-			IWindow window = new AdminRackWindow(m_application);
-			return window;
+			return new AdminRackWindow(m_application);
 		}
 
 		private IWindow GetMibeToWindow()
 		{
-			IWindow window = new MibeToWindow(m_application);
-			return window;
+			return new MibeToWindow(m_application);
 		}
 
 		private IWindow GetAdminLegendWindow()
 		{
-			IWindow window = new AdminLegendWindow(m_application);
-			return window;
+			return new AdminLegendWindow(m_application);
 		}
 
 		private IWindow GetSyncWindow()
 		{
-			IWindow window = new SyncWindow(m_application);
-			return window;
+			return new SyncWindow(m_application);
 		}
 
         private void window_Activate(object sender,EventArgs e)

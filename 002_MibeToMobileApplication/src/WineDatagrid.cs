@@ -3,7 +3,7 @@ namespace MibeTo.Mobile.Application
 	public class WineDatagrid : System.Windows.Forms.DataGrid
 	{
         private const string END_LINE = "\n";
-        private const string WORDS_ = "\"";
+        private const string QUOTE = "\"";
         private const string SEPARATOR = ";";
         private const int WM_KEYDOWN = 0x100;
 

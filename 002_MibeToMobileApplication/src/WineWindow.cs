@@ -165,7 +165,7 @@ namespace MibeTo.Mobile.Application
                 commands = new WindowCommand[3];
 
             commands[0] = new WindowCommand(
-                    (byte)((int)CommandList.Save), WindowCommandType.Save);
+                    (byte)CommandList.Save, WindowCommandType.Save);
             if (!isLinkedCellar)
             {
                 commands[1] = new WindowCommand((byte)CommandList.Delete, WindowCommandType.Delete);

@@ -281,9 +281,7 @@ namespace MibeTo.Mobile.Application.Component {
 
 		private int MeasureItemHeight( Note note )
 		{
-			int height=43;
-
-			return height;
+			return 43;
 		}
 	}
 }

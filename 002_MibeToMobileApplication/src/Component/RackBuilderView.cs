@@ -320,19 +320,19 @@ namespace MibeTo.Mobile.Application.Component
 		
 		private void HandleClick(int x, int y)
 		{
-			IDictionaryEnumerator item = m_itemsRectangle.GetEnumerator();
-			while (item.MoveNext())
+			IDictionaryEnumerator enumerator = m_itemsRectangle.GetEnumerator();
+			while (enumerator.MoveNext())
 			{
-				Rectangle rectan = (Rectangle)item.Value;
+				Rectangle rectan = (Rectangle)enumerator.Value;
 				if (rectan.Contains(x, y))
 				{
-					if (m_arrayHidden.Contains(item.Key))
+					if (m_arrayHidden.Contains(enumerator.Key))
 					{
-						m_arrayHidden.Remove(item.Key);
+						m_arrayHidden.Remove(enumerator.Key);
 					}
 					else
 					{
-						m_arrayHidden.Add(item.Key);
+						m_arrayHidden.Add(enumerator.Key);
 					}
 					
 					ClearBmp();					
@@ -340,7 +340,7 @@ namespace MibeTo.Mobile.Application.Component
 					break;
 				}
 			}		
-			item = null;
+			enumerator = null;
 		}		
 		
 		private void ClearBmp()
@@ -472,9 +472,9 @@ namespace MibeTo.Mobile.Application.Component
 			for (int k = 0; k < this.m_arrayHidden.Count; k++)
 			{
 				string value = this.m_arrayHidden[k].ToString();
-				byte index = Convert.ToByte(value.Substring(0,value.IndexOf('#')));
-				byte index2 = Convert.ToByte(value.Substring(value.IndexOf('#') + 1));
-				m_builder.RemoveRackItem(index2, index);
+				byte column = Convert.ToByte(value.Substring(0,value.IndexOf('#')));
+				byte row = Convert.ToByte(value.Substring(value.IndexOf('#') + 1));
+				m_builder.RemoveRackItem(row, column);
 			}
 			
 			for (byte i = 0; i < m_rows; i++)
@@ -519,11 +519,9 @@ namespace MibeTo.Mobile.Application.Component
 				intervalcol = this.m_columns;
 			}
 			
-			double spacesingle = 0;
-			spacesingle = Math.Floor((double)(m_columns / intervalcol)) * this.m_columnPixelSpace;						
+			double spacesingle = Math.Floor((double)(m_columns / intervalcol)) * this.m_columnPixelSpace;						
 			w += Convert.ToInt32(spacesingle);
 			
-			spacesingle = 0;
 			spacesingle = Math.Floor((double)(m_rows / intervalrow)) * this.m_rowPixelSpace;						
 			h += Convert.ToInt32(spacesingle);			
 			

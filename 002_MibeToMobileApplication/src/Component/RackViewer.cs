@@ -20,7 +20,7 @@ namespace MibeTo.Mobile.Application.Component
 		private Rack m_rack = null;
 		private RackItem m_selectedItem = null;
 		private Wine m_wine = null;
-		private Bitmap b = null;
+		private Bitmap m_buffer = null;
 
 		private int m_previousClick = SystemInformation.DoubleClickTime + 1; 
 		private RackSizeMode m_sizeMode = RackSizeMode.Normal;
@@ -51,10 +51,10 @@ namespace MibeTo.Mobile.Application.Component
 
 		public void ClearBitmap()
 		{
-			if(b != null)
+			if(m_buffer != null)
 			{			
-				b.Dispose();
-				b = null;
+				m_buffer.Dispose();
+				m_buffer = null;
 			}
 		}
 		public void SetSelectedWine(Wine w)
@@ -63,8 +63,8 @@ namespace MibeTo.Mobile.Application.Component
 			{
 				m_wine = w;
 				ClearBitmap();
-				b = new Bitmap(Width, Height);
-				Graphics g = Graphics.FromImage(b);	
+				m_buffer = new Bitmap(Width, Height);
+				Graphics g = Graphics.FromImage(m_buffer);	
 				g.Clear(BackColor);
 				m_cellarRenderer.Draw(g, this.Bounds, m_rack, m_wine, m_legends, RendererMode.Window, m_sizeMode);
 				g.Dispose();
@@ -133,20 +133,20 @@ namespace MibeTo.Mobile.Application.Component
 			}
 			else
 			{
-				if(b != null)
+				if(m_buffer != null)
 				{
-					e.Graphics.DrawImage(b, 0, 0);
+					e.Graphics.DrawImage(m_buffer, 0, 0);
 				}
 				else
 				{
 					SolidBrush bb = new SolidBrush(Color.Orange);
 					e.Graphics.DrawString("Chargement...", Font, bb, 0, 10);
 					bb.Dispose();
-					b = new Bitmap(Width, Height);
-					Graphics g = Graphics.FromImage(b);	
+					m_buffer = new Bitmap(Width, Height);
+					Graphics g = Graphics.FromImage(m_buffer);	
 					g.Clear(BackColor);
 					m_cellarRenderer.Draw(g, this.Bounds, m_rack, m_wine, m_legends, RendererMode.Window, m_sizeMode);
-					e.Graphics.DrawImage(b, 0, 0);
+					e.Graphics.DrawImage(m_buffer, 0, 0);
 					g.Dispose();
 				}
 			}			
@@ -158,8 +158,7 @@ namespace MibeTo.Mobile.Application.Component
 		/// <returns>Un le RackItem ou null.</returns>
 		public RackItem GetItemAt()
 		{
-			RackItem item = m_cellarRenderer.GetItemAt(m_lastClick);
-			return item;
+			return m_cellarRenderer.GetItemAt(m_lastClick);
 		}
 
 		/// <summary>
@@ -169,8 +168,7 @@ namespace MibeTo.Mobile.Application.Component
 		/// <returns>Un le RackItem ou null.</returns>
 		public RackItem GetItemAt(Point pt)
 		{
-			RackItem item = m_cellarRenderer.GetItemAt(pt);
-			return item;
+			return m_cellarRenderer.GetItemAt(pt);
 		}
 
 		/// <summary>

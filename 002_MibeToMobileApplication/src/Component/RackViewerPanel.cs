@@ -356,7 +356,6 @@ namespace MibeTo.Mobile.Application.Component
 			if(m_viewer.Selected != null && !m_viewer.Selected.IsEmpty)
 			{
 				m_timer.Enabled = false;
-				m_timer.Interval = 1000;
 				m_timer.Interval = TIMER_INTERVAL;
 				m_timer.Enabled = true;
 
@@ -483,7 +482,7 @@ namespace MibeTo.Mobile.Application.Component
 			{
 				Wine w = (Wine)m_application.ActiveCellar.CreateItem(ObjectType.Wine);
 				w.Name = "Nouveau";
-				IWindow wl = m_application.GetWindow(WindowType.WineEditor, w);
+				m_application.GetWindow(WindowType.WineEditor, w);
 				w.RackItemWorkqueue.Set(WorkqueueItemType.Append, m_contextItem);
 				OpenWineWindow(w, TabPageType.Default);
 			}
@@ -579,7 +578,6 @@ namespace MibeTo.Mobile.Application.Component
 		private void m_timer_Tick(object sender, EventArgs e)
 		{
 			m_timer.Enabled = false;
-			m_timer.Interval = 3000;
 			m_timer.Interval = TIMER_INTERVAL;
 			HidePreview();		
 		}
@@ -601,14 +599,14 @@ namespace MibeTo.Mobile.Application.Component
 		private void m_fOImage_Click(object sender, EventArgs e)
 		{
 			m_application.SetCursor(true);
-			IWineWindow w = (IWineWindow)OpenWineWindow(m_contextItem.Wine, TabPageType.Image);
+			OpenWineWindow(m_contextItem.Wine, TabPageType.Image);
 			m_application.SetCursor(false);
 		}
 
 		private void m_fONote_Click(object sender, EventArgs e)
 		{
 			m_application.SetCursor(true);
-			IWineWindow w = (IWineWindow)OpenWineWindow(m_contextItem.Wine, TabPageType.Note);
+			OpenWineWindow(m_contextItem.Wine, TabPageType.Note);
 			m_application.SetCursor(false);
 		}
 
@@ -623,7 +621,7 @@ namespace MibeTo.Mobile.Application.Component
 		private void m_fOStat_Click(object sender, EventArgs e)
 		{
 			m_application.SetCursor(true);
-			IWineWindow w = (IWineWindow)OpenWineWindow(m_contextItem.Wine, TabPageType.Stat);
+			OpenWineWindow(m_contextItem.Wine, TabPageType.Stat);
 			m_application.SetCursor(false);
 		}
 	}

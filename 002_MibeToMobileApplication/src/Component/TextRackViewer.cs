@@ -20,12 +20,12 @@ namespace MibeTo.Mobile.Application.Component
         {
             int itemsByRow = this.Width / ITEM_WIDTH; // how many items by row?
             if (itemsByRow==0)
-                itemsByRow = ITEMS_BY_ROW2;
+                itemsByRow = DEFAULT_ITEMS_BY_ROW;
 
             return itemsByRow;
         }
 
-        private const int ITEMS_BY_ROW2 = 7; // how many items by row?
+        private const int DEFAULT_ITEMS_BY_ROW = 7; // how many items by row?
         private static Font deletedFont = Utility.GetThemeFontStrikeout();
         private static Font titleFont = Utility.GetThemeFontUnderline();
         #endregion
@@ -413,7 +413,7 @@ namespace MibeTo.Mobile.Application.Component
 
 
                     // complete the current rack by checking rest of items
-                    int add = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(GetItemsByRack2(currentRack, m_itemsToDraw)) / GetItemsByRow()) * ITEM_HEIGHT);
+                    int add = Convert.ToInt32(Math.Ceiling(Convert.ToDouble(GetItemsByRack(currentRack, m_itemsToDraw)) / GetItemsByRow()) * ITEM_HEIGHT);
                     treeHeight += add; // no need for height convert
 
                 }
@@ -428,29 +428,29 @@ namespace MibeTo.Mobile.Application.Component
         }
 
 
-        private int GetItemsByRack2(Rack rack, ArrayList al)
+        private int GetItemsByRack(Rack rack, ArrayList items)
         {
-            int item = 0;
-            for (int ick = 0; ick < al.Count; ick++)
+            int count = 0;
+            for (int i = 0; i < items.Count; i++)
             {
                 
-                if (((RackItem)al[ick]).Parent == rack) // need one name test first for rack and then bottle
-                    item++;
+                if (((RackItem)items[i]).Parent == rack) // need one name test first for rack and then bottle
+                    count++;
             }
 
-            return item;
+            return count;
         }
 
         private int GetItemsByRack(Rack rack)
         {
-            int item = 0;
-            for (int ick = 0; ick < m_wine.RackItems.Count; ick++)
+            int count = 0;
+            for (int i = 0; i < m_wine.RackItems.Count; i++)
             {
-                if (m_wine.RackItems[ick].Parent == rack) // need one name test first for rack and then bottle
-                    item++;
+                if (m_wine.RackItems[i].Parent == rack) // need one name test first for rack and then bottle
+                    count++;
             }
 
-            return item;
+            return count;
         }
 
         

@@ -45,7 +45,7 @@ namespace MibeTo.Mobile.Application.Component
         private ComboBox m_note = null;
         private TextBox m_price = null;
         private TextBox m_evaluatePrice = null;
-        private Int32 gTop1 = 0;
+        private Int32 m_headersTop = 0;
         private OCLabelTitle lblCla = null;
         private OCLabelTitle lblCons = null;
         private Boolean m_changed = false;
@@ -132,7 +132,7 @@ namespace MibeTo.Mobile.Application.Component
             this.geoLine = Utility.GetTitleTheme2(this.m_container, l2);
             y += 25;
 
-            this.gTop1 = ((int) y);
+            this.m_headersTop = ((int) y);
 
             lbl = this.CreateLabel("Proprietaire");
             lbl.Location = new Point(0, ((int) y + 2));
@@ -427,7 +427,7 @@ namespace MibeTo.Mobile.Application.Component
                 this.m_wine.Degree = Utility.TryParse(this.m_degree.Text, 0f);
                 this.m_wine.Temperature = Utility.TryParse(this.m_temp.Text, ((Byte)0));
                 this.m_wine.Comment = this.m_comment.Text;
-                this.m_wine.ManualManagement = this.m_manualManagment.Checked;
+                this.m_wine.ManualManagement = this.m_manualManagement.Checked;
                 this.m_wine.Bottles = Utility.TryParse(this.m_bottles.Text, ((UInt16)0));
             }
 
@@ -465,45 +465,45 @@ namespace MibeTo.Mobile.Application.Component
             this.m_owner = new ComboBox();
             this.m_owner.Font = Utility.GetThemeFontRegular();
             this.m_owner.Size = new Size(ctlWidth, 20);
-            this.m_owner.Location = new Point(START_X, ((int) this.gTop1));
+            this.m_owner.Location = new Point(START_X, this.m_headersTop);
             this.m_container.Controls.Add(this.m_owner);
-            this.gTop1 += 25;
+            this.m_headersTop += 25;
 
             this.m_country = new ComboBox();
             this.m_country.Font = Utility.GetThemeFontRegular();
             this.m_country.Size = new Size(ctlWidth, 20);
-            this.m_country.Location = new Point(START_X, ((int) this.gTop1));
+            this.m_country.Location = new Point(START_X, this.m_headersTop);
             this.m_container.Controls.Add(this.m_country);
-            this.gTop1 += 25;
+            this.m_headersTop += 25;
 
             this.m_area = new ComboBox();
             this.m_area.Font = Utility.GetThemeFontRegular();
             this.m_area.Size = new Size(ctlWidth, 20);
-            this.m_area.Location = new Point(START_X, ((int) this.gTop1));
+            this.m_area.Location = new Point(START_X, this.m_headersTop);
             this.m_container.Controls.Add(this.m_area);
-            this.gTop1 += 25;
+            this.m_headersTop += 25;
 
             this.m_ap = new ComboBox();
             this.m_ap.Font = Utility.GetThemeFontRegular();
             this.m_ap.Size = new Size(ctlWidth, 20);
-            this.m_ap.Location = new Point(START_X, ((int) this.gTop1));
+            this.m_ap.Location = new Point(START_X, this.m_headersTop);
             this.m_container.Controls.Add(this.m_ap);
-            this.gTop1 += 25;
+            this.m_headersTop += 25;
 
             this.m_cep = new ComboBox();
             this.m_cep.Font = Utility.GetThemeFontRegular();
             this.m_cep.Size = new Size(ctlWidth - 20, 20);
-            this.m_cep.Location = new Point(START_X, ((int) this.gTop1));
+            this.m_cep.Location = new Point(START_X, this.m_headersTop);
 
             this.m_container.Controls.Add(this.m_cep);
             this.m_cep.Width -= 16;
             this.m_assemblies = new CommandButton();
             this.m_assemblies.Image = AppHelper.GetImage("asm.gif");
             this.m_assemblies.Size = new Size(16, 16);
-            this.m_assemblies.Location = new Point(this.m_cep.Left + this.m_cep.Width + 2, this.gTop1 + 2);
+            this.m_assemblies.Location = new Point(this.m_cep.Left + this.m_cep.Width + 2, this.m_headersTop + 2);
             this.m_container.Controls.Add(this.m_assemblies);
             this.m_assemblies.Click += new EventHandler(this.AssembliesClick);
-            this.gTop1 += 25;
+            this.m_headersTop += 25;
 
             //Chargement des items
             Utility.PushBaseItems(this.m_cellar, this.m_owner, ObjectType.Owner, this.m_wine.Owner, true);
@@ -707,7 +707,7 @@ namespace MibeTo.Mobile.Application.Component
 
         private Boolean m_conservationCtlCreated = false;
         private Panel m_consPanel = null;
-        private CheckBox m_manualManagment = null;
+        private CheckBox m_manualManagement = null;
         private TextBox m_bottles = null;
 
         private void EnsureConservationControlCreated(OCLabelTitle label)
@@ -812,12 +812,12 @@ namespace MibeTo.Mobile.Application.Component
 
                 y += 25;
 
-                this.m_manualManagment = new CheckBox();
-                this.m_manualManagment.Location = new Point(0, ((int) y + 2));
-                this.m_manualManagment.Size = new Size(120, 16);
-                this.m_manualManagment.Text = "Gestion manuelle";
-                this.m_manualManagment.Font = Utility.GetThemeFontRegular();
-                this.m_consPanel.Controls.Add(this.m_manualManagment);
+                this.m_manualManagement = new CheckBox();
+                this.m_manualManagement.Location = new Point(0, ((int) y + 2));
+                this.m_manualManagement.Size = new Size(120, 16);
+                this.m_manualManagement.Text = "Gestion manuelle";
+                this.m_manualManagement.Font = Utility.GetThemeFontRegular();
+                this.m_consPanel.Controls.Add(this.m_manualManagement);
 
                 lbl = this.CreateLabel("Bouteilles");
                 lbl.Location = new Point(125, ((int) y + 2));
@@ -885,7 +885,7 @@ namespace MibeTo.Mobile.Application.Component
                     this.m_note.SelectedIndex = this.m_wine.GeneralNote;
                 }
 
-                this.m_manualManagment.Checked = this.m_wine.ManualManagement;
+                this.m_manualManagement.Checked = this.m_wine.ManualManagement;
                 this.m_bottles.Enabled = this.m_wine.ManualManagement;
                 this.m_bottles.Text = (this.m_wine.ManualManagement == true)?
                     this.m_wine.Bottles.ToString():
@@ -900,7 +900,7 @@ namespace MibeTo.Mobile.Application.Component
                 this.m_consumeMin.TextChanged += new EventHandler(this._TextChanged);
                 this.m_consumeMax.TextChanged += new EventHandler(this._TextChanged);
                 this.m_note.SelectedIndexChanged += new EventHandler(this._TextChanged);
-                this.m_manualManagment.CheckStateChanged += new EventHandler(this.CheckStateChanged);
+                this.m_manualManagement.CheckStateChanged += new EventHandler(this.CheckStateChanged);
 
                 this.m_consPanel.Height = ((Int32) y);
                 this.m_container.Height += ((Int32) y);
@@ -938,15 +938,15 @@ namespace MibeTo.Mobile.Application.Component
 
         private void EnsureControlLocation()
         {
-            Int32 ctlWIdth = this.Width - (WGeneral.START_X + this.m_scroll.Width + 10);
+            Int32 ctlWidth = this.Width - (WGeneral.START_X + this.m_scroll.Width + 10);
             Int32 newWidth = this.Width - this.m_scroll.Width;
-            Utility.SetControlWidth(this.m_name, ctlWIdth);
-            Utility.SetControlWidth(this.m_cuvee, ctlWIdth);
-            Utility.SetControlWidth(this.m_owner, ctlWIdth);
-            Utility.SetControlWidth(this.m_country, ctlWIdth);
-            Utility.SetControlWidth(this.m_area, ctlWIdth);
-            Utility.SetControlWidth(this.m_ap, ctlWIdth);
-            Utility.SetControlWidth(this.m_cep, ctlWIdth - 20);
+            Utility.SetControlWidth(this.m_name, ctlWidth);
+            Utility.SetControlWidth(this.m_cuvee, ctlWidth);
+            Utility.SetControlWidth(this.m_owner, ctlWidth);
+            Utility.SetControlWidth(this.m_country, ctlWidth);
+            Utility.SetControlWidth(this.m_area, ctlWidth);
+            Utility.SetControlWidth(this.m_ap, ctlWidth);
+            Utility.SetControlWidth(this.m_cep, ctlWidth - 20);
             Utility.SetControlWidth(this.geoLine, newWidth);
             Utility.SetControlWidth(this.lblCla, newWidth);
             Utility.SetControlWidth(this.lblCons, newWidth);
@@ -956,12 +956,12 @@ namespace MibeTo.Mobile.Application.Component
                 this.m_assemblies.Location = new Point(this.m_cep.Left + this.m_cep.Width + 2, this.m_cep.Top + 2);
             }
 
-            Utility.SetControlWidth(this.m_category, ctlWIdth);
-            Utility.SetControlWidth(this.m_color, ctlWIdth);
-            Utility.SetControlWidth(this.m_classification, ctlWIdth);
-            Utility.SetControlWidth(this.m_bottle, ctlWIdth);
+            Utility.SetControlWidth(this.m_category, ctlWidth);
+            Utility.SetControlWidth(this.m_color, ctlWidth);
+            Utility.SetControlWidth(this.m_classification, ctlWidth);
+            Utility.SetControlWidth(this.m_bottle, ctlWidth);
 
-            Utility.SetControlWidth(this.m_comment, ctlWIdth);
+            Utility.SetControlWidth(this.m_comment, ctlWidth);
         }
 
         internal  void DebugSetWMFocus(Rectangle bounds)
@@ -1136,8 +1136,8 @@ namespace MibeTo.Mobile.Application.Component
 
         private void CheckStateChanged(Object sender, EventArgs e)
         {
-            this.m_bottles.Enabled = this.m_manualManagment.Checked;
-            if(this.m_manualManagment.Checked == true)
+            this.m_bottles.Enabled = this.m_manualManagement.Checked;
+            if(this.m_manualManagement.Checked == true)
             {
                 if(this.m_wine.Bottles < this.m_wine.RackItems.Count)
                 {

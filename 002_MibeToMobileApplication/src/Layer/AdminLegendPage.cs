@@ -114,8 +114,8 @@ namespace MibeTo.Mobile.Application.Layer
 
 			if (sipDummy.Enabled) 
 			{
-				this.panel1.Height = this.GetHeight() - 80;
-				this.vScrollBar1.Height = this.GetHeight() - 80;
+				this.panel1.Height = this.GetHeight() - Constant.SIP_HEIGHT;
+				this.vScrollBar1.Height = this.GetHeight() - Constant.SIP_HEIGHT;
 				this.btnDelete.Location = new Point(this.ClientSize.Width - 82, this.ClientSize.Height - 110);
 				this.btnSave.Location = new Point(this.ClientSize.Width - 164, this.ClientSize.Height - 110);
 				l2.Location = new Point(0, this.ClientSize.Height - 115);

@@ -94,7 +94,7 @@ namespace MibeTo.Mobile.Application.Layer
             // on supprime les anciens items
             cmbRackList.Items.Clear();
             // on charge les rangements dans la liste
-            ObjectCollection racks = this.m_application.ActiveCellar.GetCollection(1010);
+            ObjectCollection racks = this.m_application.ActiveCellar.GetCollection((ushort)ObjectType.Rack);
             if(racks != null)
             {
                 for(int i = 0; i < racks.Count; i++)

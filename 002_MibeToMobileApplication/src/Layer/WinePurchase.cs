@@ -198,7 +198,7 @@ namespace MibeTo.Mobile.Application.Layer
             int htt = this.Height - this.containerPanel.Top;
             if (this.sip.Enabled == true)
             {
-                htt -= 80;
+                htt -= Constant.SIP_HEIGHT;
             }
 
             this.containerPanel.Height = htt;
