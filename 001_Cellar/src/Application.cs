@@ -6,7 +6,7 @@ namespace MibeTo.Mobile.Framework
 {
 	public sealed class Application
 	{
-		public event EventHandler MibeTo=null;
+		public event EventHandler OpenCellar=null;
 		public event EventHandler CloseCellar=null;
 		public event EventHandler Error=null;
 		public event EventHandler ReadOnlyChange=null;
@@ -36,10 +36,10 @@ namespace MibeTo.Mobile.Framework
 			if(ReadOnlyChange!=null)
 				ReadOnlyChange(this,e);
 		}
-		private void OnMibeTo(EventArgs e)
+		private void OnOpenCellar(EventArgs e)
 		{
-			if(MibeTo!=null && m_activeCellar!=null)
-				MibeTo(this,e);
+			if(OpenCellar!=null && m_activeCellar!=null)
+				OpenCellar(this,e);
 		}
 		private void OnCloseCellar(EventArgs e)
 		{
@@ -69,7 +69,7 @@ namespace MibeTo.Mobile.Framework
 			AddHandlers();
 			m_activeCellar.SetFilePath(path);
 			m_activeCellar.Open();
-			OnMibeTo(new EventArgs());
+			OnOpenCellar(new EventArgs());
 		}
 		public void Close()
 		{

@@ -7,7 +7,7 @@ namespace MibeTo.Mobile.Application
 	{
 		public static void Register(IApplication application, CommandManager commandManager)
 		{
-			commandManager.Register("OpenCommand", new MibeToCommand(application) as ICommand, true);
+			commandManager.Register("OpenCommand", new OpenCellarCommand(application) as ICommand, true);
 			commandManager.Register("AboutCommand", new AboutCommand(application) as ICommand, true);
 			commandManager.Register("NewCommand", new NewCellarCommand(application) as ICommand, true);
 			commandManager.Register("NewWineCommand", new NewWineWindowCommand(application) as ICommand, true);

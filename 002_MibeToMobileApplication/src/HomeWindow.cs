@@ -301,7 +301,7 @@ namespace MibeTo.Mobile.Application
         #region RegisterEvents
         private void RegisterEvents()
         {
-            Application.MibeTo += new EventHandler(Application_MibeTo);
+            Application.OpenCellar += new EventHandler(Application_OpenCellar);
             Application.CloseCellar += new EventHandler(Application_CloseCellar);
             ((OCApplication)Application).InternalEndCloseCellar += new EventHandler(HomeWindow_InternalEndCloseCellar);
 
@@ -372,7 +372,7 @@ namespace MibeTo.Mobile.Application
         #endregion
 
         #region Gestion des events
-        private void Application_MibeTo(object sender, EventArgs e)
+        private void Application_OpenCellar(object sender, EventArgs e)
         {
             m_containerOpenCellar.Visible = true;
             m_containerCloseCellar.Visible = false;

@@ -41,7 +41,7 @@ namespace MibeTo.Mobile.Application
 
         event WindowEventHandler ActivateWindow;
 
-        event EventHandler MibeTo;
+        event EventHandler OpenCellar;
 
         event EventHandler ReadOnlyChange;
         event EventHandler CloseCellar;

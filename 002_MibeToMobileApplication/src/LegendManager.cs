@@ -61,7 +61,7 @@ namespace MibeTo.Mobile.Application
 		/// </summary>
 		private void CreateEvents() 
 		{
-			m_application.MibeTo += new EventHandler(m_application_MibeTo);
+			m_application.OpenCellar += new EventHandler(m_application_OpenCellar);
 			m_application.CloseCellar += new EventHandler(m_application_CloseCellar);
 		}
 
@@ -130,7 +130,7 @@ namespace MibeTo.Mobile.Application
 			FireSave();
 		}
 
-		private void m_application_MibeTo(object sender, EventArgs e)
+		private void m_application_OpenCellar(object sender, EventArgs e)
 		{
 			string id = m_application.ActiveCellar.UniqueIdentifier;
 			string fileName = m_application.Path + "Options" + System.IO.Path.DirectorySeparatorChar + id + ".legends";

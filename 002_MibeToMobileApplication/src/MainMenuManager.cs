@@ -90,7 +90,7 @@ namespace MibeTo.Mobile.Application
 		{
 			// App events
 			m_application.CloseCellar += new EventHandler(m_application_CloseCellar);
-			m_application.MibeTo += new EventHandler(m_application_MibeTo);
+			m_application.OpenCellar += new EventHandler(m_application_OpenCellar);
 		}
 
 		// Public function
@@ -272,7 +272,7 @@ namespace MibeTo.Mobile.Application
 			ExecuteOnClose();
 		}
 
-		private void m_application_MibeTo(object sender, EventArgs e)
+		private void m_application_OpenCellar(object sender, EventArgs e)
 		{
 			ExecuteOnOpen();
 		}

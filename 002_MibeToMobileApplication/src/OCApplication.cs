@@ -121,7 +121,7 @@ namespace MibeTo.Mobile.Application
 				this.m_commands = new CommandManager();
 				CommandFactory.Register(this, this.m_commands);
 
-				m_application.MibeTo += new EventHandler(m_application_MibeTo);
+				m_application.OpenCellar += new EventHandler(m_application_OpenCellar);
 				m_application.CloseCellar += new EventHandler(m_application_CloseCellar);
 				m_application.ReadOnlyChange += new EventHandler(m_application_ReadOnlyChange);
 				m_application.MisMatchVersion += new MisMatchVersionEventHandler(m_application_MisMatchVersion);
@@ -151,9 +151,9 @@ namespace MibeTo.Mobile.Application
 		#endregion
 
 		#region Handle Framework
-		private void m_application_MibeTo(object sender, EventArgs e)
+		private void m_application_OpenCellar(object sender, EventArgs e)
 		{
-			FireMibeTo();
+			FireOpenCellar();
 		}
 
 		private void m_application_ReadOnlyChange(object sender, EventArgs e)
@@ -241,9 +241,9 @@ namespace MibeTo.Mobile.Application
 				{
 					m_recentFileManager.RecentFiles.Add(path);
 
-					FireInternalBeginMibeTo();
+					FireInternalBeginOpenCellar();
 					m_application.Open(path);
-					FireInternalEndMibeTo();
+					FireInternalEndOpenCellar();
 				}
 				else
 				{
@@ -302,14 +302,14 @@ namespace MibeTo.Mobile.Application
 		}
 		#endregion
 
-		#region MibeTo
-		public event EventHandler MibeTo;
+		#region OpenCellar
+		public event EventHandler OpenCellar;
 
-		internal void FireMibeTo()
+		internal void FireOpenCellar()
 		{
-			if(MibeTo != null)
+			if(OpenCellar != null)
 			{
-				MibeTo(this, EventArgs.Empty);
+				OpenCellar(this, EventArgs.Empty);
 			}
 		}
 		#endregion
@@ -402,26 +402,26 @@ namespace MibeTo.Mobile.Application
 
 		#region Evénements Internes
 
-		#region InternalBeginMibeTo
-		internal event EventHandler InternalBeginMibeTo;
+		#region InternalBeginOpenCellar
+		internal event EventHandler InternalBeginOpenCellar;
 
-		internal void FireInternalBeginMibeTo()
+		internal void FireInternalBeginOpenCellar()
 		{
-			if(InternalBeginMibeTo != null)
+			if(InternalBeginOpenCellar != null)
 			{
-				InternalBeginMibeTo(this, EventArgs.Empty);
+				InternalBeginOpenCellar(this, EventArgs.Empty);
 			}
 		}
 		#endregion
 
-		#region InternalEndMibeTo
-		internal event EventHandler InternalEndMibeTo;
+		#region InternalEndOpenCellar
+		internal event EventHandler InternalEndOpenCellar;
 
-		internal void FireInternalEndMibeTo()
+		internal void FireInternalEndOpenCellar()
 		{
-			if(InternalEndMibeTo != null)
+			if(InternalEndOpenCellar != null)
 			{
-				InternalEndMibeTo(this, EventArgs.Empty);
+				InternalEndOpenCellar(this, EventArgs.Empty);
 			}
 		}
 		#endregion

@@ -12,24 +12,24 @@ namespace MibeTo.Mobile.Application
 		{
 			base.OnInitialize (application);
 
-			((OCApplication)this.Application).InternalBeginMibeTo	+= new EventHandler(RKAnimateOnOpen_InternalBeginMibeTo);
-			((OCApplication)this.Application).InternalEndMibeTo		+= new EventHandler(RKAnimateOnOpen_InternalEndMibeTo);
+			((OCApplication)this.Application).InternalBeginOpenCellar	+= new EventHandler(RKAnimateOnOpen_InternalBeginOpenCellar);
+			((OCApplication)this.Application).InternalEndOpenCellar		+= new EventHandler(RKAnimateOnOpen_InternalEndOpenCellar);
 		}
 
 		public override void OnUnInitialize()
 		{
 			base.OnUnInitialize();
 
-			((OCApplication)this.Application).InternalBeginMibeTo	-= new EventHandler(RKAnimateOnOpen_InternalBeginMibeTo);
-			((OCApplication)this.Application).InternalEndMibeTo	-= new EventHandler(RKAnimateOnOpen_InternalEndMibeTo);
+			((OCApplication)this.Application).InternalBeginOpenCellar	-= new EventHandler(RKAnimateOnOpen_InternalBeginOpenCellar);
+			((OCApplication)this.Application).InternalEndOpenCellar	-= new EventHandler(RKAnimateOnOpen_InternalEndOpenCellar);
 		}
 
-		private void RKAnimateOnOpen_InternalBeginMibeTo(object sender, EventArgs e)
+		private void RKAnimateOnOpen_InternalBeginOpenCellar(object sender, EventArgs e)
 		{
 			this.Application.Animate(AnimationType.Open);
 		}
 
-		private void RKAnimateOnOpen_InternalEndMibeTo(object sender, EventArgs e)
+		private void RKAnimateOnOpen_InternalEndOpenCellar(object sender, EventArgs e)
 		{
 			this.Application.StopAnimate();
 		}

@@ -12,7 +12,7 @@ namespace MibeTo.Mobile.Application
 		{
 			base.OnInitialize (application);
 
-			this.Application.MibeTo				+= new EventHandler(Application_MibeTo);
+			this.Application.OpenCellar				+= new EventHandler(Application_OpenCellar);
 			this.Application.ApplicationStartUp	+= new EventHandler(Application_ApplicationStartUp);
 		}
 
@@ -20,11 +20,11 @@ namespace MibeTo.Mobile.Application
 		{
 			base.OnUnInitialize();
 
-			this.Application.MibeTo				-= new EventHandler(Application_MibeTo);
+			this.Application.OpenCellar				-= new EventHandler(Application_OpenCellar);
 			this.Application.ApplicationStartUp	-= new EventHandler(Application_ApplicationStartUp);
 		}
 
-		private void Application_MibeTo(object sender, EventArgs e)
+		private void Application_OpenCellar(object sender, EventArgs e)
 		{
 			if (this.Application.ActiveCellar != null)
 			{

@@ -20,7 +20,7 @@ namespace MibeTo.Mobile.Application
 			// mandatory
 			base.OnInitialize(application);
 		
-			((OCApplication)this.Application).InternalEndMibeTo += new EventHandler(RKSaveRestoreWindows_InternalEndMibeTo);
+			((OCApplication)this.Application).InternalEndOpenCellar += new EventHandler(RKSaveRestoreWindows_InternalEndOpenCellar);
 			((OCApplication)this.Application).InternalBeginCloseCellar += new EventHandler(RKSaveRestoreWindows_InternalBeginCloseCellar);
 		}
 
@@ -33,7 +33,7 @@ namespace MibeTo.Mobile.Application
 			base.OnUnInitialize();
 
 			((OCApplication)this.Application).InternalBeginCloseCellar -= new EventHandler(RKSaveRestoreWindows_InternalBeginCloseCellar);
-			((OCApplication)this.Application).InternalEndMibeTo -= new EventHandler(RKSaveRestoreWindows_InternalEndMibeTo);
+			((OCApplication)this.Application).InternalEndOpenCellar -= new EventHandler(RKSaveRestoreWindows_InternalEndOpenCellar);
 		}
 
 		private void RKSaveRestoreWindows_InternalBeginCloseCellar(object sender, System.EventArgs e)
@@ -132,7 +132,7 @@ namespace MibeTo.Mobile.Application
 			this.Application.SetCursor(false);
 		}
 
-		private void RKSaveRestoreWindows_InternalEndMibeTo(object sender, System.EventArgs e)
+		private void RKSaveRestoreWindows_InternalEndOpenCellar(object sender, System.EventArgs e)
 		{
 			if(this.Application.ActiveCellar == null)
 				return;

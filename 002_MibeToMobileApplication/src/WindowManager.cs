@@ -100,7 +100,7 @@ namespace MibeTo.Mobile.Application
 					}
 					break;
 				case WindowType.MibeTo:
-					window = GetMibeToWindow();
+					window = GetOpenCellarWindow();
 					break;
 			}
 			return window;
@@ -238,9 +238,9 @@ namespace MibeTo.Mobile.Application
 			return new AdminRackWindow(m_application);
 		}
 
-		private IWindow GetMibeToWindow()
+		private IWindow GetOpenCellarWindow()
 		{
-			return new MibeToWindow(m_application);
+			return new OpenCellarWindow(m_application);
 		}
 
 		private IWindow GetAdminLegendWindow()

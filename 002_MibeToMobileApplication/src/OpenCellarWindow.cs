@@ -6,12 +6,12 @@ namespace MibeTo.Mobile.Application
 	/// <summary>
 	/// Classe d'architecture de la fenêtre Ouverture de cave
 	/// </summary>
-	public class MibeToWindow : IMibeToWindow
+	public class OpenCellarWindow : IOpenCellarWindow
 	{
 		private IApplication		m_application		= null;
 		private string				m_fileName			= null;
 	
-		internal MibeToWindow(IApplication application)
+		internal OpenCellarWindow(IApplication application)
 		{
 			m_application	= application;
 		}
@@ -101,7 +101,7 @@ namespace MibeTo.Mobile.Application
 		}
 		#endregion
 
-		#region IMibeToWindow
+		#region IOpenCellarWindow
 
 		public IApplication Application
 		{

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 namespace MibeTo.Mobile.Application
 {
-    public interface IMibeToWindow : IDialogWindow
+    public interface IOpenCellarWindow : IDialogWindow
     {
         string FileName { get; }
     }

@@ -1,11 +1,11 @@
 namespace MibeTo.Mobile.Application
 {
-    public class MibeToCommand : AbstractCommand
+    public class OpenCellarCommand : AbstractCommand
     {
         /// <summary>
-        /// Initializes a new instance of the MibeToCommand class.
+        /// Initializes a new instance of the OpenCellarCommand class.
         /// </summary>
-        internal MibeToCommand(IApplication application)
+        internal OpenCellarCommand(IApplication application)
             : base(application)
         {
 
@@ -26,7 +26,7 @@ namespace MibeTo.Mobile.Application
             }
             if (Application.ActiveCellar == null)
             {
-                IMibeToWindow window = (IMibeToWindow)Application.GetWindow(WindowType.MibeTo, null);
+                IOpenCellarWindow window = (IOpenCellarWindow)Application.GetWindow(WindowType.MibeTo, null);
                 if (window != null)
                 {
                     if (window.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -35,7 +35,7 @@ namespace MibeTo.Mobile.Application
                     }
                 }
                 else
-                    Application.WriteDebug("MibeToCommand : Pointeur OpenWindow == null");
+                    Application.WriteDebug("OpenCellarCommand : Pointeur OpenWindow == null");
             }
             Application.StopAnimate();
         }
