@@ -30,7 +30,7 @@ namespace MibeTo.Mobile.Framework {
 		public ObjectCollection this[ushort code] {
 			get {
 				for (int i = 0; i < m_list.Count; i++) {
-					if (((ObjectCollection)m_list[i]).Name == code)
+					if (((ObjectCollection)m_list[i]).Code == code)
 						return (ObjectCollection)m_list[i];
 				}
 				return null;

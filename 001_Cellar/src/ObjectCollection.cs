@@ -39,9 +39,9 @@ namespace MibeTo.Mobile.Framework
 		}
 
 		/// <summary>
-		/// Get the name of the collection
+		/// Get the code of the collection
 		/// </summary>
-		public ushort Name
+		public ushort Code
 		{
 			get{return m_code;}
 		}

@@ -36,7 +36,7 @@ namespace MibeTo.Mobile.Framework
         #region . Results Utilities .
         internal void Sort()
         {
-            m_results.Sort(new IResultComparer());
+            m_results.Sort(new ResultComparer());
         }
         #endregion
     }

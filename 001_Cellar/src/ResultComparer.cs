@@ -6,7 +6,7 @@ namespace MibeTo.Mobile.Framework
 	/// <summary>
 	/// Compare results by general note, then by wine name.
 	/// </summary>
-	public class IResultComparer : IComparer
+	public class ResultComparer : IComparer
 	{
 		/// <summary>
 		/// Compare 2 object together
