@@ -101,7 +101,7 @@ namespace MibeTo.Mobile.Application
 		/// <param name="rack">Rack</param>
 		/// <param name="sizeMode">Mode de taille, voir les constantes.</param>
 		/// <returns>Taille désirée</returns>
-		public Size GetPreferedSize( Rack rack, RackSizeMode sizeMode )
+		public Size GetPreferredSize( Rack rack, RackSizeMode sizeMode )
 		{
 			Size item = Utility.GetItemSize(sizeMode);
 

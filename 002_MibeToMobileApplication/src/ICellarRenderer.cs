@@ -13,7 +13,7 @@ namespace MibeTo.Mobile.Application
         RackItem GetItemAt(Point p);
         void Draw(Graphics g, Rectangle bounds, Rack rack, Wine activeWine,
                 LegendCollection legends, RendererMode mode, RackSizeMode sizeMode);
-        Size GetPreferedSize(Rack rack, RackSizeMode rackSizeMode);
+        Size GetPreferredSize(Rack rack, RackSizeMode rackSizeMode);
         string GetName();
     }
 }

@@ -232,7 +232,7 @@ namespace MibeTo.Mobile.Application
 			{
 				titles[i].Font = Utility.GetThemeFont();
 				titles[i].ForeColor = Utility.GetForeColor();
-				Utility.GetTitleTheme2(this.ctlsPane, titles[i]);
+				Utility.AddTitleTheme(this.ctlsPane, titles[i]);
 			}
 		}
 

@@ -479,7 +479,7 @@ namespace MibeTo.Mobile.Application
       }
       else
       {
-        m_viewer.SetDatasource2(Rack); 
+        m_viewer.RefreshDatasource(Rack); 
       }
     }
     

@@ -493,7 +493,7 @@ namespace MibeTo.Mobile.Application
         /// Pushes numbering types to the combobox
         /// </summary>
         /// <param name="cb">The combobox</param>
-        internal static void PushLegend(ComboBox cb)
+        internal static void PushNamingType(ComboBox cb)
         {
             cb.Items.Clear();
             cb.Items.Add("Aucune");
@@ -609,7 +609,7 @@ namespace MibeTo.Mobile.Application
         /// </summary>
         /// <param name="parent">Form parent</param>
         /// <param name="label">Label used for the title</param>
-        internal static Line GetTitleTheme2(Control parent, Control label)
+        internal static Line AddTitleTheme(Control parent, Control label)
         {
             Line line = new Line();
             line.Size = new Size(parent.Width, 1);
@@ -648,7 +648,7 @@ namespace MibeTo.Mobile.Application
         /// Sets the control width to the given width and invalidates the control
         /// </summary>
         /// <param name="ctl">Control to set the width to.</param>
-        public static void SetControlWidth2(Control ctl, int width)
+        public static void SetControlWidthAndInvalidate(Control ctl, int width)
         {
             if (ctl == null)
                 return;

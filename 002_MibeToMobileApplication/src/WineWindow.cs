@@ -132,7 +132,7 @@ namespace MibeTo.Mobile.Application
 
                 Rectangle r = Screen.PrimaryScreen.WorkingArea;
                 r.Height -= MINIMUM_AVAILABLE_SPACE;
-                m_wGeneral.DebugSetWMFocus(r);
+                m_wGeneral.EnsureFocusedControlVisible(r);
                 
                 if(m_wTextRack != null) m_wTextRack.Height = height;
                 if(m_wPurchase != null) m_wPurchase.Height = height;

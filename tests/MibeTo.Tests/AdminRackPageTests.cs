@@ -45,7 +45,7 @@ namespace MibeTo.Tests
 		/// <summary>Un appui du stylet dans l'aperçu, au point donné.</summary>
 		private static void Tap(Form page, int x, int y)
 		{
-			RackBuilerComponent preview = Find<RackBuilerComponent>(page).Single();
+			RackBuilderComponent preview = Find<RackBuilderComponent>(page).Single();
 			preview.Refresh();
 			Call(preview, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
 		}
@@ -144,7 +144,7 @@ namespace MibeTo.Tests
 			});
 			Page(delegate(Form f)
 			{
-				Find<RackBuilerComponent>(f).Single().Refresh();
+				Find<RackBuilderComponent>(f).Single().Refresh();
 				Assert.Equal(new[] { "1", "1" }, Row<TextBox>(f, "Espacement :").Select(t => t.Text).ToArray());
 			});
 		}

@@ -11,7 +11,7 @@ namespace MibeTo.Mobile.Application.Component
 		private Panel m_container = null;
 		private VScrollBar m_vScroll = null;
 		private HScrollBar m_hScroll = null;
-		private RackBuilerComponent m_viewer = null;
+		private RackBuilderComponent m_viewer = null;
 		
 		public RackBuilderPanel(IApplication application)
 			: base()
@@ -35,7 +35,7 @@ namespace MibeTo.Mobile.Application.Component
 			m_vScroll.ValueChanged += new EventHandler(m_vScroll_ValueChanged);
 			m_hScroll.ValueChanged += new EventHandler(m_hScroll_ValueChanged);
 			
-			m_viewer = new RackBuilerComponent();
+			m_viewer = new RackBuilderComponent();
 			m_viewer.Location = new Point(0,0);
 			m_viewer.Font = Utility.GetThemeFontRegular();
 			
@@ -112,7 +112,7 @@ namespace MibeTo.Mobile.Application.Component
 				
 		#region Properties
 		
-		internal RackBuilerComponent Component
+		internal RackBuilderComponent Component
 		{
 			get { return m_viewer; }
 		}

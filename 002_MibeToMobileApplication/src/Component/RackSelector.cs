@@ -137,7 +137,7 @@ namespace MibeTo.Mobile.Application.Component
 		
 		internal void DetermineControlSize()
 		{			
-			this.Size = m_renderer.GetPreferedSize(m_rack, m_sizeMode);			
+			this.Size = m_renderer.GetPreferredSize(m_rack, m_sizeMode);			
 		}
 		
 		#region Properties

@@ -211,7 +211,7 @@ namespace MibeTo.Mobile.Application.Component
 		/// </summary>
 		internal void DetermineControlSize()
 		{
-			Size = m_cellarRenderer.GetPreferedSize(m_rack, m_sizeMode);
+			Size = m_cellarRenderer.GetPreferredSize(m_rack, m_sizeMode);
 		}
 
 

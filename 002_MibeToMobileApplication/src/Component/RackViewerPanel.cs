@@ -276,7 +276,7 @@ namespace MibeTo.Mobile.Application.Component
 			}
 		}
 
-		internal void SetDatasource2(Rack rack)
+		internal void RefreshDatasource(Rack rack)
 		{
 			HidePreview();
 			m_viewer.SetDataSource(rack, ((OCApplication)m_application).Legends.Legends);

@@ -129,7 +129,7 @@ namespace MibeTo.Mobile.Application.Component
             l2.Location = new Point(0, ((int) y));
             l2.Size = new Size(this.m_container.Width, 16);
             this.m_container.Controls.Add(l2);
-            this.geoLine = Utility.GetTitleTheme2(this.m_container, l2);
+            this.geoLine = Utility.AddTitleTheme(this.m_container, l2);
             y += 25;
 
             this.m_headersTop = ((int) y);
@@ -964,7 +964,7 @@ namespace MibeTo.Mobile.Application.Component
             Utility.SetControlWidth(this.m_comment, ctlWidth);
         }
 
-        internal  void DebugSetWMFocus(Rectangle bounds)
+        internal  void EnsureFocusedControlVisible(Rectangle bounds)
         {
             Boolean b = this.EnsureVisible(this.m_container, bounds);
             if(b == false && this.m_conservationCtlCreated == true)

@@ -95,7 +95,7 @@ namespace MibeTo.Mobile.Application.Layer
 			SetControlFont(this.tabPreview);
 
 			Utility.PushRackType(cmbRackType);
-			Utility.PushLegend(cmbNaming);
+			Utility.PushNamingType(cmbNaming);
 
 			LoadRacks(rack);
 			EnsureControlLocation();
@@ -518,7 +518,7 @@ namespace MibeTo.Mobile.Application.Layer
 			m_builder.Save();
 
 			// Crée et enregistre chaque nouvelle case puis prévient la fenêtre "Ma cave" (Rack.Change)
-			m_panel.Component.BindDataToRackBuilder2();
+			m_panel.Component.BindItemsToRackBuilder();
 			m_saved = true;
 			LoadRacks(m_builder.Rack);
 		}

@@ -9,7 +9,7 @@ using MibeTo.Mobile.Framework;
 
 namespace MibeTo.Mobile.Application.Component
 {
-	public class RackBuilerComponent : System.Windows.Forms.Control
+	public class RackBuilderComponent : System.Windows.Forms.Control
 	{		
 		private const int MAX_ITEM_HEIGHT = 30;
 		private const int MAX_ITEM_WIDTH = 30;
@@ -52,13 +52,13 @@ namespace MibeTo.Mobile.Application.Component
 		
 		#region Constructor
 		
-		internal RackBuilerComponent()
+		internal RackBuilderComponent()
 			: base()
 		{
 			
 		}		
 		
-		~RackBuilerComponent()
+		~RackBuilderComponent()
 		{
 			ClearBmp();
 		}
@@ -467,7 +467,7 @@ namespace MibeTo.Mobile.Application.Component
 			m_builder.SetSpace(Convert.ToByte(this.m_rowInterval), Convert.ToByte(this.m_columnInterval));
 		}
 		
-		public void BindDataToRackBuilder2()
+		public void BindItemsToRackBuilder()
 		{
 			for (int k = 0; k < this.m_arrayHidden.Count; k++)
 			{
