@@ -46,17 +46,17 @@ namespace MibeTo.Mobile.Framework
 		{
 			get 
 			{
-				if(m_wineUid=="0000") return null;
+				if(m_wineUid==Constants.EMPTY_UID) return null;
 				Wine r=(Wine)Cellar.Get((ushort)ObjectType.Wine,m_wineUid);
 				if(r==null) 
 				{
-					m_wineUid="0000";
+					m_wineUid=Constants.EMPTY_UID;
 				}
 				return r;
 			}
 			set 
 			{
-				if(value==null) m_wineUid="0000";
+				if(value==null) m_wineUid=Constants.EMPTY_UID;
 				else m_wineUid=value.SystemUID;
 				SetState(ObjectState.Update);
 			}
@@ -69,12 +69,12 @@ namespace MibeTo.Mobile.Framework
 		{
 			get 
 			{
-				if(m_typeOfWineUid=="0000") return TypeOfWine.Empty;
+				if(m_typeOfWineUid==Constants.EMPTY_UID) return TypeOfWine.Empty;
 				TypeOfWine r=(TypeOfWine)Cellar.Get((ushort)ObjectType.TypeOfWine,m_typeOfWineUid);
 				if(r==null) 
 				{
 					r=TypeOfWine.Empty;
-					m_typeOfWineUid="0000";
+					m_typeOfWineUid=Constants.EMPTY_UID;
 				}
 				return r;
 			}
@@ -82,9 +82,9 @@ namespace MibeTo.Mobile.Framework
 			{
 				if(value==null) 
 				{
-					if(m_typeOfWineUid!="0000")
+					if(m_typeOfWineUid!=Constants.EMPTY_UID)
 					{
-						m_typeOfWineUid="0000";
+						m_typeOfWineUid=Constants.EMPTY_UID;
 						SetState(ObjectState.Update);
 					}
 				}
@@ -100,8 +100,8 @@ namespace MibeTo.Mobile.Framework
 		internal override bool Load(BytesManager manager)
 		{
 			base.Load (manager);
-			m_wineUid=manager.GetString(4);
-			m_typeOfWineUid=manager.GetString(4);
+			m_wineUid=manager.GetString(Constants.KEY_LENGTH);
+			m_typeOfWineUid=manager.GetString(Constants.KEY_LENGTH);
 			m_percent=manager.GetByte();
 			return true;
 		}
@@ -126,8 +126,8 @@ namespace MibeTo.Mobile.Framework
 			}
 		}
 		private byte	m_percent=0;
-		private string	m_wineUid="0000";
-		private string	m_typeOfWineUid="0000";
+		private string	m_wineUid=Constants.EMPTY_UID;
+		private string	m_typeOfWineUid=Constants.EMPTY_UID;
 
 	}
 }

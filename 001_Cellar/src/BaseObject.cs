@@ -37,8 +37,8 @@ namespace MibeTo.Mobile.Framework
 		/// <returns></returns>
 		virtual internal bool Load(BytesManager manager)
 		{
-			m_systemUid=manager.GetString(4);
-			m_linkedUid=manager.GetString(4);
+			m_systemUid=manager.GetString(Constants.KEY_LENGTH);
+			m_linkedUid=manager.GetString(Constants.KEY_LENGTH);
 			m_linkedState=(LinkedState)manager.GetByte();
 			return true;
 		}
@@ -155,10 +155,10 @@ namespace MibeTo.Mobile.Framework
 			get {return m_cellar;}
 		}
 		private Cellar m_cellar;
-		private string m_systemUid="0000";
+		private string m_systemUid=Constants.EMPTY_UID;
 		private ObjectState m_state=ObjectState.None;
 		private long	m_offSet=0;
 		private LinkedState m_linkedState=LinkedState.None;
-		private string m_linkedUid="0000";
+		private string m_linkedUid=Constants.EMPTY_UID;
 	}
 }

@@ -86,7 +86,7 @@ namespace MibeTo.Mobile.Framework
 		/// <param name="code"></param>
 		internal void Save(ushort code, BaseObject item)
 		{
-			if (m_documentInfo.Key == "ZZZZ" || ReadOnly)
+			if (m_documentInfo.Key == KeyGenerator.LAST_KEY || ReadOnly)
 			{
 				if (!ReadOnly)
 					SetReadOnly(true);
@@ -374,7 +374,7 @@ namespace MibeTo.Mobile.Framework
 						// Set the new cellar properties
 						if (m_documentInfo.IsReadOnly)
 							SetReadOnly(true);
-						if (m_documentInfo.Key == "ZZZZ")
+						if (m_documentInfo.Key == KeyGenerator.LAST_KEY)
 							SetReadOnly(true);
 
 						if (m_documentInfo.MajorVersion == m_application.MajorVersion)

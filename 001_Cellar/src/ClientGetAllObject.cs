@@ -73,12 +73,12 @@ namespace MibeTo.Mobile.Framework {
 				// objects type contact
 				case ObjectType.Owner:
 				case ObjectType.Provider: {
-						Contact contact = (Contact)list.GetFromParentUid(m.GetString(4, false));
+						Contact contact = (Contact)list.GetFromParentUid(m.GetString(Constants.KEY_LENGTH, false));
 						if (contact == null) {
 							contact = (Contact)Client.Cellar.CreateItem(type);
-							contact.SetLinkedSystemUid(m.GetString(4));
+							contact.SetLinkedSystemUid(m.GetString(Constants.KEY_LENGTH));
 						} else {
-							m.GetString(4);
+							m.GetString(Constants.KEY_LENGTH);
 						}
 						contact.Name = m.GetString(60);
 						contact.Address1 = m.GetString(100);
@@ -99,9 +99,9 @@ namespace MibeTo.Mobile.Framework {
 						if (m_wines == null)
 							m_wines = Client.Cellar.GetCollection((ushort)ObjectType.Wine);
 
-						string systemUid = m.GetString(4);
-						string rackUid = m.GetString(4);
-						string wineUid = m.GetString(4);
+						string systemUid = m.GetString(Constants.KEY_LENGTH);
+						string rackUid = m.GetString(Constants.KEY_LENGTH);
+						string wineUid = m.GetString(Constants.KEY_LENGTH);
 
 						byte row = m.GetByte();
 						byte col = m.GetByte();
@@ -143,11 +143,11 @@ namespace MibeTo.Mobile.Framework {
 					}
 					break;
 				case ObjectType.Rack: {
-						Rack rack = (Rack)list.GetFromParentUid(m.GetString(4, false));
+						Rack rack = (Rack)list.GetFromParentUid(m.GetString(Constants.KEY_LENGTH, false));
 
 						RackBuilder builder = GetBuilder(rack);
 
-						builder.Rack.SetLinkedSystemUid(m.GetString(4));// syncid casier
+						builder.Rack.SetLinkedSystemUid(m.GetString(Constants.KEY_LENGTH));// syncid casier
 						builder.SetColumnsSize(m.GetByte()); // columns
 						builder.SetRowsSize(m.GetByte()); // rows
 
@@ -164,8 +164,8 @@ namespace MibeTo.Mobile.Framework {
 						if (m_wines == null)
 							m_wines = Client.Cellar.GetCollection((ushort)ObjectType.Wine);
 
-						string synid = m.GetString(4);
-						string wineuid = m.GetString(4);
+						string synid = m.GetString(Constants.KEY_LENGTH);
+						string wineuid = m.GetString(Constants.KEY_LENGTH);
 
 						Wine w = ((Wine)m_wines.GetFromParentUid(wineuid));
 
@@ -179,7 +179,7 @@ namespace MibeTo.Mobile.Framework {
 								ps.SetLinkedSystemUid(synid);
 								created = true;
 							}
-							ps.Provider = (Provider)GetObjectFromParent(m.GetString(4), ObjectType.Provider);
+							ps.Provider = (Provider)GetObjectFromParent(m.GetString(Constants.KEY_LENGTH), ObjectType.Provider);
 							ps.Date = DateTimeUtility.Get(m.GetString(10));
 							ps.Price = m.GetFloat();
 							ps.ConsumeBottles = m.GetByte();
@@ -195,12 +195,12 @@ namespace MibeTo.Mobile.Framework {
 					}
 					break;
 				case ObjectType.Wine: {
-						Wine w = ((Wine)list.GetFromParentUid(m.GetString(4, false)));
+						Wine w = ((Wine)list.GetFromParentUid(m.GetString(Constants.KEY_LENGTH, false)));
 						if (w == null) {
 							w = (Wine)Client.Cellar.CreateItem(type);
-							w.SetLinkedSystemUid(m.GetString(4));// syncid du vin
+							w.SetLinkedSystemUid(m.GetString(Constants.KEY_LENGTH));// syncid du vin
 						} else {
-							m.GetString(4);
+							m.GetString(Constants.KEY_LENGTH);
 						}
 
 						w.Reference = m.GetString(10);
@@ -224,18 +224,18 @@ namespace MibeTo.Mobile.Framework {
 						w.WineColor = (ColorType)m.GetByte();
 
 						// doit etre appel dans l'ordre defini dans le .fbs du serveur
-						w.Appellation = (Name)GetObjectFromParent(m.GetString(4), ObjectType.Name);
-						w.Country = (Country)GetObjectFromParent(m.GetString(4), ObjectType.Country);
-						w.Cepage = (TypeOfWine)GetObjectFromParent(m.GetString(4), ObjectType.TypeOfWine);
-						w.Area = (Area)GetObjectFromParent(m.GetString(4), ObjectType.Area);
-						w.BottleType = (BottleType)GetObjectFromParent(m.GetString(4), ObjectType.BottleType);
-						w.Classification = (Classification)GetObjectFromParent(m.GetString(4), ObjectType.Classification);
-						w.Owner = (Owner)GetObjectFromParent(m.GetString(4), ObjectType.Owner);
+						w.Appellation = (Name)GetObjectFromParent(m.GetString(Constants.KEY_LENGTH), ObjectType.Name);
+						w.Country = (Country)GetObjectFromParent(m.GetString(Constants.KEY_LENGTH), ObjectType.Country);
+						w.Cepage = (TypeOfWine)GetObjectFromParent(m.GetString(Constants.KEY_LENGTH), ObjectType.TypeOfWine);
+						w.Area = (Area)GetObjectFromParent(m.GetString(Constants.KEY_LENGTH), ObjectType.Area);
+						w.BottleType = (BottleType)GetObjectFromParent(m.GetString(Constants.KEY_LENGTH), ObjectType.BottleType);
+						w.Classification = (Classification)GetObjectFromParent(m.GetString(Constants.KEY_LENGTH), ObjectType.Classification);
+						w.Owner = (Owner)GetObjectFromParent(m.GetString(Constants.KEY_LENGTH), ObjectType.Owner);
 
 						// tierce non utilisé
-						m.GetString(4);
+						m.GetString(Constants.KEY_LENGTH);
 
-						w.Category = (Category)GetObjectFromParent(m.GetString(4), ObjectType.Category);
+						w.Category = (Category)GetObjectFromParent(m.GetString(Constants.KEY_LENGTH), ObjectType.Category);
 						w.Degree = m.GetFloat();
 						w.ManualManagement = m.GetBool();
 						w.Bottles = m.GetShort();
@@ -244,14 +244,14 @@ namespace MibeTo.Mobile.Framework {
 					}
 					break;
 				default: {
-						BaseItem bi = (BaseItem)list.GetFromParentUid(m.GetString(4, false));
+						BaseItem bi = (BaseItem)list.GetFromParentUid(m.GetString(Constants.KEY_LENGTH, false));
 						if (bi == null) {
 							bi = (BaseItem)Client.Cellar.CreateItem(type);
-							bi.SetLinkedSystemUid(m.GetString(4)); // Systemuid serveur
+							bi.SetLinkedSystemUid(m.GetString(Constants.KEY_LENGTH)); // Systemuid serveur
 						} else {
-							m.GetString(4);
+							m.GetString(Constants.KEY_LENGTH);
 						}
-						bi.Name = m.GetString(50);
+						bi.Name = m.GetString(Constants.BASE_ITEM_NAME_LENGTH);
 						bi.Save();
 					}
 					break;

@@ -80,7 +80,7 @@ namespace MibeTo.Mobile.Framework
 			msg.AppendString(w.BottleType.LinkedSystemUid);
 			msg.AppendString(w.Classification.LinkedSystemUid);
 			msg.AppendString(w.Owner.LinkedSystemUid);
-			msg.AppendString("0000");
+			msg.AppendString(Constants.EMPTY_UID);
 			msg.AppendString(w.Category.LinkedSystemUid);
 			msg.AppendFloat(w.Degree);
 			msg.AppendBool(w.ManualManagement);
@@ -98,8 +98,8 @@ namespace MibeTo.Mobile.Framework
 			msg = new Message(MessageConstants.PUT_NEXT_OBJECT, false, 284);
 			msg.AppendByte(GetRecordType(p.ObjectType));
 			msg.AppendString (p.LinkedSystemUid);
-			msg.AppendString(p.Wine.LinkedSystemUid.PadRight(4));
-			msg.AppendString(p.Provider.LinkedSystemUid.PadRight(4));
+			msg.AppendString(p.Wine.LinkedSystemUid.PadRight(Constants.KEY_LENGTH));
+			msg.AppendString(p.Provider.LinkedSystemUid.PadRight(Constants.KEY_LENGTH));
 			msg.AppendString(DateTimeUtility.Get(p.Date));
 			msg.AppendFloat(p.Price);
 			msg.AppendByte(p.ConsumeBottles);
@@ -118,7 +118,7 @@ namespace MibeTo.Mobile.Framework
 			msg.AppendString(rk.Parent.LinkedSystemUid);
 			if (rk.IsEmpty)
 			{
-				msg.AppendString("0000");
+				msg.AppendString(Constants.EMPTY_UID);
 			}
 			else
 			{
@@ -154,8 +154,8 @@ namespace MibeTo.Mobile.Framework
 			BaseItem it = (BaseItem)obj;
 			msg = new Message(MessageConstants.PUT_NEXT_OBJECT, false, 55);
 			msg.AppendByte(GetRecordType(it.ObjectType));
-			msg.AppendString(it.LinkedSystemUid.PadRight(4));
-			msg.AppendString(it.Name.PadRight(50));
+			msg.AppendString(it.LinkedSystemUid.PadRight(Constants.KEY_LENGTH));
+			msg.AppendString(it.Name.PadRight(Constants.BASE_ITEM_NAME_LENGTH));
 
 			return msg;
 		}
@@ -222,7 +222,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			if (m_workingObject != null)
 			{
-				m_workingObject.SetLinkedSystemUid(m.GetString(4));
+				m_workingObject.SetLinkedSystemUid(m.GetString(Constants.KEY_LENGTH));
 
 				m_workingObject.ResetSyncState();
 				m_workingObject.Save();

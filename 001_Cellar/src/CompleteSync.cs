@@ -86,8 +86,8 @@ namespace MibeTo.Mobile.Framework
 		private void SetNote(Message m,
 							 Note    item)
 		{
-			string apiUid = m.GetString(4);
-			string objUid = m.GetString(4);
+			string apiUid = m.GetString(Constants.KEY_LENGTH);
+			string objUid = m.GetString(Constants.KEY_LENGTH);
 
 			Wine w = (Wine)m_speedObjectAccess[objUid];
 			if (w != null)
@@ -131,15 +131,15 @@ namespace MibeTo.Mobile.Framework
 		private void SetPurchase(Message m,
 								 PurchaseSales item)
 		{
-			string apiUid = m.GetString(4);
-			string objUid = m.GetString(4);
+			string apiUid = m.GetString(Constants.KEY_LENGTH);
+			string objUid = m.GetString(Constants.KEY_LENGTH);
 
 			Wine w = (Wine)m_speedObjectAccess[objUid];
 			if (w != null)
 			{
 				item.SetLinkedSystemUid(apiUid);
 				
-				item.Provider = (Provider)m_speedObjectAccess[m.GetString(4)];
+				item.Provider = (Provider)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
 				item.Date = DateTimeUtility.Get(m.GetString(10));
 				item.Price = m.GetFloat();
 				item.ConsumeBottles = m.GetByte();
@@ -154,7 +154,7 @@ namespace MibeTo.Mobile.Framework
 							 ObjectType type,
 							 Wine   item)
 		{
-			item.SetLinkedSystemUid(m.GetString(4));
+			item.SetLinkedSystemUid(m.GetString(Constants.KEY_LENGTH));
 
 			item.Reference = m.GetString(10);
 			item.Name = m.GetString(60);
@@ -172,15 +172,15 @@ namespace MibeTo.Mobile.Framework
 			item.Temperature = m.GetByte();
 			item.Food = (FoodType)m.GetByte();
 			item.WineColor = (ColorType)m.GetByte();
-			item.Appellation  = (Name)m_speedObjectAccess[m.GetString(4)];
-			item.Country = (Country)m_speedObjectAccess[m.GetString(4)];
-			item.Cepage = (TypeOfWine)m_speedObjectAccess[m.GetString(4)];
-			item.Area = (Area)m_speedObjectAccess[m.GetString(4)];
-			item.BottleType = (BottleType)m_speedObjectAccess[m.GetString(4)];
-			item.Classification = (Classification)m_speedObjectAccess[m.GetString(4)];
-			item.Owner = (Owner)m_speedObjectAccess[m.GetString(4)];
-			m.GetString(4);
-			item.Category = (Category)m_speedObjectAccess[m.GetString(4)];
+			item.Appellation  = (Name)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			item.Country = (Country)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			item.Cepage = (TypeOfWine)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			item.Area = (Area)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			item.BottleType = (BottleType)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			item.Classification = (Classification)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			item.Owner = (Owner)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			m.GetString(Constants.KEY_LENGTH);
+			item.Category = (Category)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
 			item.Degree = m.GetFloat();
 			item.ManualManagement = m.GetBool();
 			item.Bottles = m.GetShort();
@@ -193,8 +193,8 @@ namespace MibeTo.Mobile.Framework
 								ObjectType type,
 								BaseItem   item)
 		{
-			item.SetLinkedSystemUid(m.GetString(4));
-			item.Name = m.GetString(50);
+			item.SetLinkedSystemUid(m.GetString(Constants.KEY_LENGTH));
+			item.Name = m.GetString(Constants.BASE_ITEM_NAME_LENGTH);
 			item.Save();
 			AddSpeedObject(item);
 		}
@@ -202,9 +202,9 @@ namespace MibeTo.Mobile.Framework
 		private void SetRackItem(Message m)
 		{
 			// set the linked system uid
-			string uid        = m.GetString(4);
-			string parentUid  = m.GetString(4);
-			string wineUid    = m.GetString(4);
+			string uid        = m.GetString(Constants.KEY_LENGTH);
+			string parentUid  = m.GetString(Constants.KEY_LENGTH);
+			string wineUid    = m.GetString(Constants.KEY_LENGTH);
 			byte   col        = m.GetByte();
 			byte   row        = m.GetByte();
 
@@ -227,7 +227,7 @@ namespace MibeTo.Mobile.Framework
 							ObjectType type,
 							RackBuilder item)
 		{
-			item.Rack.SetLinkedSystemUid(m.GetString(4));
+			item.Rack.SetLinkedSystemUid(m.GetString(Constants.KEY_LENGTH));
 			item.SetColumnsSize(m.GetByte());
 			item.SetRowsSize(m.GetByte());
 			item.SetSpace(m.GetByte(), m.GetByte());
@@ -242,7 +242,7 @@ namespace MibeTo.Mobile.Framework
 								ObjectType type,
 								Contact   item)
 		{
-			item.SetLinkedSystemUid(m.GetString(4));
+			item.SetLinkedSystemUid(m.GetString(Constants.KEY_LENGTH));
 			item.Name = m.GetString(60);
 			item.Address1 = m.GetString(100);
 			item.Address2 = m.GetString(100);

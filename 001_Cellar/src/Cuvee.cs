@@ -94,7 +94,7 @@ namespace MibeTo.Mobile.Framework
 		internal override bool Load(BytesManager manager)
 		{
 			base.Load(manager);
-			m_wineSystemUid = manager.GetString(4);
+			m_wineSystemUid = manager.GetString(Constants.KEY_LENGTH);
 			m_name = manager.GetString(NAME_LENGTH);			
 			return true;
 		}

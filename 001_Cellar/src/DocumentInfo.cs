@@ -283,7 +283,7 @@ namespace MibeTo.Mobile.Framework
 		/// <param name="manager">The bytes manager source</param>
 		internal override bool Load(BytesManager manager)
 		{
-			m_lastKey	= manager.GetString(4);
+			m_lastKey	= manager.GetString(Constants.KEY_LENGTH);
 			m_name		= manager.GetString(30);
 			m_comment	= manager.GetString(60);
 			m_creation	= DateTimeUtility.Get(manager.GetString(10));

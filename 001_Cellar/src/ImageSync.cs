@@ -41,7 +41,7 @@ namespace MibeTo.Mobile.Framework
 
 			if (code == 0x0f)
 			{
-				string wineUid = m.GetString(4);
+				string wineUid = m.GetString(Constants.KEY_LENGTH);
 				byte chunk = m.GetByte();
 				ushort length  = m.GetShort();
 

@@ -8,7 +8,7 @@ namespace MibeTo.Mobile.Framework
 	/// </summary>
 	public class Note : BaseObject, IIndexContainer
 	{
-		private string m_wineUid = "0000";
+		private string m_wineUid = Constants.EMPTY_UID;
 		private DateTime m_creationTime = DateTime.Now;
 		private DateTime m_updatedTime = DateTime.Now;
 		private string m_name = string.Empty;
@@ -320,7 +320,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if (m_wineUid == "0000")
+				if (m_wineUid == Constants.EMPTY_UID)
 				{
 					return null;
 				}
@@ -330,7 +330,7 @@ namespace MibeTo.Mobile.Framework
 			{
 				if (value == null)
 				{
-					m_wineUid = "0000";
+					m_wineUid = Constants.EMPTY_UID;
 				}
 				else
 				{
@@ -564,7 +564,7 @@ namespace MibeTo.Mobile.Framework
 		internal override bool Load(BytesManager manager)
 		{
 			base.Load(manager);
-			m_wineUid = manager.GetString(4);
+			m_wineUid = manager.GetString(Constants.KEY_LENGTH);
 			m_creationTime = DateTimeUtility.Get(manager.GetString(10));
 			m_updatedTime = DateTimeUtility.Get(manager.GetString(10));
 			m_name = manager.GetString(30);

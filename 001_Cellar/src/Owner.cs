@@ -22,7 +22,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				m_empty.SetSystemUID("0000");
+				m_empty.SetSystemUID(Constants.EMPTY_UID);
 				m_empty.Name = " ";
 				return m_empty;
 			}

@@ -79,7 +79,7 @@ namespace MibeTo.Mobile.Framework
 				msg.AppendString(wine.BottleType.LinkedSystemUid); 
 				msg.AppendString(wine.Classification.LinkedSystemUid); 
 				msg.AppendString(wine.Owner.LinkedSystemUid); 
-				msg.AppendString("0000");
+				msg.AppendString(Constants.EMPTY_UID);
 				msg.AppendString(wine.Category.LinkedSystemUid);
 				msg.AppendFloat(wine.Degree);
 				msg.AppendBool(wine.ManualManagement);    
@@ -94,8 +94,8 @@ namespace MibeTo.Mobile.Framework
 				msg = new Message(MessageConstants.PUT_NEXT_OBJECT, false, 284);
 				msg.AppendByte(GetRecordType(purchase.ObjectType));
 				msg.AppendString(purchase.LinkedSystemUid); 
-				msg.AppendString(purchase.Wine.LinkedSystemUid.PadRight(4, ' '));
-				msg.AppendString(purchase.Provider.LinkedSystemUid.PadRight(4, ' '));
+				msg.AppendString(purchase.Wine.LinkedSystemUid.PadRight(Constants.KEY_LENGTH, ' '));
+				msg.AppendString(purchase.Provider.LinkedSystemUid.PadRight(Constants.KEY_LENGTH, ' '));
 				msg.AppendString(DateTimeUtility.Get(purchase.Date));
 				msg.AppendFloat(purchase.Price);
 				msg.AppendByte(purchase.ConsumeBottles);
@@ -146,7 +146,7 @@ namespace MibeTo.Mobile.Framework
 				msg.AppendString(item.Parent.LinkedSystemUid);
 				if(item.IsEmpty)
 				{
-					msg.AppendString("0000");
+					msg.AppendString(Constants.EMPTY_UID);
 				}
 				else
 				{
@@ -176,8 +176,8 @@ namespace MibeTo.Mobile.Framework
 				BaseItem item = (BaseItem)obj;
 				msg = new Message(MessageConstants.PUT_NEXT_OBJECT, false, 55);
 				msg.AppendByte(GetRecordType(item.ObjectType));
-				msg.AppendString(item.LinkedSystemUid.PadRight(4, ' ')); 
-				msg.AppendString(item.Name.PadRight(50, ' '));
+				msg.AppendString(item.LinkedSystemUid.PadRight(Constants.KEY_LENGTH, ' ')); 
+				msg.AppendString(item.Name.PadRight(Constants.BASE_ITEM_NAME_LENGTH, ' '));
 			}
 			return msg;
 		}
@@ -246,7 +246,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			if(m_workingObject != null)
 			{
-				m_workingObject.SetLinkedSystemUid(m.GetString( 4 ));
+				m_workingObject.SetLinkedSystemUid(m.GetString( Constants.KEY_LENGTH ));
 				m_workingObject.ResetSyncState();
 				m_workingObject.Save();
 

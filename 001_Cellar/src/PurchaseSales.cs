@@ -88,7 +88,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if(m_wineUid == "0000")
+				if(m_wineUid == Constants.EMPTY_UID)
 				{
 					return null;
 				}
@@ -96,7 +96,7 @@ namespace MibeTo.Mobile.Framework
 				{
 					Wine w = (Wine)this.Cellar.Get((ushort)ObjectType.Wine, m_wineUid);
 					if(w == null)
-						m_wineUid = "0000";
+						m_wineUid = Constants.EMPTY_UID;
 
 					return w;
 				}
@@ -105,7 +105,7 @@ namespace MibeTo.Mobile.Framework
 			{
 				if(value == null)
 				{
-					m_wineUid = "0000";
+					m_wineUid = Constants.EMPTY_UID;
 				}
 				else
 				{
@@ -183,7 +183,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if(m_providerUid == "0000")
+				if(m_providerUid == Constants.EMPTY_UID)
 				{
 					return Provider.Empty;
 				}
@@ -193,7 +193,7 @@ namespace MibeTo.Mobile.Framework
 					if(pr == null)
 					{
 						pr = Provider.Empty;
-						m_providerUid = "0000";
+						m_providerUid = Constants.EMPTY_UID;
 					}
 					
 					return pr;
@@ -203,7 +203,7 @@ namespace MibeTo.Mobile.Framework
 			{
 				if(value == null)
 				{
-					m_providerUid = "0000";
+					m_providerUid = Constants.EMPTY_UID;
 				}
 				else
 				{
@@ -212,7 +212,7 @@ namespace MibeTo.Mobile.Framework
 				SetState(ObjectState.Update);
 			}
 		}
-		private	string m_providerUid = "0000";
+		private	string m_providerUid = Constants.EMPTY_UID;
 		
 
 		#endregion
@@ -247,10 +247,10 @@ namespace MibeTo.Mobile.Framework
 		{
 			base.Load(manager);
             
-			m_wineUid = manager.GetString(4);
+			m_wineUid = manager.GetString(Constants.KEY_LENGTH);
 			
 			
-			m_providerUid = manager.GetString(4);
+			m_providerUid = manager.GetString(Constants.KEY_LENGTH);
 
 			m_date = DateTimeUtility.Get(manager.GetString(10));
 			m_price = manager.GetFloat();
@@ -294,7 +294,7 @@ namespace MibeTo.Mobile.Framework
 		#endregion
 		#region " Fields "
 
-		private string m_wineUid = "0000";
+		private string m_wineUid = Constants.EMPTY_UID;
 
 		#endregion
 	}

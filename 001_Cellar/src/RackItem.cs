@@ -94,7 +94,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if(m_wineUid == "0000")
+				if(m_wineUid == Constants.EMPTY_UID)
 				{
 					return null;
 				}
@@ -115,7 +115,7 @@ namespace MibeTo.Mobile.Framework
 				}
 				else
 				{
-					m_wineUid = "0000";
+					m_wineUid = Constants.EMPTY_UID;
 					m_wine = null;
 				}
 				SetState(ObjectState.Update);
@@ -123,7 +123,7 @@ namespace MibeTo.Mobile.Framework
 		}
 
 		internal string WineUID{get{return m_wineUid;}}
-		private string m_wineUid = "0000";
+		private string m_wineUid = Constants.EMPTY_UID;
 		private Wine m_wine = null;
 		#endregion
 
@@ -238,7 +238,7 @@ namespace MibeTo.Mobile.Framework
 
 
 		internal string ParentUID{get{return m_parentUid;}}
-		private string m_parentUid = "0000";
+		private string m_parentUid = Constants.EMPTY_UID;
 
 		internal override bool Write(BytesManager manager)
 		{
@@ -262,8 +262,8 @@ namespace MibeTo.Mobile.Framework
 		internal override bool Load(BytesManager manager)
 		{
 			base.Load(manager);
-			m_parentUid = manager.GetString(4);
-			m_wineUid = manager.GetString(4);
+			m_parentUid = manager.GetString(Constants.KEY_LENGTH);
+			m_wineUid = manager.GetString(Constants.KEY_LENGTH);
 			m_column = manager.GetByte();
 			m_row = manager.GetByte();
 			

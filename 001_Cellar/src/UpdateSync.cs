@@ -139,8 +139,8 @@ namespace MibeTo.Mobile.Framework
 
 			// object size 1600 bytes
 
-			string noteID = m.GetString(4);
-			string wineID = m.GetString(4);
+			string noteID = m.GetString(Constants.KEY_LENGTH);
+			string wineID = m.GetString(Constants.KEY_LENGTH);
 
 			Wine wine = (Wine)m_speedObjectAccess[wineID];
 			if(wine == null)
@@ -197,8 +197,8 @@ namespace MibeTo.Mobile.Framework
 			// ConsumeBottle(1)
 			// PurchaseBottle(1)
 			// Comment(255)
-			string purchaseId = m.GetString(4);
-			string wineId = m.GetString(4);
+			string purchaseId = m.GetString(Constants.KEY_LENGTH);
+			string wineId = m.GetString(Constants.KEY_LENGTH);
 
 			Wine currentWine = (Wine)m_speedObjectAccess[wineId];
 			if(currentWine == null)
@@ -214,7 +214,7 @@ namespace MibeTo.Mobile.Framework
 				item.SetLinkedSystemUid(purchaseId);
 				AddSpeedObject(item);
 			}
-			item.Provider = (Provider)m_speedObjectAccess[m.GetString(4)];
+			item.Provider = (Provider)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
 			item.Date = DateTimeUtility.Get(m.GetString(10));
 			item.Price = m.GetFloat();
 			item.ConsumeBottles = m.GetByte();
@@ -256,7 +256,7 @@ namespace MibeTo.Mobile.Framework
 			// Degree(8)
 			// ManualManagement(1)
 			// Bottles(2)
-			string wineId = m.GetString(4);
+			string wineId = m.GetString(Constants.KEY_LENGTH);
 
 			Wine wine = (Wine)m_speedObjectAccess[wineId];
 			if(wine == null)
@@ -284,16 +284,16 @@ namespace MibeTo.Mobile.Framework
 			wine.Food = (FoodType)m.GetByte();
 			wine.WineColor = (ColorType)m.GetByte();
 
-			wine.Appellation = (Name)m_speedObjectAccess[m.GetString(4)];
-			wine.Country = (Country)m_speedObjectAccess[m.GetString(4)];
-			wine.Cepage = (TypeOfWine)m_speedObjectAccess[m.GetString(4)];
-			wine.Area = (Area)m_speedObjectAccess[m.GetString(4)];
-			wine.BottleType = (BottleType)m_speedObjectAccess[m.GetString(4)];
-			wine.Classification = (Classification)m_speedObjectAccess[m.GetString(4)];
-			wine.Owner = (Owner)m_speedObjectAccess[m.GetString(4)];
-			m.GetString(4); // UbicationID
+			wine.Appellation = (Name)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			wine.Country = (Country)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			wine.Cepage = (TypeOfWine)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			wine.Area = (Area)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			wine.BottleType = (BottleType)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			wine.Classification = (Classification)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			wine.Owner = (Owner)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
+			m.GetString(Constants.KEY_LENGTH); // UbicationID
 
-			wine.Category = (Category)m_speedObjectAccess[m.GetString(4)];
+			wine.Category = (Category)m_speedObjectAccess[m.GetString(Constants.KEY_LENGTH)];
 			wine.Degree = m.GetFloat();
 			wine.ManualManagement = m.GetBool();
 			wine.Bottles = m.GetShort();
@@ -304,7 +304,7 @@ namespace MibeTo.Mobile.Framework
 
 		private void SetBaseItem(Message m, ObjectType type)
 		{
-			string itemId = m.GetString(4);
+			string itemId = m.GetString(Constants.KEY_LENGTH);
 
 			BaseItem item = (BaseItem)m_speedObjectAccess[itemId];
 			if(item == null)
@@ -313,7 +313,7 @@ namespace MibeTo.Mobile.Framework
 				item.SetLinkedSystemUid(itemId);
 				AddSpeedObject(item);
 			}
-			item.Name = m.GetString(50);
+			item.Name = m.GetString(Constants.BASE_ITEM_NAME_LENGTH);
 			item.Save();
 			AddReceive(item);
 		}
@@ -326,9 +326,9 @@ namespace MibeTo.Mobile.Framework
 			// Column(1)
 			// Row(1)
 
-			string itemId = m.GetString(4);
-			string rackId = m.GetString(4);
-			string wineId = m.GetString(4);
+			string itemId = m.GetString(Constants.KEY_LENGTH);
+			string rackId = m.GetString(Constants.KEY_LENGTH);
+			string wineId = m.GetString(Constants.KEY_LENGTH);
 			byte col = m.GetByte();
 			byte row = m.GetByte();
 			
@@ -368,7 +368,7 @@ namespace MibeTo.Mobile.Framework
 			// byte RackType 
 			// byte NamingType
 			// name(50)
-			string itemId = m.GetString(4);
+			string itemId = m.GetString(Constants.KEY_LENGTH);
 			RackBuilder builder;
 			Rack rack = (Rack)m_speedObjectAccess[itemId];
 			if(rack == null)
@@ -405,7 +405,7 @@ namespace MibeTo.Mobile.Framework
 			// City(30)
 			// Web(60)
 
-			string contactId = m.GetString(4);
+			string contactId = m.GetString(Constants.KEY_LENGTH);
 			Contact contact = (Contact)m_speedObjectAccess[contactId];
 			if(contact == null)
 			{
@@ -517,7 +517,7 @@ namespace MibeTo.Mobile.Framework
 			for(int i=0;i<list.Count;i++)
 			{
 				Rack rack = (Rack)list[i];
-				if(rack.LinkedSystemUid != "0000")
+				if(rack.LinkedSystemUid != Constants.EMPTY_UID)
 				{
 					AddSpeedObject(rack);
 				}
@@ -526,7 +526,7 @@ namespace MibeTo.Mobile.Framework
 					for(byte c=0;c<rack.Columns;c++)
 					{
 						RackItem item = rack.Get(c,r);
-						if((item != null) && (item.LinkedSystemUid != "0000"))
+						if((item != null) && (item.LinkedSystemUid != Constants.EMPTY_UID))
 						{
 							AddSpeedObject(item);
 						}
@@ -545,20 +545,20 @@ namespace MibeTo.Mobile.Framework
 			for(int i=0;i<list.Count;i++)
 			{
 				Wine wine = (Wine)list[i];
-				if(wine.LinkedSystemUid != "0000")
+				if(wine.LinkedSystemUid != Constants.EMPTY_UID)
 				{
 					m_speedObjectAccess.Add(wine.LinkedSystemUid, wine);
 				}
 				for(int k=0;k<wine.Purchases.Count;k++)
 				{
-					if(wine.Purchases[k].LinkedSystemUid != "0000")
+					if(wine.Purchases[k].LinkedSystemUid != Constants.EMPTY_UID)
 					{
 						m_speedObjectAccess.Add(wine.Purchases[k].LinkedSystemUid, wine.Purchases[k]);
 					}
 				}
 				for(int k=0;k<wine.Notes.Count;k++)
 				{
-					if(wine.Notes[k].LinkedSystemUid != "0000")
+					if(wine.Notes[k].LinkedSystemUid != Constants.EMPTY_UID)
 					{
 						m_speedObjectAccess.Add(wine.Notes[k].LinkedSystemUid, wine.Notes[k]);
 					}
@@ -573,7 +573,7 @@ namespace MibeTo.Mobile.Framework
 
 			for(int i=0;i<list.Count;i++)
 			{
-				if(list[i].LinkedSystemUid != "0000")
+				if(list[i].LinkedSystemUid != Constants.EMPTY_UID)
 				{
 					m_speedObjectAccess.Add(list[i].LinkedSystemUid, list[i]);
 				}

@@ -26,15 +26,15 @@ namespace MibeTo.Mobile.Framework
 		private byte m_note = 0;
 		private ushort m_year = 0;
 		private ColorType m_color = ColorType.Red;
-		private string m_appellationUid = "0000";
-		private string m_countryUid = "0000";
-		private string m_cepageUid = "0000";
-		private string m_areaUid = "0000";
-		private string m_bottleTypeUid = "0000";
-		private string m_classificationUid = "0000";
-		private string m_ownerUid = "0000";
-		private string m_categoryUid = "0000";
-		private string m_imageUid = "0000";
+		private string m_appellationUid = Constants.EMPTY_UID;
+		private string m_countryUid = Constants.EMPTY_UID;
+		private string m_cepageUid = Constants.EMPTY_UID;
+		private string m_areaUid = Constants.EMPTY_UID;
+		private string m_bottleTypeUid = Constants.EMPTY_UID;
+		private string m_classificationUid = Constants.EMPTY_UID;
+		private string m_ownerUid = Constants.EMPTY_UID;
+		private string m_categoryUid = Constants.EMPTY_UID;
+		private string m_imageUid = Constants.EMPTY_UID;
 		private byte m_temperature = 0;
 		private FoodType m_foodType = FoodType.None;
 		private float m_degree = 0.0f;
@@ -204,7 +204,7 @@ namespace MibeTo.Mobile.Framework
 
 		public bool HasImage()
 		{
-			return (m_imageUid != "0000");
+			return (m_imageUid != Constants.EMPTY_UID);
 		}
 
 		public FoodType Food
@@ -228,7 +228,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if (m_ownerUid == "0000") return Owner.Empty;
+				if (m_ownerUid == Constants.EMPTY_UID) return Owner.Empty;
 				Owner o = (Owner)Cellar.Get((ushort)ObjectType.Owner, m_ownerUid);
 				if (o == null) o = Owner.Empty;
 				return o;
@@ -237,9 +237,9 @@ namespace MibeTo.Mobile.Framework
 			{
 				if (value == null)
 				{
-					if (m_ownerUid != "0000")
+					if (m_ownerUid != Constants.EMPTY_UID)
 					{
-						m_ownerUid = "0000";
+						m_ownerUid = Constants.EMPTY_UID;
 						SetState(ObjectState.Update);
 						FirePropertyChange("Owner");
 					}
@@ -260,7 +260,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if (m_categoryUid == "0000") return Category.Empty;
+				if (m_categoryUid == Constants.EMPTY_UID) return Category.Empty;
 				Category c = (Category)Cellar.Get((ushort)ObjectType.Category, m_categoryUid);
 				if (c == null) c = Category.Empty;
 				return c;
@@ -269,9 +269,9 @@ namespace MibeTo.Mobile.Framework
 			{
 				if (value == null)
 				{
-					if (m_categoryUid != "0000")
+					if (m_categoryUid != Constants.EMPTY_UID)
 					{
-						m_categoryUid = "0000";
+						m_categoryUid = Constants.EMPTY_UID;
 						SetState(ObjectState.Update);
 						FirePropertyChange("Category");
 					}
@@ -292,7 +292,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if (m_areaUid == "0000") return Area.Empty;
+				if (m_areaUid == Constants.EMPTY_UID) return Area.Empty;
 				Area c = (Area)Cellar.Get((ushort)ObjectType.Area, m_areaUid);
 				if (c == null) c = Area.Empty;
 				return c;
@@ -301,9 +301,9 @@ namespace MibeTo.Mobile.Framework
 			{
 				if (value == null)
 				{
-					if (m_areaUid != "0000")
+					if (m_areaUid != Constants.EMPTY_UID)
 					{
-						m_areaUid = "0000";
+						m_areaUid = Constants.EMPTY_UID;
 						SetState(ObjectState.Update);
 						FirePropertyChange("Area");
 					}
@@ -341,7 +341,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if (m_classificationUid == "0000") return Classification.Empty;
+				if (m_classificationUid == Constants.EMPTY_UID) return Classification.Empty;
 				Classification c = (Classification)Cellar.Get((ushort)ObjectType.Classification, m_classificationUid);
 				if (c == null) c = Classification.Empty;
 				return c;
@@ -350,9 +350,9 @@ namespace MibeTo.Mobile.Framework
 			{
 				if (value == null)
 				{
-					if (m_classificationUid != "0000")
+					if (m_classificationUid != Constants.EMPTY_UID)
 					{
-						m_classificationUid = "0000";
+						m_classificationUid = Constants.EMPTY_UID;
 						SetState(ObjectState.Update);
 						FirePropertyChange("Classification");
 					}
@@ -373,7 +373,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if (m_bottleTypeUid == "0000") return BottleType.Empty;
+				if (m_bottleTypeUid == Constants.EMPTY_UID) return BottleType.Empty;
 				BottleType bt = (BottleType)Cellar.Get((ushort)ObjectType.BottleType, m_bottleTypeUid);
 				if (bt == null) bt = BottleType.Empty;
 				return bt;
@@ -382,9 +382,9 @@ namespace MibeTo.Mobile.Framework
 			{
 				if (value == null)
 				{
-					if (m_bottleTypeUid != "0000")
+					if (m_bottleTypeUid != Constants.EMPTY_UID)
 					{
-						m_bottleTypeUid = "0000";
+						m_bottleTypeUid = Constants.EMPTY_UID;
 						SetState(ObjectState.Update);
 						FirePropertyChange("BottleType");
 					}
@@ -406,7 +406,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if (m_cepageUid == "0000") return TypeOfWine.Empty;
+				if (m_cepageUid == Constants.EMPTY_UID) return TypeOfWine.Empty;
 				TypeOfWine to = (TypeOfWine)Cellar.Get((ushort)ObjectType.TypeOfWine, m_cepageUid);
 				if (to == null) to = TypeOfWine.Empty;
 				return to;
@@ -415,9 +415,9 @@ namespace MibeTo.Mobile.Framework
 			{
 				if (value == null)
 				{
-					if (m_cepageUid != "0000")
+					if (m_cepageUid != Constants.EMPTY_UID)
 					{
-						m_cepageUid = "0000";
+						m_cepageUid = Constants.EMPTY_UID;
 						SetState(ObjectState.Update);
 						FirePropertyChange("Cepage");
 					}
@@ -439,7 +439,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if (m_appellationUid == "0000") return MibeTo.Mobile.Framework.Name.Empty;
+				if (m_appellationUid == Constants.EMPTY_UID) return MibeTo.Mobile.Framework.Name.Empty;
 				Name n = (Name)Cellar.Get((ushort)ObjectType.Name, m_appellationUid);
 				if (n == null) n = MibeTo.Mobile.Framework.Name.Empty;
 				return n;
@@ -448,9 +448,9 @@ namespace MibeTo.Mobile.Framework
 			{
 				if (value == null)
 				{
-					if (m_appellationUid != "0000")
+					if (m_appellationUid != Constants.EMPTY_UID)
 					{
-						m_appellationUid = "0000";
+						m_appellationUid = Constants.EMPTY_UID;
 						SetState(ObjectState.Update);
 						FirePropertyChange("Appellation");
 					}
@@ -472,7 +472,7 @@ namespace MibeTo.Mobile.Framework
 		{
 			get
 			{
-				if (m_countryUid == "0000") return Country.Empty;
+				if (m_countryUid == Constants.EMPTY_UID) return Country.Empty;
 				Country co = (Country)Cellar.Get((ushort)ObjectType.Country, m_countryUid);
 				if (co == null) co = Country.Empty;
 				return co;
@@ -481,9 +481,9 @@ namespace MibeTo.Mobile.Framework
 			{
 				if (value == null)
 				{
-					if (m_countryUid != "0000")
+					if (m_countryUid != Constants.EMPTY_UID)
 					{
-						m_countryUid = "0000";
+						m_countryUid = Constants.EMPTY_UID;
 						SetState(ObjectState.Update);
 						FirePropertyChange("Country");
 					}
@@ -764,15 +764,15 @@ namespace MibeTo.Mobile.Framework
 			m_temperature = manager.GetByte();
 			m_foodType = (FoodType)manager.GetByte();
 			m_color = (ColorType)manager.GetByte();
-			m_appellationUid = manager.GetString(4);
-			m_countryUid = manager.GetString(4);
-			m_cepageUid = manager.GetString(4);
-			m_areaUid = manager.GetString(4);
-			m_bottleTypeUid = manager.GetString(4);
-			m_classificationUid = manager.GetString(4);
-			m_ownerUid = manager.GetString(4);
-			m_imageUid = manager.GetString(4);
-			m_categoryUid = manager.GetString(4);
+			m_appellationUid = manager.GetString(Constants.KEY_LENGTH);
+			m_countryUid = manager.GetString(Constants.KEY_LENGTH);
+			m_cepageUid = manager.GetString(Constants.KEY_LENGTH);
+			m_areaUid = manager.GetString(Constants.KEY_LENGTH);
+			m_bottleTypeUid = manager.GetString(Constants.KEY_LENGTH);
+			m_classificationUid = manager.GetString(Constants.KEY_LENGTH);
+			m_ownerUid = manager.GetString(Constants.KEY_LENGTH);
+			m_imageUid = manager.GetString(Constants.KEY_LENGTH);
+			m_categoryUid = manager.GetString(Constants.KEY_LENGTH);
 			m_degree = manager.GetFloat();
 			m_manualManagement = manager.GetBool();
 			m_bottles = manager.GetShort();
@@ -952,7 +952,7 @@ namespace MibeTo.Mobile.Framework
 			get
 			{
 				Image i = (Image)Cellar.Get((ushort)ObjectType.Image, m_imageUid);
-				if (i == null) m_imageUid = "0000";
+				if (i == null) m_imageUid = Constants.EMPTY_UID;
 				return i;
 			}
 			set
@@ -968,9 +968,9 @@ namespace MibeTo.Mobile.Framework
 				}
 				else
 				{
-					if (m_imageUid != "0000")
+					if (m_imageUid != Constants.EMPTY_UID)
 					{
-						m_imageUid = "0000";
+						m_imageUid = Constants.EMPTY_UID;
 						SetState(ObjectState.Update);
 						FirePropertyChange("Image");
 					}
