@@ -45,7 +45,7 @@ namespace MibeTo.Mobile.Application.Layer
 		#region Config
 		
 		/// <summary>
-		/// Indique si la <see cref="T:MibeTo.Application.Library.Cellar" /> doit être créé en mode lié.
+		/// Indique si la <see cref="T:MibeTo.Mobile.Framework.Cellar" /> doit être créé en mode lié.
 		/// </summary>
 		internal bool CreateAsLinked
 		{
