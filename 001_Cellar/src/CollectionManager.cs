@@ -22,9 +22,9 @@ namespace MibeTo.Mobile.Framework {
 			m_list.Add(new ObjectCollection((ushort)ObjectType.Rack));
 			m_list.Add(new ObjectCollection((ushort)ObjectType.RackItem));
 			m_list.Add(new ObjectCollection((ushort)ObjectType.ImageHeader));
-			ObjectCollection img = new ObjectCollection((ushort)ObjectType.InternalCuvee);
-			img.internalUse = true;
-			m_list.Add(img);
+			ObjectCollection cuvees = new ObjectCollection((ushort)ObjectType.InternalCuvee);
+			cuvees.internalUse = true;
+			m_list.Add(cuvees);
 		}
 
 		public ObjectCollection this[ushort code] {
